@@ -1,0 +1,7 @@
+/// <summary>
+/// Implementers produce their own JSON text.
+/// </summary>
+public interface IJson<T> 
+{
+	string ToJson();
+}

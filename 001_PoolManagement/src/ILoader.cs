@@ -1,0 +1,7 @@
+public interface ILoader
+{
+	/// <summary>
+	/// Read-only for callers, and implementations decide the value.
+	/// </summary>
+	bool ServerSide { get; }
+}

@@ -1,0 +1,7 @@
+public interface IOnCreateNew
+{
+	/// <summary>
+	/// Parameterless, so implementers get no context about the creation.
+	/// </summary>
+	void OnCreateNew();
+}

@@ -1,0 +1,7 @@
+using ProtoBuf;
+using UnityEngine;
+
+public class IncomeSimulator : RalroRoSingleton<IncomeSimulator>
+{
+    
+}

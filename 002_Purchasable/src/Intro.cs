@@ -1,0 +1,8 @@
+using UnityEngine;
+using RalroRo.Attributes;
+
+[RalroRoSingletonAttribute(LoadFromPrefab = true)]
+public class Intro : RalroRoSingleton<Intro>
+{
+
+}

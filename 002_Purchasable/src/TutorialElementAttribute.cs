@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute with no data of its own.
+/// </summary>
+public class TutorialElementAttribute : PropertyAttribute {
+    public TutorialElementAttribute()
+    {
+
+    }
+}
