@@ -9,13 +9,27 @@ public enum HierarchySerachTypeEnum
     GetComponents,
     GetComponentInParent,
     GetComponentsInParent,
+    Children,
+    Parents,
+    ParentType,
+    InRoot,
+    DownwardsFromRoot,
+    FirstNameRegex,
+    CacheAll,
 }
 
 public enum HierarchyFilterTypeEnum
 {
     None = 0,
     FieldName, 
-    Pattern  
+    Pattern,
+    ByName,
+    ByParent,
+    ByReference,
+    Child,
+    Contains,
+    NameRegex,
+    All,
 }
 
 public enum HierarchyPatternMachTypeEnum

@@ -191,6 +191,11 @@ public static class NetworkController
 
         public DisposableWWW(string url, WWWForm form, Dictionary<string, string> headers)
         {
+            // The form's own headers (its content type) are sent too; the given ones win on a clash.
+            var allHeaders = new Dictionary<string, string>(form.headers);
+            foreach (var header in headers)
+                allHeaders[header.Key] = header.Value;
+            www = new WWW(url, form.data, allHeaders);
         }
 
         public void Dispose()

@@ -60,6 +60,14 @@ public class OverlayCanvas : RalroRoSingleton<OverlayCanvas>
     /// The sorting order is set to <field name="layer"/>
     /// </summary>
     /// <param name="width">Width.</param>
+    /// <summary>
+    /// Gets an overlay canvas for the layer with the defaults of DefaultCanvas: width matched, raycaster on.
+    /// </summary>
+    public static Canvas Get(int layer)
+    {
+        return Get(layer, true, true);
+    }
+
     public static Canvas Get(int layer, bool width, bool useRaycaster = true)
     {
         // Here "width" is the width-match flag, not a pixel size.

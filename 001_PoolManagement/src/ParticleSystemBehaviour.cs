@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using CallbackManagement;
 using System.Collections.Generic;
+using System.Linq;
 
 [Serializable]
 public class ParticleSystemList

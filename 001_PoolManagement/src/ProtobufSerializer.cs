@@ -1,6 +1,8 @@
 #define ENABLE_PROTOBUF
 using System;
 using System.IO;
+using System.Reflection;
+using ProtoBuf;
 using ProtoBuf.Meta;
 using RalroRo.Helpers;
 using UnityEngine;
@@ -75,6 +77,10 @@ public class ProtobufSerializer : BasicSingleton<ProtobufSerializer>, ISerialize
                 {
                     s_Serializer = (TypeModel) Activator.CreateInstance(type);
                 }
+                else
+                {
+                    s_Serializer = CreateRuntimeModel();
+                }
 				if (s_Serializer == null)
 				{
 					Debug.LogError("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
@@ -88,6 +94,40 @@ public class ProtobufSerializer : BasicSingleton<ProtobufSerializer>, ISerialize
         set {  s_Serializer = value; }
     }
 
+
+    /// <summary>
+    /// No generated "*ProtoSerializer" model ships with this build, so protobuf-net's runtime model
+    /// does the work. Engine structs used in contracts get their fields listed, and [ProtoMember]
+    /// fields declared on a base class without [ProtoContract] (ProxySettingsBase) are added to
+    /// each contract that derives from it.
+    /// </summary>
+    private static TypeModel CreateRuntimeModel()
+    {
+        RuntimeTypeModel model = RuntimeTypeModel.Default;
+        model.Add(typeof(Vector2), false).Add("x", "y");
+        model.Add(typeof(Vector3), false).Add("x", "y", "z");
+        model.Add(typeof(Vector4), false).Add("x", "y", "z", "w");
+        model.Add(typeof(Color), false).Add("r", "g", "b", "a");
+        foreach (Type type in typeof(ProtobufSerializer).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition || !type.IsDefined(typeof(ProtoContractAttribute), false))
+            {
+                continue;
+            }
+            for (Type baseType = type.BaseType; baseType != null && !baseType.IsDefined(typeof(ProtoContractAttribute), false); baseType = baseType.BaseType)
+            {
+                foreach (FieldInfo field in baseType.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    ProtoMemberAttribute member = (ProtoMemberAttribute)Attribute.GetCustomAttribute(field, typeof(ProtoMemberAttribute));
+                    if (member != null)
+                    {
+                        model[type].Add(member.Tag, field.Name);
+                    }
+                }
+            }
+        }
+        return model;
+    }
 
     private byte[] LoadFile(Type t, string fileName)
 	{

@@ -10,7 +10,9 @@ public enum JsonIgnoreWhen
 {
 	Never = 0,
 	Serializing = 1 << 0,
-	Deserializing = 1 << 1
+	Deserializing = 1 << 1,
+	// Written even when it is a read-only property, never read back.
+	AlwaysSerialize = 1 << 2
 }
 
 public enum RalroRoBundleLoadType

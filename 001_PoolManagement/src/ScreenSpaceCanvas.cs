@@ -43,6 +43,14 @@ public class ScreenSpaceCanvas : RalroRoSingleton<ScreenSpaceCanvas>
         }
     }
 
+    /// <summary>
+    /// Gets a screen space canvas for the layer, width matched like DefaultCanvas.
+    /// </summary>
+    public static Canvas Get(int layer)
+    {
+        return Get(layer, true);
+    }
+
     public static Canvas Get(int layer, bool width)
     {
         RalroRoSingleton<ScreenSpaceCanvas>.Init();

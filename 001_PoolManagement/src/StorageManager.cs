@@ -150,13 +150,26 @@ public static class StorageManager
     }
 
     /// <summary>
-    /// Set must run while the entry still exists so the invalidate callback and the save of null
-    /// happen. Removing it afterwards makes the next Data call load or create again.
+    /// The cached value gets OnInvalidate and is dropped, and its file is deleted, so the next
+    /// Data call creates a new instance.
     /// </summary>
     public static void Clear(Type type)
     {
-        Set(type, null);
-        data.Remove(type);
+        object old;
+        if (data.TryGetValue(type, out old))
+        {
+            IOnInvalidate invalidated = old as IOnInvalidate;
+            if (invalidated != null)
+            {
+                invalidated.OnInvalidate();
+            }
+            data.Remove(type);
+        }
+        string fileName = GetFileName(type);
+        if (File.Exists(fileName))
+        {
+            File.Delete(fileName);
+        }
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ public class AbilityInfo : Item
         base.OnPurchaseSuccess();
 
         // Only refill purchases reset the cooldown; other reward types keep the running timer.
-        if (this.RewardType == CurrencyType.Refill)
+        if (this.RewardType == CurrencyType.TowerCDRefill || this.RewardType == CurrencyType.NonTowerCDRefill)
             Refill();
     }
 }

@@ -1,3 +1,5 @@
+using RalroRo;
+
 /// <summary>
 /// Client that takes report calls and does nothing with them.
 /// </summary>

@@ -7,6 +7,7 @@ using RalroRo.Extensions;
 using UnityEngine;
 using Range = Clouds.Range;
 using Random = UnityEngine.Random;
+using Purchasable;
 
 /// <summary>
 /// Base enemy behaviour. An enemy walks a path driven by TimeDelta, takes damage by body part and

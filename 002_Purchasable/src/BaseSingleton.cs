@@ -446,7 +446,7 @@ public class ArrowSpawner : BaseSingleton<ArrowSpawner>, CallbackManagement.ICal
 			bool showByChance = Random.Range(0f, 1f) < 0.25f;
 			if (BaseSingleton<GameControl>.Instance.AlwaysShowHeadshots || showByChance)
 			{
-				BaseEnemy[] currentEnemies = BaseSingleton<GameControl>.Instance.CurrentEnemies;
+				System.Collections.Generic.List<BaseEnemy> currentEnemies = BaseSingleton<GameControl>.Instance.CurrentEnemies;
 				foreach (BaseEnemy enemy in currentEnemies)
 				{
 					if (!enemy.IsAlive || enemy.HeadCollider == null || enemy.PathIndex != arrow.PathIndex || enemy.TimeDelta > 0.8f || !enemy.PositionSampledAtTimeDelta(arrow.Physic.TimeOfFlight, HitTypeEnum.Head) || arrow.Physic.LastPoint.x > ArrowPhysic.TargetPositions[0].x)
@@ -607,7 +607,7 @@ public class BaseTrapWithAnim : BaseTrap, CallbackManagement.ICallbackReceiver
 	[HierarchyResolve]
 	public ParticleSystem Grass;
 
-	[HierarchyResolve(FilterType = HierarchyFilterTypeEnum.Contains, Patterns = new string[] { "trap_spike", "trap_bear", "trap_cannon" }, PatternMatchType = HierarchyPatternMachTypeEnum.ANY)]
+	[HierarchyResolve(FilterType = HierarchyFilterTypeEnum.Contains, Patterns = new string[] { "trap_spike", "trap_bear", "trap_cannon" }, PatternMatchType = HierarchyPatternMachTypeEnum.Any)]
 	public Animation Anim;
 
 	public bool SampleAnim;

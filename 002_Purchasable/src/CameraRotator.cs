@@ -1,4 +1,5 @@
 using UnityEngine;
+using RalroRo.Extensions;
 
 public class CameraRotator : RalroRoSingleton<CameraRotator> {
 

@@ -29,7 +29,7 @@ public sealed class ElectricField : BaseFieldEffect, ICallbackReceiver, IEffect
         if (!EnemiesUnderEffect.Contains(enemy))
         {
             EnemiesUnderEffect.Add(enemy);
-            enemy.OnElectricEffectStart();
+            enemy.OnElectricEffectStart(false);
         }
     }
 

@@ -39,7 +39,7 @@ public class Explosion : BaseBehaviour, ICallbackReceiver {
         }
 		// After DisappearDelay, parts shrink over DisappearDuration; callback 1 despawns the
 		// enemy.
-		DisappearActionToken = CallbackManager.PeriodicCallback(this, MID_DISAPPEAR_ACTION, DisappearDuration, DisappearDelay, true, false);
+		DisappearActionToken = CallbackManager.PeriodicCallback(this, MID_DISAPPEAR_ACTION, MID_DISAPPEAR_END_ACTION, DisappearDuration, DisappearDelay, true, false);
     }
 	
 	public JobCancellationToken DisappearActionToken;

@@ -965,7 +965,7 @@ public class GameControl : BaseSingleton<GameControl>, ICallbackReceiver
 
 		if (SlotSelected == -1)
 		{
-			RalroRoSingleton<IngameGUI>.Instance.OnSlotPressed();
+			RalroRoSingleton<IngameGUI>.Instance.OnSlotPressed(Mathf.Max(slot, 0));
 		}
 	}
 
@@ -1214,7 +1214,7 @@ public class GameControl : BaseSingleton<GameControl>, ICallbackReceiver
 
 		// Enemies face along their path. Each path index is 30 degrees from its neighbour, and
 		// index 2 faces straight ahead: index 0 gives -60 and index 4 gives +60.
-		var newEnemy = ObjectPool.Instantiate(Loader<EnemyDatabase>.Instance.Enemies[enemyID].Object, PathList[pathID][0], Quaternion.AngleAxis(((int) pathID - 2) * 30, Vector3.up));
+		var newEnemy = ObjectPool.Instantiate<BaseEnemy>(Loader<EnemyDatabase>.Instance.Enemies[enemyID].Object, PathList[pathID][0], Quaternion.AngleAxis(((int) pathID - 2) * 30, Vector3.up));
 		newEnemy.Reset(pathID, enemyID);
 	}
 

@@ -33,7 +33,7 @@ public sealed class GoblinArcher : GoblinBase {
 		get {
 			// Shoots only during the middle window of the run cycle, with the interval elapsed,
 			// while running and unaffected by any status.
-			return IsAlive && TimeDelta > 0.4f && TimeDelta < 0.95f && AttackTimer > AttackInterval && CurrentAction == ActionState.Run && Status == StatusEffect.Normal;
+			return IsAlive && TimeDelta > 0.4f && TimeDelta < 0.95f && AttackTimer > AttackInterval && CurrentAction == ActionEnum.None && Status == StatusEffect.Normal;
 		}
 	}
 

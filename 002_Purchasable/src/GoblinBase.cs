@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Purchasable;
 
 /// <summary>
 /// Goblin enemy: maps hits, deaths and status effects to animations, sounds and movement, and
@@ -423,7 +424,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
 
     public override void OnReachedTower(bool playAnim = true)
     {
-        if (this.TowerDestroyType != TowerDestroy.None)
+        if (this.TowerDestroyType != TowerDestroyTypeEnum.None)
         {
             BaseSingleton<GameControl>.Instance.AddTowerEnemy(this, true);
         }
@@ -766,7 +767,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
                     zero = entries[index2].Position - entries[index].Position;
                 }
             }
-            this.ArrowPhysic.TargetPositions[i] = TerrainInfo.Interpolation(path, timeDelta + times[i] * this.SpeedModifier * num3) + zero;
+            ArrowPhysic.TargetPositions[i] = TerrainInfo.Interpolation(path, timeDelta + times[i] * SpeedModifier * num3) + zero;
         }
         return true;
     }
@@ -798,11 +799,11 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
             }
             // Path advance here uses time / 100 * speed, while the multi-sample version uses time
             // * SpeedModifier * speed.
-            this.ArrowPhysic.TargetPositions[0] = TerrainInfo.Interpolation(BaseSingleton<GameControl>.Instance.PathList[this.PathIndex], this.TimeDelta + time / 100f * this.speed) + zero;
+            ArrowPhysic.TargetPositions[0] = TerrainInfo.Interpolation(BaseSingleton<GameControl>.Instance.PathList[this.PathIndex], this.TimeDelta + time / 100f * this.speed) + zero;
             return true;
         }
         // Clears the target so callers do not reuse a stale position.
-        this.ArrowPhysic.TargetPositions[0] = Vector3.zero;
+        ArrowPhysic.TargetPositions[0] = Vector3.zero;
         return false;
     }
 
@@ -863,7 +864,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
     public override void OnDifferentEnding()
     {
         base.OnDifferentEnding();
-        if (this.TowerDestroyType != TowerDestroy.None)
+        if (this.TowerDestroyType != TowerDestroyTypeEnum.None)
         {
             BaseSingleton<GameControl>.Instance.Explode(this.TowerDestroyType);
         }

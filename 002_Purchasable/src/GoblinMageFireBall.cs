@@ -60,7 +60,7 @@ public class GoblinMageFireBall : BaseBehaviourPoolable, ICallbackReceiver, IDes
     {
         hitHandled = false;
         // The callback receives a progress value f from 0 to 1 over Duration seconds.
-        OnMoveToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_ON_MOVE, duration: Duration);
+        OnMoveToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_ON_MOVE, delay: Duration);
         AudioManagerGenerated.Assets_SoundSFX_mage_fireball_wav.Play();
     }
 

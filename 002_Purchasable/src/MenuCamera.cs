@@ -1,5 +1,6 @@
 using RalroRoPathMath;
 using UnityEngine;
+using RalroRo.Extensions;
 
 /// This class controls main-menu camera
 public class MenuCamera : RalroRoSingleton<MenuCamera>, CallbackManagement.ICallbackReceiver

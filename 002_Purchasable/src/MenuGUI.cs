@@ -212,7 +212,7 @@ public class MenuGUI : RalroRoSingleton<MenuGUI>
         
         List<SpecialArrow> arrows = TinyData.Instance.Arrows;
 
-        if (TutorialManager.ActiveTutorialID == (int)TutorialTypeEnum.ADD_ARROW || TutorialManager.ActiveTutorialID == (int)TutorialTypeEnum.ARROW_MESSAGE)
+        if (TutorialManager.ActiveTutorialID == (int)CurrentTutorialEnum.ADD_ARROW || TutorialManager.ActiveTutorialID == (int)CurrentTutorialEnum.ARROW_MESSAGE)
         {
             // During the arrow tutorials, the first arrow type is topped up to the current bow's
             // maximum so the player cannot get stuck with none.

@@ -77,7 +77,7 @@ public class MenuMover : RalroRoBehaviour, ICallbackReceiver
         OptionsButton.SetActive(true);
         MissionsButton.SetActive(true);
         AchievementsButton.SetActive(true);
-        SocialButton.SetActive(UnitySocialProxySettings.Instance.IsEnabled);
+        SocialButton.SetActive(UnitySocialProxySettings.Instance.Allowed);
 
         StartMove(OpenAnchor, StateEnum.Opened);
     }

@@ -281,7 +281,7 @@ public class MessageGUI : FadeableGUI<MessageGUI>
                 AdditionalImage.textureObj = message.AdditionalImageBundleObject;
                 AdditionalImage.gameObject.SetActive(true);
 
-				if (RalroRoSingleton<TutorialControl>.Instance.currentTutorial.Type == Tutorial.RelatedType.UGT) // Tutorial tipine göre ölçek ayarı.
+				if (RalroRoSingleton<TutorialControl>.Instance.currentTutorial.Type == TutorialTypeEnum.Usable) // Tutorial tipine göre ölçek ayarı.
 				{
 					AdditionalImage.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
 				}

@@ -45,7 +45,7 @@ public class MissionsGUI : FadeableGUI<MissionsGUI>,ICallbackReceiver
 		// a second later.
 		PrintDate();
 		this.PrintDateToken = CallbackManager.RepeatCallback(this, MID_PRINT_DATE, .5f, true);
-		ResetButtonText.text = string.Format(LanguageManagerGenerated.get_missions_panel_reset, Tiny.Loader<Purchasable.TinySettings>.Instance.DailyRewardResetGem);
+		ResetButtonText.text = string.Format(LanguageManagerGenerated.get_missions_panel_reset, Loader<TinySettings>.Instance.DailyRewardResetGem);
 	}
 
     [CBMethod]

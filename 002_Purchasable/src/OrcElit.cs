@@ -1,6 +1,7 @@
 using System.Collections;
 using Stores;
 using UnityEngine;
+using Purchasable;
 /// <summary>
 /// Armoured brute: a leg hit stuns it for Properties.StunDuration, chest and head hits play an
 /// upper-body flinch or shield pose while it keeps running, and at the tower it attacks.

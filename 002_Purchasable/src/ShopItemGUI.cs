@@ -42,7 +42,7 @@ public class ShopItemGUI : MonoBehaviour
             RewardImage.textureObj = rewardSprite;
         }
 
-        if (item.PriceType == CurrencyType.Purchase)
+        if (item.PriceType == CurrencyType.RealMoney)
         {
             // Real-money prices come from the store product so they show in the player's local
             // currency; a missing product shows "failed" instead of a price.

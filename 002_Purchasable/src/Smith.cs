@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using RalroRo;
 
 public static class Smith
 {

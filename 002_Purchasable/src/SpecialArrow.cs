@@ -1,6 +1,7 @@
 using System;
 using ProtoBuf;
 using UnityEngine;
+using System.Linq;
 
 
 [Serializable]

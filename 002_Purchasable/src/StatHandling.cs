@@ -275,7 +275,7 @@ public static class DailyMissionManager
             }
             // Reward is target × RewardPer1; a fractional result is rounded to nearest, ties to
             // even. Target 50 at 0.3 gives 15. A MissionDatas entry must exist for the type.
-            m.Reward = Convert.ToInt32(m.CompletitionValue * ScriptableObjectBase<RalroRo.Raku.Missions>.Instance.MissionDatas.Find(p => p.ID4 == m.Type).RewardPer1);
+            m.Reward = Convert.ToInt32(m.CompletitionValue * ScriptableObjectBase<Missions>.Instance.MissionDatas.Find(p => p.ID4 == m.Type).RewardPer1);
             mission.Missions[i] = m;
         }
 

@@ -56,7 +56,7 @@ public static class TinyUnitySocial
         });
         RewardItem ri = Loader<TinySettings>.Instance.RewardItems[num];
         // num is passed on as the reward's position in RewardItems.
-        RalroRoSingleton<RewardGUI>.Instance.Show(ce, ri, num);
+        RalroRoSingleton<RewardGUI>.Instance.Show(ce, ri, num, null, null);
     }
 
     private static void HandleChallengeStarted(Dictionary<string, object> challenge, Dictionary<string, object> metadata)

@@ -150,17 +150,17 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
                 if (isTarTutorial)
                 {
                     GoblinScout be = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                             GameControl.CurrentPathways.BasePoint, Quaternion.identity);
-                    be.Reset(2, (Int32)EnemyEnum.Scout, false);
+                    be.Reset(2, (Int32)EnemyType.GoblinScout, false);
                     be.OnFinished(false);
                     be.OnReachedTower(false);
                     be.SampleTowerEntry1();
 
                     be = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                             GameControl.CurrentPathways.BasePoint, Quaternion.identity);
-                    be.Reset(2, (Int32)EnemyEnum.Scout, false);
+                    be.Reset(2, (Int32)EnemyType.GoblinScout, false);
                     be.OnFinished(false);
                     be.OnReachedTower(false);
                     be.SampleTowerEntry2();
@@ -170,15 +170,15 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
                 else
                 {
                     GoblinScout be = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                             GameControl.CurrentPathways.BasePoint, Quaternion.identity);
-                    be.Reset(2, (Int32)EnemyEnum.Scout, false);
+                    be.Reset(2, (Int32)EnemyType.GoblinScout, false);
                     be.SetPosition(WaitBeforeEnemy);
                     be.Idle();
                     be = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                            Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                             GameControl.CurrentPathways.BasePoint, Quaternion.AngleAxis(-30, Vector3.up));
-                    be.Reset(1, (Int32)EnemyEnum.Scout, false);
+                    be.Reset(1, (Int32)EnemyType.GoblinScout, false);
                     be.SetPosition(0.5f);
                     be.Idle();
                     IngameGUI.MapNonTowerAbility();
@@ -311,9 +311,9 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
         yield return new WaitForSeconds(WaitBeforeEnemy);
 
         GoblinScout scout = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                 BaseSingleton<GameControl>.Instance.PathList[2][0], Quaternion.identity);
-        scout.Reset(2, (Int32)EnemyEnum.Scout, ENEMY_SCOUT_START_DELTA);
+        scout.Reset(2, (Int32)EnemyType.GoblinScout, ENEMY_SCOUT_START_DELTA);
 
         yield return new WaitForSeconds(3.0f);
         // Time is paused while the player aims at the scout's head. RestoreTime brings it back
@@ -393,9 +393,9 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
         yield return new WaitForSeconds(WaitBeforeEnemy);
 
         GoblinWarrior be = PoolManagement.ObjectPool.Instantiate<GoblinWarrior>(
-                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Orc].Object,
+                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.OrcNormal].Object,
                 BaseSingleton<GameControl>.Instance.PathList[2][0], Quaternion.identity);
-        be.Reset(2, (Int32)EnemyEnum.Orc, ENEMY_SCOUT_START_DELTA);
+        be.Reset(2, (Int32)EnemyType.OrcNormal, ENEMY_SCOUT_START_DELTA);
 
         yield return new WaitForSeconds(1.5f);
         GameControl.PauseTime();
@@ -519,9 +519,9 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
         BaseSingleton<ArrowSpawner>.Instance.cachedGameObject.SetActive(false);
 
         ScareCrow scareCrow = PoolManagement.ObjectPool.Instantiate<ScareCrow>(
-                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scareow].Object,
+                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.ScareCrow].Object,
                 BaseSingleton<GameControl>.Instance.PathList[2][0]);
-        scareCrow.Reset(2, (Int32)EnemyEnum.Scareow, WaitBeforeEnemy);
+        scareCrow.Reset(2, (Int32)EnemyType.ScareCrow, WaitBeforeEnemy);
 
         yield return new WaitForSeconds(WaitBeforeFirstPanel);
         BaseSingleton<GameControl>.Instance.DisableKillCam = true;
@@ -629,9 +629,9 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
         MessageGUI.OnFadeDownStart -= ConsumeSignal;
 
         GoblinScout scout = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                 BaseSingleton<GameControl>.Instance.PathList[2][0], Quaternion.identity);
-        scout.Reset(2, (Int32)EnemyEnum.Scout, ENEMY_SCOUT_START_DELTA);
+        scout.Reset(2, (Int32)EnemyType.GoblinScout, ENEMY_SCOUT_START_DELTA);
 
         WaitSignal = true;
         // FADE DOWN FINISH
@@ -674,9 +674,9 @@ public class TutorialControl : RalroRoSingleton<TutorialControl>
         BaseSingleton<GameControl>.Instance.DisableKillCam = false;
 
         scout = PoolManagement.ObjectPool.Instantiate<GoblinScout>(
-                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyEnum.Scout].Object,
+                Loader<EnemyDatabase>.Instance.Enemies[(Int32)EnemyType.GoblinScout].Object,
                 BaseSingleton<GameControl>.Instance.PathList[2][0], Quaternion.identity);
-        scout.Reset(2, (Int32)EnemyEnum.Scout, ENEMY_SCOUT_START_DELTA);
+        scout.Reset(2, (Int32)EnemyType.GoblinScout, ENEMY_SCOUT_START_DELTA);
 
         yield return new WaitForSeconds(WaitBeforeEnemy);
         yield return StartCoroutine(EnumeratorExtension.PeriodicActionUnscaledEnumerator(0.5f, f =>

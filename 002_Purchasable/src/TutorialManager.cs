@@ -14,6 +14,16 @@ using UnityEngine;
 [RalroRoSingletonAttribute(DontDestroyOnLoad = true)]
 public class TutorialManager : RalroRoSingleton<TutorialManager>
 {
+    /// <summary>
+    /// Tutorial sequence ids by name; the number in a name is its id.
+    /// </summary>
+    public enum TutorialID
+    {
+        Tutorial_Smith = Tutorial_Smith_ID,
+        Tutorial_Toxic_Explosion_03 = 3,
+        Tutorial_Departments_7 = 7,
+    }
+
     #region Static members
 
     #region Tutorial that will be shown when the game is started and user didn't know about tutorials anymore!

@@ -173,7 +173,7 @@ public class VictoryGUI : FadeableGUI<VictoryGUI>, ICallbackReceiver {
         yield return new WaitForSeconds(Herps[0].Duration * 0.33f);
         GUIFireWork.PopRandom(1);
         SetupLevelReward();
-        MovingHerp.SetNewDirection(Direction.BottomToTop);
+        MovingHerp.SetNewDirection(Direction.Down);
         MovingHerp.show();
         // Wait one frame so the layout groups place their children before being disabled; the
         // stars are then moved freely without the layout snapping them back.
@@ -188,12 +188,12 @@ public class VictoryGUI : FadeableGUI<VictoryGUI>, ICallbackReceiver {
             yield return StartCoroutine(SkipEnumerator(3, null));
         }
         yield return StartCoroutine(LevelRewardEnumerator());
-        MovingHerp.SetNewDirection(Direction.TopToBottom);
+        MovingHerp.SetNewDirection(Direction.Up);
         MovingHerp.hide();
         yield return StartCoroutine(SkipEnumerator(MovingHerp.Duration, MovingHerp.forceHide));
         yield return StartCoroutine(SkipEnumerator(TransitionDelay, null));
         SetupEnemyReward();
-        MovingHerp.SetNewDirection(Direction.BottomToTop);
+        MovingHerp.SetNewDirection(Direction.Down);
         MovingHerp.show();
         yield return null;
         for (int i = 0; i < MovingGroups.Length; i++) {
@@ -202,7 +202,7 @@ public class VictoryGUI : FadeableGUI<VictoryGUI>, ICallbackReceiver {
         yield return StartCoroutine(SkipEnumerator(MovingHerp.Duration, MovingHerp.forceShow));
         yield return StartCoroutine(SkipEnumerator(DelayBeforeAnimation, null));
         yield return StartCoroutine(EnemyRewardEnumerator());
-        MovingHerp.SetNewDirection(Direction.TopToBottom);
+        MovingHerp.SetNewDirection(Direction.Up);
         MovingHerp.hide();
         yield return StartCoroutine(SkipEnumerator(MovingHerp.Duration, MovingHerp.forceHide));
         if(TinyData.DidLevelUpWithLastWin) {

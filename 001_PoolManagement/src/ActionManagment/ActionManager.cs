@@ -29,6 +29,7 @@ namespace ActionManagment
             // AddComponent runs Awake right away, so every worker exists by the time Instance is
             // used.
             Instance = instanceContainer.AddComponent<ActionManager>();
+            Instance.StartCoroutine(Instance.ActionManagerWaitForEndOfFrame());
             // Keeps the scheduler and its pending jobs alive across scene loads.
             DontDestroyOnLoad(instanceContainer);
             

@@ -165,6 +165,8 @@ namespace CallbackManagement
                 case WORKER_TYPE_PERIODIC_CALL_WITH_CALLBACK:
                     {
                         CurrentDelay += IsUnscaled ? CallbackManager.unscaledDeltaTime : CallbackManager.deltaTime;
+                        // A negative CurrentDelay is a start delay still running (see the startDelay overload).
+                        if (CurrentDelay < 0) break;
                         if (CurrentDelay < Delay)
                         {
                             CallbackHandler.OnCallback(MethodID, CurrentDelay / Delay);
@@ -367,6 +369,7 @@ namespace CallbackManagement
                     // non-persistent jobs.
                     DontDestroyOnLoad(s_Instance);
                     GameManager.OnLevelLoadStarted += s_Instance.CancelJobs;
+                    s_Instance.StartCoroutine(s_Instance.ActionManagerWaitForEndOfFrame());
                 }
                 return s_Instance;
             }
@@ -460,6 +463,24 @@ namespace CallbackManagement
             job.MethodID = methodID;
             job.EndMethodID = endMethodID;
             job.Delay = delay;
+            job.IsUnscaled = unscaled;
+            job.RunnerType = runnerType;
+            job.WorkerType = BaseJob.WORKER_TYPE_PERIODIC_CALL_WITH_CALLBACK;
+            job.IsPersistent = persistent;
+            return new JobCancellationToken(job, job.Version);
+        }
+        /// <summary>
+        /// As above, but the progress callbacks begin only after startDelay seconds.
+        /// </summary>
+        public static JobCancellationToken PeriodicCallback(ICallbackReceiver callbackHandler, int methodID, int endMethodID, float delay, float startDelay, bool unscaled = true, bool persistent = false, byte runnerType = RUNNER_TYPE_UPDATE)
+        {
+            bool l_HasInstance = Instance != null;
+            BaseJob job = BaseWorker.GetJob;
+            job.CallbackHandler = callbackHandler;
+            job.MethodID = methodID;
+            job.EndMethodID = endMethodID;
+            job.Delay = delay;
+            job.CurrentDelay = -startDelay;
             job.IsUnscaled = unscaled;
             job.RunnerType = runnerType;
             job.WorkerType = BaseJob.WORKER_TYPE_PERIODIC_CALL_WITH_CALLBACK;

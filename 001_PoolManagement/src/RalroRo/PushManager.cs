@@ -21,6 +21,8 @@ namespace RalroRo
         public static void Initialize()
         {
             factory.RegisterForNotifications();
+            // Listeners schedule their local notifications once registering is done.
+            OnRegisterNotifications();
         }
 
         [RuntimeInitializeOnLoadMethod]

@@ -72,6 +72,14 @@ namespace RalroRo
             }
         }
 
+        public T ResolveGUID<T>(EditorFileReference reference) where T : UnityEngine.Object
+        {
+            RalroRoSpriteRef ralroRoRef;
+            if (typeof(T) == typeof(Sprite))
+                return ResolveSpriteGUID(reference) as T;
+            return reference != null && !string.IsNullOrEmpty(reference.GUID) && GUIDMap.TryGetValue(reference.GUID, out ralroRoRef) ? Resources.Load<T>(ralroRoRef.Path.Split('.')[0]) : null;
+        }
+
         public bool IsValidGUID(UnityEngine.Object o, EditorFileReference reference)
         {
             return true;
@@ -81,7 +89,7 @@ namespace RalroRo
 
         public void RemoveGUID(EditorFileReference reference)
         {
-            ArrayUtility.RemoveAll(ref Sprites, p => p.GUID == reference.GUID);
+            Sprites = Sprites.Where(p => p.GUID != reference.GUID).ToArray();
             s_GUIDMap = null;
         }
 

@@ -3,9 +3,10 @@ using UnityEngine;
 namespace Belbenix.DataStructures
 {
     /// <summary>
-    /// VaryingList specialised to Color elements. It declares no members.
+    /// VaryingList specialised to Color elements.
     /// </summary>
     public class VaryingColorList : VaryingList<Color>
     {
+        public override unsafe void* GetBufferPointer() { return PinBuffer(); }
     }
 }

@@ -3,9 +3,10 @@ using UnityEngine;
 namespace Belbenix.DataStructures
 {
     /// <summary>
-    /// VaryingList specialised to int elements. It declares no members.
+    /// VaryingList specialised to int elements.
     /// </summary>
     public class VaryingIntList : VaryingList<int>
     {
+        public override unsafe void* GetBufferPointer() { return PinBuffer(); }
     }
 }

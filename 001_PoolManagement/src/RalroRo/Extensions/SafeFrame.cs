@@ -8,7 +8,7 @@ namespace RalroRo.Extensions
     /// Fits the main camera to the screen aspect in Awake and, with OnUpdateCheck, again whenever
     /// the resolution changes. Camera.main must exist at both times.
     /// </summary>
-    public class SafeFrame : MonoBehaviour, RalroRo.Extensions.CallbackManagement.ICallbackReceiver
+    public class SafeFrame : MonoBehaviour, CallbackManagement.ICallbackReceiver
     {
         public float BaseDistance;
         public float BaseAspect;
@@ -33,7 +33,7 @@ namespace RalroRo.Extensions
 
             if (OnUpdateCheck == true)
             {
-                this.OnUpdateToken = RalroRo.Extensions.CallbackManagement.CallbackManager.OnUpdate(this, MID_ON_UPDATE, true, false, 0);
+                this.OnUpdateToken = CallbackManagement.CallbackManager.OnUpdate(this, MID_ON_UPDATE, true, false, 0);
             }
         }
 

@@ -18,5 +18,7 @@ namespace UnityEngine.UI
 		Right,
 		Auto_ClosestEdge,
 		Fall,
+		In,
+		Out,
 	}
 }

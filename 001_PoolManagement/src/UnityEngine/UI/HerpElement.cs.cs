@@ -144,6 +144,7 @@ namespace UnityEngine.UI
                     switch (Direction)
                     {
                         case Direction.Scale:
+                        case Direction.In:
                             m_currentAction = MID_SCALE;
                             break;
                         case Direction.Up:
@@ -176,6 +177,7 @@ namespace UnityEngine.UI
                                 m_currentAction = MID_RIGHT;
                             break;
                         case Direction.Fall:
+                        case Direction.Out:
                             m_currentAction = MID_FALL;
                             break;
                         default:

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks singleton behaviours.
+/// </summary>
+public interface ISingleton
+{
+}

@@ -1,0 +1,19 @@
+using System;
+
+/// <summary>
+/// Keeps a member out of JsonSerializer's output and/or input, as the JsonIgnoreWhen flags say.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
+public class JsonIgnoreAttribute : Attribute
+{
+    public JsonIgnoreWhen When;
+
+    public JsonIgnoreAttribute() : this(JsonIgnoreWhen.Serializing | JsonIgnoreWhen.Deserializing)
+    {
+    }
+
+    public JsonIgnoreAttribute(JsonIgnoreWhen when)
+    {
+        When = when;
+    }
+}

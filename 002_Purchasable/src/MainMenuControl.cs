@@ -1,0 +1,215 @@
+using CallbackManagement;
+using UnityEngine;
+
+/// <summary>
+/// Root controller of the "Main_menu" scene. At start it brings up the menu (MenuGUI, MenuStatGUI,
+/// MainMenuWorldGUI, MenuCamera, the bow models), plays the selected setting's music and, when
+/// the menu was entered from a level's smith button (FirstScreenSmith), opens the smith. It also
+/// switches between the characters view, the story map of a world and the smith, and keeps the
+/// background blur of the panels opened over the menu.
+/// </summary>
+public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackReceiver
+{
+    public const int MID_OPEN_SMITH = 0;
+
+    /// <summary>
+    /// Set by CommonButtonActions before loading the menu: true opens the smith view first.
+    /// </summary>
+    public static bool FirstScreenSmith;
+
+    public JobCancellationToken OpenSmithToken;
+
+    /// <summary>
+    /// Open panels that asked for the blur; the blur ends when the last one closes.
+    /// </summary>
+    private int blurRequests;
+    private bool storyOpen;
+
+    public override void Start()
+    {
+        base.Start();
+
+        blurRequests = 0;
+        storyOpen = false;
+
+        MenuCamera camera = RalroRoSingleton<MenuCamera>.Instance;
+        RalroRoSingleton<MainMenuWorldGUI>.Init();
+        RalroRoSingleton<MainMenuAnimationController>.Instance.RefreshBows();
+
+        MenuGUI.Show(FirstScreenSmith);
+        MenuStatGUI.Show(true);
+
+        StartMusic();
+
+        // Input was switched off when the previous scene started loading.
+        Common.ActivateUI();
+
+        if (FirstScreenSmith && camera.LookAt == MenuCamera.LookAtTypeEnum.BlackSmith)
+        {
+            OpenSmith();
+        }
+    }
+
+    /// <summary>
+    /// The menu plays the loop of the selected setting, as GameControl.StartMenuMusic does.
+    /// </summary>
+    void StartMusic()
+    {
+        AudioSourceCompExtension.Stop(GameControl.CurrentMusic);
+        switch (TinyData.Instance.SelectedSettingType)
+        {
+            case LevelSettingTypeEnum.Man:
+                GameControl.CurrentMusic = AudioManagerGenerated.Assets_Music_Human_Loop_wav.Play();
+                break;
+            case LevelSettingTypeEnum.Dwarf:
+                GameControl.CurrentMusic = AudioManagerGenerated.Assets_Music_Dwarf_Loop_wav.Play();
+                break;
+            case LevelSettingTypeEnum.Elf:
+                GameControl.CurrentMusic = AudioManagerGenerated.Assets_Music_Elf_Loop_wav.Play();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The camera already faces the smith: show the smith screen and the start-game button.
+    /// </summary>
+    public void OpenSmith()
+    {
+        OpenSmithToken.Cancel();
+        MainMenuWorldGUI.HideMessage();
+        MenuGUI.ShowSmith();
+        FadeableGUI<SmithGUI>.Show(null);
+        MenuGUI.ShowStartGame();
+    }
+
+    /// <summary>
+    /// Turns the camera to the smith and opens it when the move has ended.
+    /// </summary>
+    public void GotoSmith()
+    {
+        MenuCamera camera = RalroRoSingleton<MenuCamera>.Instance;
+        if (camera.LookAt == MenuCamera.LookAtTypeEnum.BlackSmith)
+        {
+            OpenSmith();
+            return;
+        }
+        MainMenuWorldGUI.HideMessage();
+        MenuGUI.HideAll();
+        camera.SetLookAt(MenuCamera.LookAtTypeEnum.BlackSmith);
+        OpenSmithToken.Cancel();
+        OpenSmithToken = CallbackManager.DelayedCallback(this, MID_OPEN_SMITH, camera.MoveDuration);
+    }
+
+    /// <summary>
+    /// Back from the smith to the characters (MenuGUI has already hidden the smith screen).
+    /// </summary>
+    public void GotoCharacters()
+    {
+        OpenSmithToken.Cancel();
+        SmithBubbleGUI.StopSayRandom();
+        MenuCamera camera = RalroRoSingleton<MenuCamera>.Instance;
+        if (camera.LookAt != MenuCamera.LookAtTypeEnum.Characters)
+        {
+            camera.SetLookAt(MenuCamera.LookAtTypeEnum.Characters);
+        }
+        MenuGUI.ShowMenu();
+    }
+
+    /// <summary>
+    /// A world (0 Man, 1 Dwarf, 2 Elf) was tapped in the characters view: selects its setting and
+    /// opens its story map over the blurred menu. Locked worlds do nothing.
+    /// </summary>
+    public void OpenStory(int setting)
+    {
+        if (storyOpen || MenuCamera.IsTransitioning || RalroRoSingleton<MenuCamera>.Instance.LookAt != MenuCamera.LookAtTypeEnum.Characters)
+        {
+            return;
+        }
+        if (!TinyData.IsSettingUnlocked((LevelSettingTypeEnum)setting))
+        {
+            Debug.Log("Setting " + (LevelSettingTypeEnum)setting + " is locked");
+            return;
+        }
+        TinyData.Instance.SelectedSetting = setting;
+        storyOpen = true;
+        MainMenuWorldGUI.HideMessage();
+        MenuGUI.HideAll();
+        MenuStatGUI.HideRight();
+        StartBlurEffect();
+        FadeableGUI<StoryGUI>.Show(null);
+    }
+
+    /// <summary>
+    /// Back button of the story map; ignored while the days are still flying in.
+    /// </summary>
+    public void CloseStory()
+    {
+        StoryGUI story = RalroRoSingleton<StoryGUI>.Instance;
+        if (!story.BackAllowed)
+        {
+            return;
+        }
+        storyOpen = false;
+        story.Hide(null);
+        MenuStatGUI.ShowRight();
+        StopBlurEffect();
+    }
+
+    /// <summary>
+    /// Brings the menu's own panels back after the story map was left by picking a day (the
+    /// caller ends the blur itself).
+    /// </summary>
+    public void ReactivateBaseUIs()
+    {
+        storyOpen = false;
+        blurRequests = 0;
+        MenuGUI.ShowAll();
+        MenuStatGUI.Show(true);
+        Common.ActivateUI();
+    }
+
+    public void StartBlurEffect()
+    {
+        if (blurRequests++ == 0)
+        {
+            RalroRoSingleton<PostEffectManager>.Instance.StartBlur();
+            RalroRoSingleton<MenuCamera>.Instance.ParallaxScript.enabled = false;
+        }
+    }
+
+    /// <summary>
+    /// When the last blurred panel closes, the blur ends and the menu buttons come back (unless
+    /// the story map is open).
+    /// </summary>
+    public void StopBlurEffect()
+    {
+        if (blurRequests == 0 || --blurRequests > 0)
+        {
+            return;
+        }
+        RalroRoSingleton<PostEffectManager>.Instance.EndBlur();
+        RalroRoSingleton<MenuCamera>.Instance.ParallaxScript.enabled = true;
+        if (!storyOpen)
+        {
+            MenuGUI.ShowAll();
+        }
+    }
+
+    public void OnCallback(int methodID, float time)
+    {
+        if (methodID == MID_OPEN_SMITH)
+        {
+            OpenSmith();
+        }
+    }
+
+    public void FreeTokens()
+    {
+        OpenSmithToken.Cancel();
+    }
+
+    public void OnDisable()
+    {
+        OpenSmithToken.Cancel();
+    }
+}

@@ -1,0 +1,214 @@
+// Stand-in for the Unity engine (UnityEngine.Time, Application, Debug and their enums): written from the project's callers.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        static float s_TimeScale = 1f;
+        static float s_LevelLoadTime;
+
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static int frameCount { get; private set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+
+        public static float smoothDeltaTime
+        {
+            get { return deltaTime; }
+        }
+
+        public static float timeSinceLevelLoad
+        {
+            get { return time - s_LevelLoadTime; }
+        }
+
+        public static float timeScale
+        {
+            get { return s_TimeScale; }
+            set
+            {
+                if (value < 0f)
+                {
+                    Debug.LogError("Time.timeScale is out of range. The value cannot be less than 0.");
+                    return;
+                }
+                s_TimeScale = value;
+            }
+        }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt;
+            deltaTime = dt * s_TimeScale;
+            unscaledTime += dt;
+            realtimeSinceStartup += dt;
+            time += deltaTime;
+        }
+
+        internal static void LevelLoaded()
+        {
+            s_LevelLoadTime = time;
+        }
+
+        internal static void Reset()
+        {
+            s_TimeScale = 1f;
+            s_LevelLoadTime = 0f;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
+            frameCount = 0;
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
+        Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
+        Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22,
+        Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29,
+        Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
+        Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+    }
+
+    public static class Application
+    {
+        static string s_PersistentDataPath;
+
+        // PERSISTENT_DATA_PATH if set, else PersistentData next to the program; tests may set it. Made on demand.
+        public static string persistentDataPath
+        {
+            get
+            {
+                var path = s_PersistentDataPath;
+                if (string.IsNullOrEmpty(path))
+                    path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                    path = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+            set { s_PersistentDataPath = value; }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static string version { get; set; } = "1.0";
+        public static string identifier { get; set; } = "com.game.player";
+
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        // Reachable unless a test says otherwise.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        // Only asks the host to quit (Player.QuitRequested).
+        public static void Quit()
+        {
+            Player.QuitRequested = true;
+        }
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild
+        {
+            get { return true; }
+        }
+
+        static void Write(string level, string message)
+        {
+            Console.Out.WriteLine(level.Length == 0 ? message : "[" + level + "] " + message);
+        }
+
+        static string Text(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
+
+        public static void Log(object message) { Write("", Text(message)); }
+        public static void Log(object message, Object context) { Write("", Text(message)); }
+        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
+        public static void LogFormat(Object context, string format, params object[] args) { Write("", string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("Warning", Text(message)); }
+        public static void LogWarning(object message, Object context) { Write("Warning", Text(message)); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
+        public static void LogWarningFormat(Object context, string format, params object[] args) { Write("Warning", string.Format(format, args)); }
+        public static void LogError(object message) { Write("Error", Text(message)); }
+        public static void LogError(object message, Object context) { Write("Error", Text(message)); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
+        public static void LogErrorFormat(Object context, string format, params object[] args) { Write("Error", string.Format(format, args)); }
+
+        public static void LogException(Exception exception)
+        {
+            Write("Exception", exception.GetType().FullName + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
+        }
+
+        public static void LogException(Exception exception, Object context)
+        {
+            LogException(exception);
+        }
+
+        public static void Assert(bool condition)
+        {
+            if (!condition)
+                Write("Assert", "Assertion failed");
+        }
+
+        public static void Assert(bool condition, object message)
+        {
+            if (!condition)
+                Write("Assert", Text(message));
+        }
+
+        public static void Assert(bool condition, object message, Object context)
+        {
+            Assert(condition, message);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
+    }
+}

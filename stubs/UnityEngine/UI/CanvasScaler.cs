@@ -1,0 +1,319 @@
+// Stand-in for the Unity engine (UnityEngine.UI.CanvasScaler, GraphicRaycaster, RectMask2D): written from the project's callers.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(Canvas))]
+    [DisallowMultipleComponent]
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode
+        {
+            ConstantPixelSize,
+            ScaleWithScreenSize,
+            ConstantPhysicalSize
+        }
+
+        public enum ScreenMatchMode
+        {
+            MatchWidthOrHeight = 0,
+            Expand = 1,
+            Shrink = 2
+        }
+
+        public enum Unit
+        {
+            Centimeters,
+            Millimeters,
+            Inches,
+            Points,
+            Picas
+        }
+
+        [SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
+        [SerializeField] protected float m_ReferencePixelsPerUnit = 100;
+        [SerializeField] protected float m_ScaleFactor = 1;
+        [SerializeField] protected Vector2 m_ReferenceResolution = new Vector2(800, 600);
+        [SerializeField] protected ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
+        [Range(0, 1)]
+        [SerializeField] protected float m_MatchWidthOrHeight = 0;
+        [SerializeField] protected Unit m_PhysicalUnit = Unit.Points;
+        [SerializeField] protected float m_FallbackScreenDPI = 96;
+        [SerializeField] protected float m_DefaultSpriteDPI = 96;
+        [SerializeField] protected float m_DynamicPixelsPerUnit = 1;
+
+        private Canvas m_Canvas;
+        [System.NonSerialized] private float m_PrevScaleFactor = 1;
+        [System.NonSerialized] private float m_PrevReferencePixelsPerUnit = 100;
+
+        protected CanvasScaler()
+        {
+        }
+
+        public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
+
+        public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } set { m_ReferencePixelsPerUnit = value; } }
+
+        public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = Mathf.Max(0.01f, value); } }
+
+        public Vector2 referenceResolution
+        {
+            get { return m_ReferenceResolution; }
+            set
+            {
+                m_ReferenceResolution = value;
+                const float k_MinimumResolution = 0.00001f;
+                if (m_ReferenceResolution.x > -k_MinimumResolution && m_ReferenceResolution.x < k_MinimumResolution)
+                    m_ReferenceResolution.x = k_MinimumResolution * Mathf.Sign(m_ReferenceResolution.x);
+                if (m_ReferenceResolution.y > -k_MinimumResolution && m_ReferenceResolution.y < k_MinimumResolution)
+                    m_ReferenceResolution.y = k_MinimumResolution * Mathf.Sign(m_ReferenceResolution.y);
+            }
+        }
+
+        public ScreenMatchMode screenMatchMode { get { return m_ScreenMatchMode; } set { m_ScreenMatchMode = value; } }
+
+        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
+
+        public Unit physicalUnit { get { return m_PhysicalUnit; } set { m_PhysicalUnit = value; } }
+
+        public float fallbackScreenDPI { get { return m_FallbackScreenDPI; } set { m_FallbackScreenDPI = value; } }
+
+        public float defaultSpriteDPI { get { return m_DefaultSpriteDPI; } set { m_DefaultSpriteDPI = Mathf.Max(1, value); } }
+
+        public float dynamicPixelsPerUnit { get { return m_DynamicPixelsPerUnit; } set { m_DynamicPixelsPerUnit = value; } }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            m_Canvas = GetComponent<Canvas>();
+            Handle();
+        }
+
+        protected override void OnDisable()
+        {
+            SetScaleFactor(1);
+            SetReferencePixelsPerUnit(100);
+            base.OnDisable();
+        }
+
+        protected virtual void Update()
+        {
+            Handle();
+        }
+
+        protected virtual void Handle()
+        {
+            if (m_Canvas == null)
+                m_Canvas = GetComponent<Canvas>();
+            if (m_Canvas == null || !m_Canvas.isRootCanvas)
+                return;
+
+            if (m_Canvas.renderMode == RenderMode.WorldSpace)
+            {
+                HandleWorldCanvas();
+                return;
+            }
+
+            switch (m_UiScaleMode)
+            {
+                case ScaleMode.ConstantPixelSize: HandleConstantPixelSize(); break;
+                case ScaleMode.ScaleWithScreenSize: HandleScaleWithScreenSize(); break;
+                case ScaleMode.ConstantPhysicalSize: HandleConstantPhysicalSize(); break;
+            }
+        }
+
+        protected virtual void HandleWorldCanvas()
+        {
+            SetScaleFactor(m_DynamicPixelsPerUnit);
+            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
+        }
+
+        protected virtual void HandleConstantPixelSize()
+        {
+            SetScaleFactor(m_ScaleFactor);
+            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
+        }
+
+        // Log-space blend of the width and height ratios (MatchWidthOrHeight), or the smaller /
+        // larger ratio (Expand / Shrink).
+        protected virtual void HandleScaleWithScreenSize()
+        {
+            Vector2 screenSize = new Vector2(Screen.width, Screen.height);
+            float scale = 0;
+            switch (m_ScreenMatchMode)
+            {
+                case ScreenMatchMode.MatchWidthOrHeight:
+                {
+                    float logWidth = Mathf.Log(screenSize.x / m_ReferenceResolution.x, 2);
+                    float logHeight = Mathf.Log(screenSize.y / m_ReferenceResolution.y, 2);
+                    float logWeightedAverage = Mathf.Lerp(logWidth, logHeight, m_MatchWidthOrHeight);
+                    scale = Mathf.Pow(2, logWeightedAverage);
+                    break;
+                }
+                case ScreenMatchMode.Expand:
+                    scale = Mathf.Min(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
+                    break;
+                case ScreenMatchMode.Shrink:
+                    scale = Mathf.Max(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
+                    break;
+            }
+
+            SetScaleFactor(scale);
+            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
+        }
+
+        protected virtual void HandleConstantPhysicalSize()
+        {
+            float currentDpi = Screen.dpi;
+            float dpi = currentDpi == 0 ? m_FallbackScreenDPI : currentDpi;
+            float targetDPI = 1;
+            switch (m_PhysicalUnit)
+            {
+                case Unit.Centimeters: targetDPI = 2.54f; break;
+                case Unit.Millimeters: targetDPI = 25.4f; break;
+                case Unit.Inches: targetDPI = 1; break;
+                case Unit.Points: targetDPI = 72; break;
+                case Unit.Picas: targetDPI = 6; break;
+            }
+
+            SetScaleFactor(dpi / targetDPI);
+            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit * targetDPI / m_DefaultSpriteDPI);
+        }
+
+        protected void SetScaleFactor(float scaleFactor)
+        {
+            if (scaleFactor == m_PrevScaleFactor && m_Canvas != null && m_Canvas.scaleFactor == scaleFactor)
+                return;
+            if (m_Canvas != null)
+                m_Canvas.scaleFactor = scaleFactor;
+            m_PrevScaleFactor = scaleFactor;
+        }
+
+        protected void SetReferencePixelsPerUnit(float referencePixelsPerUnit)
+        {
+            if (referencePixelsPerUnit == m_PrevReferencePixelsPerUnit)
+                return;
+            if (m_Canvas != null)
+                m_Canvas.referencePixelsPerUnit = referencePixelsPerUnit;
+            m_PrevReferencePixelsPerUnit = referencePixelsPerUnit;
+        }
+    }
+
+    // Hits the canvas's raycast-target graphics whose rect holds the pointer, top-most first.
+    [RequireComponent(typeof(Canvas))]
+    public class GraphicRaycaster : BaseRaycaster
+    {
+        public enum BlockingObjects
+        {
+            None = 0,
+            TwoD = 1,
+            ThreeD = 2,
+            All = 3
+        }
+
+        [SerializeField] private bool m_IgnoreReversedGraphics = true;
+        [SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;
+        [SerializeField] protected LayerMask m_BlockingMask = -1;
+
+        private Canvas m_Canvas;
+
+        protected GraphicRaycaster()
+        {
+        }
+
+        public bool ignoreReversedGraphics { get { return m_IgnoreReversedGraphics; } set { m_IgnoreReversedGraphics = value; } }
+
+        public BlockingObjects blockingObjects { get { return m_BlockingObjects; } set { m_BlockingObjects = value; } }
+
+        private Canvas canvas
+        {
+            get { return m_Canvas != null ? m_Canvas : (m_Canvas = GetComponent<Canvas>()); }
+        }
+
+        public override int sortOrderPriority
+        {
+            get { return canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority; }
+        }
+
+        public override Camera eventCamera
+        {
+            get
+            {
+                if (canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay
+                    || (canvas.renderMode == RenderMode.ScreenSpaceCamera && canvas.worldCamera == null))
+                    return null;
+                return canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
+            }
+        }
+
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            if (canvas == null)
+                return;
+            var cam = eventCamera;
+            var graphics = GraphicRegistry.GetGraphicsForCanvas(canvas);
+            var hits = new List<Graphic>();
+            foreach (var graphic in graphics)
+            {
+                if (graphic == null || !graphic.raycastTarget || !graphic.isActiveAndEnabled || graphic.canvasRenderer.cull)
+                    continue;
+                if (!RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, eventData.position, cam))
+                    continue;
+                if (graphic.Raycast(eventData.position, cam))
+                    hits.Add(graphic);
+            }
+            // Later siblings are drawn on top: order by hierarchy position, top-most first.
+            hits.Sort((a, b) => HierarchyOrder(b).CompareTo(HierarchyOrder(a)));
+            for (int i = 0; i < hits.Count; i++)
+            {
+                resultAppendList.Add(new RaycastResult
+                {
+                    gameObject = hits[i].gameObject,
+                    module = this,
+                    distance = 0f,
+                    screenPosition = eventData.position,
+                    index = resultAppendList.Count,
+                    depth = hits.Count - i,
+                    sortingLayer = canvas.sortingLayerID,
+                    sortingOrder = canvas.sortingOrder,
+                    worldPosition = hits[i].transform.position
+                });
+            }
+        }
+
+        static string HierarchyOrder(Graphic g)
+        {
+            var parts = new List<string>();
+            for (var t = g.transform; t != null; t = t.parent)
+                parts.Insert(0, t.GetSiblingIndex().ToString("D6"));
+            return string.Join("/", parts);
+        }
+    }
+
+    public class RectMask2D : UIBehaviour, ICanvasRaycastFilter
+    {
+        RectTransform m_RectTransform;
+
+        public RectTransform rectTransform
+        {
+            get { return m_RectTransform != null ? m_RectTransform : (m_RectTransform = GetComponent<RectTransform>()); }
+        }
+
+        public Rect canvasRect
+        {
+            get { return rectTransform.rect; }
+        }
+
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+        {
+            if (!isActiveAndEnabled)
+                return true;
+            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
+        }
+
+        public virtual void PerformClipping()
+        {
+        }
+    }
+}

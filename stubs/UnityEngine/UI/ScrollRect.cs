@@ -1,0 +1,509 @@
+// Stand-in for the Unity engine (UnityEngine.UI.ScrollRect): written from the project's callers.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    // Moves its content inside the viewport: by drag and scroll events, and by velocity
+    // (inertia) each LateUpdate; normalized positions are worked out from the two rects.
+    [DisallowMultipleComponent]
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ICanvasElement
+    {
+        public enum MovementType
+        {
+            Unrestricted,
+            Elastic,
+            Clamped
+        }
+
+        public enum ScrollbarVisibility
+        {
+            Permanent,
+            AutoHide,
+            AutoHideAndExpandViewport
+        }
+
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
+
+        [SerializeField] private RectTransform m_Content;
+        [SerializeField] private bool m_Horizontal = true;
+        [SerializeField] private bool m_Vertical = true;
+        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
+        [SerializeField] private float m_Elasticity = 0.1f;
+        [SerializeField] private bool m_Inertia = true;
+        [SerializeField] private float m_DecelerationRate = 0.135f;
+        [SerializeField] private float m_ScrollSensitivity = 1.0f;
+        [SerializeField] private RectTransform m_Viewport;
+        [SerializeField] private Scrollbar m_HorizontalScrollbar;
+        [SerializeField] private Scrollbar m_VerticalScrollbar;
+        [SerializeField] private ScrollbarVisibility m_HorizontalScrollbarVisibility;
+        [SerializeField] private ScrollbarVisibility m_VerticalScrollbarVisibility;
+        [SerializeField] private float m_HorizontalScrollbarSpacing;
+        [SerializeField] private float m_VerticalScrollbarSpacing;
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+
+        private Vector2 m_PointerStartLocalCursor = Vector2.zero;
+        protected Vector2 m_ContentStartPosition = Vector2.zero;
+        protected Bounds m_ContentBounds;
+        protected Bounds m_ViewBounds;
+        private Vector2 m_Velocity;
+        private bool m_Dragging;
+        private Vector2 m_PrevPosition = Vector2.zero;
+        private bool m_HasRebuiltLayout;
+        private RectTransform m_ViewRect;
+        private RectTransform m_Rect;
+
+        protected ScrollRect()
+        {
+        }
+
+        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+
+        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
+
+        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+
+        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
+
+        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
+
+        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
+
+        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
+
+        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
+
+        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; m_ViewRect = null; } }
+
+        public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
+
+        public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
+
+        public ScrollbarVisibility horizontalScrollbarVisibility { get { return m_HorizontalScrollbarVisibility; } set { m_HorizontalScrollbarVisibility = value; } }
+
+        public ScrollbarVisibility verticalScrollbarVisibility { get { return m_VerticalScrollbarVisibility; } set { m_VerticalScrollbarVisibility = value; } }
+
+        public float horizontalScrollbarSpacing { get { return m_HorizontalScrollbarSpacing; } set { m_HorizontalScrollbarSpacing = value; } }
+
+        public float verticalScrollbarSpacing { get { return m_VerticalScrollbarSpacing; } set { m_VerticalScrollbarSpacing = value; } }
+
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+        protected RectTransform viewRect
+        {
+            get
+            {
+                if (m_ViewRect == null)
+                    m_ViewRect = m_Viewport;
+                if (m_ViewRect == null)
+                    m_ViewRect = (RectTransform)transform;
+                return m_ViewRect;
+            }
+        }
+
+        private RectTransform rectTransform
+        {
+            get { return m_Rect != null ? m_Rect : (m_Rect = GetComponent<RectTransform>()); }
+        }
+
+        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+
+        public virtual void Rebuild(CanvasUpdate executing)
+        {
+            if (executing == CanvasUpdate.PostLayout)
+            {
+                UpdateBounds();
+                UpdatePrevData();
+                m_HasRebuiltLayout = true;
+            }
+        }
+
+        public virtual void LayoutComplete()
+        {
+        }
+
+        public virtual void GraphicUpdateComplete()
+        {
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (m_HorizontalScrollbar)
+                m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalNormalizedPosition);
+            if (m_VerticalScrollbar)
+                m_VerticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
+        }
+
+        protected override void OnDisable()
+        {
+            if (m_HorizontalScrollbar)
+                m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition);
+            if (m_VerticalScrollbar)
+                m_VerticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
+            m_HasRebuiltLayout = false;
+            m_Velocity = Vector2.zero;
+            m_Dragging = false;
+            base.OnDisable();
+        }
+
+        public override bool IsActive()
+        {
+            return base.IsActive() && m_Content != null;
+        }
+
+        private void EnsureLayoutHasRebuilt()
+        {
+            if (!m_HasRebuiltLayout)
+            {
+                UpdateBounds();
+                UpdatePrevData();
+                m_HasRebuiltLayout = true;
+            }
+        }
+
+        public virtual void StopMovement()
+        {
+            m_Velocity = Vector2.zero;
+        }
+
+        public virtual void OnScroll(PointerEventData data)
+        {
+            if (!IsActive())
+                return;
+
+            EnsureLayoutHasRebuilt();
+            UpdateBounds();
+
+            Vector2 delta = data.scrollDelta;
+            delta.y *= -1;
+            if (vertical && !horizontal)
+            {
+                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
+                    delta.y = delta.x;
+                delta.x = 0;
+            }
+            if (horizontal && !vertical)
+            {
+                if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
+                    delta.x = delta.y;
+                delta.y = 0;
+            }
+
+            Vector2 position = m_Content.anchoredPosition;
+            position += delta * m_ScrollSensitivity;
+            if (m_MovementType == MovementType.Clamped)
+                position += CalculateOffset(position - m_Content.anchoredPosition);
+
+            SetContentAnchoredPosition(position);
+            UpdateBounds();
+        }
+
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left)
+                return;
+            m_Velocity = Vector2.zero;
+        }
+
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
+                return;
+
+            UpdateBounds();
+
+            m_PointerStartLocalCursor = Vector2.zero;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
+            m_ContentStartPosition = m_Content.anchoredPosition;
+            m_Dragging = true;
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left)
+                return;
+            m_Dragging = false;
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
+                return;
+
+            Vector2 localCursor;
+            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out localCursor))
+                return;
+
+            UpdateBounds();
+
+            var pointerDelta = localCursor - m_PointerStartLocalCursor;
+            Vector2 position = m_ContentStartPosition + pointerDelta;
+
+            Vector2 offset = CalculateOffset(position - m_Content.anchoredPosition);
+            position += offset;
+            if (m_MovementType == MovementType.Elastic)
+            {
+                if (offset.x != 0)
+                    position.x = position.x - RubberDelta(offset.x, m_ViewBounds.size.x);
+                if (offset.y != 0)
+                    position.y = position.y - RubberDelta(offset.y, m_ViewBounds.size.y);
+            }
+
+            SetContentAnchoredPosition(position);
+        }
+
+        protected virtual void SetContentAnchoredPosition(Vector2 position)
+        {
+            if (!m_Horizontal)
+                position.x = m_Content.anchoredPosition.x;
+            if (!m_Vertical)
+                position.y = m_Content.anchoredPosition.y;
+
+            if (position != m_Content.anchoredPosition)
+            {
+                m_Content.anchoredPosition = position;
+                UpdateBounds();
+            }
+        }
+
+        // Applies elasticity, inertia and velocity while not dragged, then reports a moved content.
+        protected virtual void LateUpdate()
+        {
+            if (!m_Content)
+                return;
+
+            EnsureLayoutHasRebuilt();
+            UpdateBounds();
+            float deltaTime = Time.unscaledDeltaTime;
+            Vector2 offset = CalculateOffset(Vector2.zero);
+            if (!m_Dragging && (offset != Vector2.zero || m_Velocity != Vector2.zero))
+            {
+                Vector2 position = m_Content.anchoredPosition;
+                for (int axis = 0; axis < 2; axis++)
+                {
+                    if (m_MovementType == MovementType.Elastic && offset[axis] != 0)
+                    {
+                        float speed = m_Velocity[axis];
+                        float smoothTime = m_Elasticity;
+                        position[axis] = Mathf.SmoothDamp(m_Content.anchoredPosition[axis], m_Content.anchoredPosition[axis] + offset[axis], ref speed, smoothTime, Mathf.Infinity, deltaTime);
+                        if (Mathf.Abs(speed) < 1)
+                            speed = 0;
+                        m_Velocity[axis] = speed;
+                    }
+                    else if (m_Inertia)
+                    {
+                        m_Velocity[axis] *= Mathf.Pow(m_DecelerationRate, deltaTime);
+                        if (Mathf.Abs(m_Velocity[axis]) < 1)
+                            m_Velocity[axis] = 0;
+                        position[axis] += m_Velocity[axis] * deltaTime;
+                    }
+                    else
+                    {
+                        m_Velocity[axis] = 0;
+                    }
+                }
+
+                if (m_MovementType == MovementType.Clamped)
+                {
+                    offset = CalculateOffset(position - m_Content.anchoredPosition);
+                    position += offset;
+                }
+
+                SetContentAnchoredPosition(position);
+            }
+
+            if (m_Dragging && m_Inertia && deltaTime > 0f)
+            {
+                Vector3 newVelocity = (m_Content.anchoredPosition - m_PrevPosition) / deltaTime;
+                m_Velocity = Vector3.Lerp(m_Velocity, newVelocity, deltaTime * 10);
+            }
+
+            if (m_ViewBounds != m_PrevViewBounds || m_ContentBounds != m_PrevContentBounds || m_Content.anchoredPosition != m_PrevPosition)
+            {
+                UpdateScrollbars(offset);
+                m_OnValueChanged.Invoke(normalizedPosition);
+                UpdatePrevData();
+            }
+        }
+
+        private Bounds m_PrevContentBounds;
+        private Bounds m_PrevViewBounds;
+
+        protected void UpdatePrevData()
+        {
+            m_PrevPosition = m_Content == null ? Vector2.zero : m_Content.anchoredPosition;
+            m_PrevViewBounds = m_ViewBounds;
+            m_PrevContentBounds = m_ContentBounds;
+        }
+
+        private void UpdateScrollbars(Vector2 offset)
+        {
+            if (m_HorizontalScrollbar)
+            {
+                m_HorizontalScrollbar.size = m_ContentBounds.size.x > 0 ? Mathf.Clamp01((m_ViewBounds.size.x - Mathf.Abs(offset.x)) / m_ContentBounds.size.x) : 1;
+                m_HorizontalScrollbar.value = horizontalNormalizedPosition;
+            }
+            if (m_VerticalScrollbar)
+            {
+                m_VerticalScrollbar.size = m_ContentBounds.size.y > 0 ? Mathf.Clamp01((m_ViewBounds.size.y - Mathf.Abs(offset.y)) / m_ContentBounds.size.y) : 1;
+                m_VerticalScrollbar.value = verticalNormalizedPosition;
+            }
+        }
+
+        public Vector2 normalizedPosition
+        {
+            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+            set
+            {
+                SetNormalizedPosition(value.x, 0);
+                SetNormalizedPosition(value.y, 1);
+            }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get
+            {
+                UpdateBounds();
+                if (m_ContentBounds.size.x <= m_ViewBounds.size.x)
+                    return (m_ViewBounds.min.x > m_ContentBounds.min.x) ? 1 : 0;
+                return (m_ViewBounds.min.x - m_ContentBounds.min.x) / (m_ContentBounds.size.x - m_ViewBounds.size.x);
+            }
+            set { SetNormalizedPosition(value, 0); }
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get
+            {
+                UpdateBounds();
+                if (m_ContentBounds.size.y <= m_ViewBounds.size.y)
+                    return (m_ViewBounds.min.y > m_ContentBounds.min.y) ? 1 : 0;
+                return (m_ViewBounds.min.y - m_ContentBounds.min.y) / (m_ContentBounds.size.y - m_ViewBounds.size.y);
+            }
+            set { SetNormalizedPosition(value, 1); }
+        }
+
+        private void SetHorizontalNormalizedPosition(float value) { SetNormalizedPosition(value, 0); }
+
+        private void SetVerticalNormalizedPosition(float value) { SetNormalizedPosition(value, 1); }
+
+        protected virtual void SetNormalizedPosition(float value, int axis)
+        {
+            EnsureLayoutHasRebuilt();
+            UpdateBounds();
+            float hiddenLength = m_ContentBounds.size[axis] - m_ViewBounds.size[axis];
+            float contentBoundsMinPosition = m_ViewBounds.min[axis] - value * hiddenLength;
+            float newLocalPosition = m_Content.localPosition[axis] + contentBoundsMinPosition - m_ContentBounds.min[axis];
+
+            Vector3 localPosition = m_Content.localPosition;
+            if (Mathf.Abs(localPosition[axis] - newLocalPosition) > 0.01f)
+            {
+                localPosition[axis] = newLocalPosition;
+                m_Content.localPosition = localPosition;
+                m_Velocity[axis] = 0;
+                UpdateBounds();
+            }
+        }
+
+        private static float RubberDelta(float overStretching, float viewSize)
+        {
+            return (1 - (1 / ((Mathf.Abs(overStretching) * 0.55f / viewSize) + 1))) * viewSize * Mathf.Sign(overStretching);
+        }
+
+        // View and content rects in the view's local space.
+        protected void UpdateBounds()
+        {
+            m_ViewBounds = new Bounds(viewRect.rect.center, viewRect.rect.size);
+            m_ContentBounds = GetBounds();
+
+            if (m_Content == null)
+                return;
+
+            Vector3 contentSize = m_ContentBounds.size;
+            Vector3 contentPos = m_ContentBounds.center;
+            Vector2 contentPivot = m_Content.pivot;
+            Vector3 excess = m_ViewBounds.size - contentSize;
+            if (excess.x > 0)
+            {
+                contentPos.x -= excess.x * (contentPivot.x - 0.5f);
+                contentSize.x = m_ViewBounds.size.x;
+            }
+            if (excess.y > 0)
+            {
+                contentPos.y -= excess.y * (contentPivot.y - 0.5f);
+                contentSize.y = m_ViewBounds.size.y;
+            }
+            m_ContentBounds.size = contentSize;
+            m_ContentBounds.center = contentPos;
+        }
+
+        private readonly Vector3[] m_Corners = new Vector3[4];
+
+        private Bounds GetBounds()
+        {
+            if (m_Content == null)
+                return new Bounds();
+            m_Content.GetWorldCorners(m_Corners);
+            var vMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            var vMax = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+            for (int j = 0; j < 4; j++)
+            {
+                Vector3 v = viewRect.InverseTransformPoint(m_Corners[j]);
+                vMin = Vector3.Min(v, vMin);
+                vMax = Vector3.Max(v, vMax);
+            }
+            var bounds = new Bounds(vMin, Vector3.zero);
+            bounds.Encapsulate(vMax);
+            return bounds;
+        }
+
+        private Vector2 CalculateOffset(Vector2 delta)
+        {
+            Vector2 offset = Vector2.zero;
+            if (m_MovementType == MovementType.Unrestricted)
+                return offset;
+
+            Vector2 min = m_ContentBounds.min;
+            Vector2 max = m_ContentBounds.max;
+
+            if (m_Horizontal)
+            {
+                min.x += delta.x;
+                max.x += delta.x;
+                if (min.x > m_ViewBounds.min.x)
+                    offset.x = m_ViewBounds.min.x - min.x;
+                else if (max.x < m_ViewBounds.max.x)
+                    offset.x = m_ViewBounds.max.x - max.x;
+            }
+
+            if (m_Vertical)
+            {
+                min.y += delta.y;
+                max.y += delta.y;
+                if (max.y < m_ViewBounds.max.y)
+                    offset.y = m_ViewBounds.max.y - max.y;
+                else if (min.y > m_ViewBounds.min.y)
+                    offset.y = m_ViewBounds.min.y - min.y;
+            }
+
+            return offset;
+        }
+
+        Transform ICanvasElement.transform
+        {
+            get { return transform; }
+        }
+
+        bool ICanvasElement.IsDestroyed()
+        {
+            return IsDestroyed();
+        }
+    }
+}

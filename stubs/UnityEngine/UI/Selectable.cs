@@ -1,0 +1,570 @@
+// Stand-in for the Unity engine (UnityEngine.UI.Selectable, Navigation, Button, Slider, Scrollbar): written from the project's callers.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct Navigation : IEquatable<Navigation>
+    {
+        [Flags]
+        public enum Mode
+        {
+            None = 0,
+            Horizontal = 1,
+            Vertical = 2,
+            Automatic = 3,
+            Explicit = 4
+        }
+
+        [SerializeField] private Mode m_Mode;
+        [SerializeField] private Selectable m_SelectOnUp;
+        [SerializeField] private Selectable m_SelectOnDown;
+        [SerializeField] private Selectable m_SelectOnLeft;
+        [SerializeField] private Selectable m_SelectOnRight;
+
+        public Mode mode { get { return m_Mode; } set { m_Mode = value; } }
+
+        public Selectable selectOnUp { get { return m_SelectOnUp; } set { m_SelectOnUp = value; } }
+
+        public Selectable selectOnDown { get { return m_SelectOnDown; } set { m_SelectOnDown = value; } }
+
+        public Selectable selectOnLeft { get { return m_SelectOnLeft; } set { m_SelectOnLeft = value; } }
+
+        public Selectable selectOnRight { get { return m_SelectOnRight; } set { m_SelectOnRight = value; } }
+
+        public static Navigation defaultNavigation
+        {
+            get { return new Navigation { m_Mode = Mode.Automatic }; }
+        }
+
+        public bool Equals(Navigation other)
+        {
+            return mode == other.mode && selectOnUp == other.selectOnUp && selectOnDown == other.selectOnDown
+                && selectOnLeft == other.selectOnLeft && selectOnRight == other.selectOnRight;
+        }
+    }
+
+    // Nothing is drawn, so transitions only record the state.
+    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        public enum Transition
+        {
+            None,
+            ColorTint,
+            SpriteSwap,
+            Animation
+        }
+
+        protected enum SelectionState
+        {
+            Normal,
+            Highlighted,
+            Pressed,
+            Disabled
+        }
+
+        static readonly List<Selectable> s_List = new List<Selectable>();
+
+        public static List<Selectable> allSelectables
+        {
+            get { return s_List; }
+        }
+
+        [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+        [SerializeField] private Transition m_Transition = Transition.ColorTint;
+        [SerializeField] private Graphic m_TargetGraphic;
+        [SerializeField] private bool m_Interactable = true;
+
+        private bool m_GroupsAllowInteraction = true;
+        private SelectionState m_CurrentSelectionState;
+        private readonly List<CanvasGroup> m_CanvasGroupCache = new List<CanvasGroup>();
+
+        protected Selectable()
+        {
+        }
+
+        public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
+
+        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
+
+        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+
+        public Image image
+        {
+            get { return m_TargetGraphic as Image; }
+            set { m_TargetGraphic = value; }
+        }
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set
+            {
+                if (m_Interactable == value)
+                    return;
+                m_Interactable = value;
+                if (!m_Interactable && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
+                    EventSystem.current.SetSelectedGameObject(null);
+                OnSetProperty();
+            }
+        }
+
+        private bool isPointerInside { get; set; }
+
+        private bool isPointerDown { get; set; }
+
+        private bool hasSelection { get; set; }
+
+        protected SelectionState currentSelectionState
+        {
+            get { return m_CurrentSelectionState; }
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            if (m_TargetGraphic == null)
+                m_TargetGraphic = GetComponent<Graphic>();
+        }
+
+        protected override void OnCanvasGroupChanged()
+        {
+            // The parent groups allow interaction unless one up to the first ignoreParentGroups says no.
+            var groupAllowInteraction = true;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                t.GetComponents(m_CanvasGroupCache);
+                bool shouldBreak = false;
+                for (var i = 0; i < m_CanvasGroupCache.Count; i++)
+                {
+                    if (!m_CanvasGroupCache[i].enabled)
+                        continue;
+                    if (!m_CanvasGroupCache[i].interactable)
+                    {
+                        groupAllowInteraction = false;
+                        shouldBreak = true;
+                    }
+                    if (m_CanvasGroupCache[i].ignoreParentGroups)
+                        shouldBreak = true;
+                }
+                if (shouldBreak)
+                    break;
+            }
+
+            if (groupAllowInteraction != m_GroupsAllowInteraction)
+            {
+                m_GroupsAllowInteraction = groupAllowInteraction;
+                OnSetProperty();
+            }
+        }
+
+        public virtual bool IsInteractable()
+        {
+            return m_GroupsAllowInteraction && m_Interactable;
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!s_List.Contains(this))
+                s_List.Add(this);
+            OnCanvasGroupChanged();
+            var state = SelectionState.Normal;
+            if (hasSelection)
+                state = SelectionState.Highlighted;
+            m_CurrentSelectionState = state;
+            InternalEvaluateAndTransitionToSelectionState(true);
+        }
+
+        protected override void OnDisable()
+        {
+            s_List.Remove(this);
+            InstantClearState();
+            base.OnDisable();
+        }
+
+        private void OnSetProperty()
+        {
+            InternalEvaluateAndTransitionToSelectionState(false);
+        }
+
+        protected virtual void InstantClearState()
+        {
+            isPointerInside = false;
+            isPointerDown = false;
+            hasSelection = false;
+            m_CurrentSelectionState = SelectionState.Normal;
+        }
+
+        protected virtual void DoStateTransition(SelectionState state, bool instant)
+        {
+        }
+
+        protected bool IsHighlighted(BaseEventData eventData)
+        {
+            if (!IsActive())
+                return false;
+            if (IsPressed())
+                return false;
+            bool selected = hasSelection;
+            var pointerData = eventData as PointerEventData;
+            if (pointerData != null)
+            {
+                selected |= (isPointerDown && !isPointerInside && pointerData.pointerPress == gameObject)
+                    || (!isPointerDown && isPointerInside && pointerData.pointerPress == gameObject)
+                    || (!isPointerDown && isPointerInside && pointerData.pointerPress == null);
+            }
+            else
+            {
+                selected |= isPointerInside;
+            }
+            return selected;
+        }
+
+        protected bool IsPressed()
+        {
+            if (!IsActive())
+                return false;
+            return isPointerInside && isPointerDown;
+        }
+
+        protected void UpdateSelectionState(BaseEventData eventData)
+        {
+            if (IsPressed())
+            {
+                m_CurrentSelectionState = SelectionState.Pressed;
+                return;
+            }
+            if (IsHighlighted(eventData))
+            {
+                m_CurrentSelectionState = SelectionState.Highlighted;
+                return;
+            }
+            m_CurrentSelectionState = SelectionState.Normal;
+        }
+
+        private void EvaluateAndTransitionToSelectionState(BaseEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable())
+                return;
+            UpdateSelectionState(eventData);
+            InternalEvaluateAndTransitionToSelectionState(false);
+        }
+
+        private void InternalEvaluateAndTransitionToSelectionState(bool instant)
+        {
+            var transitionState = m_CurrentSelectionState;
+            if (IsActive() && !IsInteractable())
+                transitionState = SelectionState.Disabled;
+            DoStateTransition(transitionState, instant);
+        }
+
+        public virtual Selectable FindSelectableOnLeft()
+        {
+            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null;
+        }
+
+        public virtual Selectable FindSelectableOnRight()
+        {
+            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null;
+        }
+
+        public virtual Selectable FindSelectableOnUp()
+        {
+            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null;
+        }
+
+        public virtual Selectable FindSelectableOnDown()
+        {
+            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null;
+        }
+
+        void Navigate(AxisEventData eventData, Selectable sel)
+        {
+            if (sel != null && sel.IsActive())
+                eventData.selectedObject = sel.gameObject;
+        }
+
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            switch (eventData.moveDir)
+            {
+                case MoveDirection.Right: Navigate(eventData, FindSelectableOnRight()); break;
+                case MoveDirection.Up: Navigate(eventData, FindSelectableOnUp()); break;
+                case MoveDirection.Left: Navigate(eventData, FindSelectableOnLeft()); break;
+                case MoveDirection.Down: Navigate(eventData, FindSelectableOnDown()); break;
+            }
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left)
+                return;
+            // Selection follows the press when the control can be navigated to.
+            if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current != null)
+                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+            isPointerDown = true;
+            EvaluateAndTransitionToSelectionState(eventData);
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left)
+                return;
+            isPointerDown = false;
+            EvaluateAndTransitionToSelectionState(eventData);
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData)
+        {
+            isPointerInside = true;
+            EvaluateAndTransitionToSelectionState(eventData);
+        }
+
+        public virtual void OnPointerExit(PointerEventData eventData)
+        {
+            isPointerInside = false;
+            EvaluateAndTransitionToSelectionState(eventData);
+        }
+
+        public virtual void OnSelect(BaseEventData eventData)
+        {
+            hasSelection = true;
+            EvaluateAndTransitionToSelectionState(eventData);
+        }
+
+        public virtual void OnDeselect(BaseEventData eventData)
+        {
+            hasSelection = false;
+            EvaluateAndTransitionToSelectionState(eventData);
+        }
+
+        public virtual void Select()
+        {
+            if (EventSystem.current == null || EventSystem.current.alreadySelecting)
+                return;
+            EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        protected Button()
+        {
+        }
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        private void Press()
+        {
+            if (!IsActive() || !IsInteractable())
+                return;
+            m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left)
+                return;
+            Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            Press();
+            if (!IsActive() || !IsInteractable())
+                return;
+            DoStateTransition(SelectionState.Pressed, false);
+        }
+    }
+
+    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction
+        {
+            LeftToRight,
+            RightToLeft,
+            BottomToTop,
+            TopToBottom
+        }
+
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private RectTransform m_FillRect;
+        [SerializeField] private RectTransform m_HandleRect;
+        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
+        [SerializeField] private float m_MinValue = 0;
+        [SerializeField] private float m_MaxValue = 1;
+        [SerializeField] private bool m_WholeNumbers = false;
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        protected Slider()
+        {
+        }
+
+        public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
+
+        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
+
+        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
+
+        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
+
+        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
+
+        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
+
+        public virtual float value
+        {
+            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            set { Set(value); }
+        }
+
+        public float normalizedValue
+        {
+            get
+            {
+                if (Mathf.Approximately(minValue, maxValue))
+                    return 0;
+                return Mathf.InverseLerp(minValue, maxValue, value);
+            }
+            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
+        }
+
+        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+        public virtual void SetValueWithoutNotify(float input)
+        {
+            Set(input, false);
+        }
+
+        float ClampValue(float input)
+        {
+            float newValue = Mathf.Clamp(input, minValue, maxValue);
+            if (wholeNumbers)
+                newValue = Mathf.Round(newValue);
+            return newValue;
+        }
+
+        protected virtual void Set(float input, bool sendCallback = true)
+        {
+            float newValue = ClampValue(input);
+            if (m_Value == newValue)
+                return;
+            m_Value = newValue;
+            if (sendCallback)
+                m_OnValueChanged.Invoke(newValue);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
+        {
+            eventData.useDragThreshold = false;
+        }
+    }
+
+    public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction
+        {
+            LeftToRight,
+            RightToLeft,
+            BottomToTop,
+            TopToBottom
+        }
+
+        [Serializable]
+        public class ScrollEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private RectTransform m_HandleRect;
+        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
+        [Range(0f, 1f)]
+        [SerializeField] private float m_Value;
+        [Range(0f, 1f)]
+        [SerializeField] private float m_Size = 0.2f;
+        [Range(0, 11)]
+        [SerializeField] private int m_NumberOfSteps = 0;
+        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
+
+        protected Scrollbar()
+        {
+        }
+
+        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
+
+        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
+
+        public float value
+        {
+            get
+            {
+                float val = m_Value;
+                if (m_NumberOfSteps > 1)
+                    val = Mathf.Round(val * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
+                return val;
+            }
+            set { Set(value); }
+        }
+
+        public float size
+        {
+            get { return m_Size; }
+            set { m_Size = Mathf.Clamp01(value); }
+        }
+
+        public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; Set(m_Value); } }
+
+        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+        public virtual void SetValueWithoutNotify(float input)
+        {
+            Set(input, false);
+        }
+
+        void Set(float input, bool sendCallback = true)
+        {
+            float currentValue = m_Value;
+            m_Value = Mathf.Clamp01(input);
+            if (currentValue == value)
+                return;
+            if (sendCallback)
+                m_OnValueChanged.Invoke(value);
+        }
+
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
+        {
+            eventData.useDragThreshold = false;
+        }
+    }
+}

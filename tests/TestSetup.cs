@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using CallbackManagement;
+using PoolManagement;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    static class World
+    {
+        // One data folder for the run: StorageManager keeps each type's file path once made, as a
+        // process with one persistentDataPath would.
+        public static readonly string Data = Folder("data");
+        public static readonly string Resources = Folder("resources");
+
+        static string Folder(string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "t1-tests-" + Environment.ProcessId, name);
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// A clean engine, empty data and Resources folders, and the framework started as the
+        /// program starts it.
+        /// </summary>
+        public static void Fresh()
+        {
+            Player.Reset();
+            // CallbackManager makes its object once per process; the engine reset destroyed it,
+            // so its static scheduler starts over as in a new process.
+            typeof(CallbackManager).GetField("HasInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            typeof(CallbackManager).GetField("BaseWorker", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new CallbackManager.Worker());
+            StorageManager.ClearAll();
+            ObjectPool.ClearCache();
+            foreach (string dir in new[] { Data, Resources })
+            {
+                foreach (string file in Directory.GetFiles(dir))
+                {
+                    File.Delete(file);
+                }
+            }
+            Application.persistentDataPath = Data;
+            UnityEngine.Resources.Roots.Clear();
+            UnityEngine.Resources.Roots.Add(Resources);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Time.timeScale = 1f;
+            Assembly game = typeof(GameManager).Assembly;
+            Player.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.BeforeSceneLoad);
+            Player.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
+        }
+
+        /// <summary>
+        /// Runs frames (with a short real-time sleep, for work on other threads) until the
+        /// condition holds; false after the real-time bound.
+        /// </summary>
+        public static bool FrameUntil(Func<bool> condition, double seconds = 10)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds)
+                {
+                    return false;
+                }
+                Player.Frame();
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+    }
+}
