@@ -51,6 +51,7 @@ namespace Tests
             UnityEngine.Resources.Roots.Clear();
             UnityEngine.Resources.Roots.Add(Resources);
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            GameManager.Resume();
             Time.timeScale = 1f;
             Assembly game = typeof(GameManager).Assembly;
             Player.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.BeforeSceneLoad);

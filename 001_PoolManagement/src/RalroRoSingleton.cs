@@ -173,7 +173,9 @@ public class RalroRoSingleton<T> : RalroRoSingletonBehaviour, ISingleton where T
     public virtual void OnDestroy()
     {
         // After destruction, the next Instance access searches the scene again or creates a new
-        // object.
+        // object. A destroyed duplicate leaves the kept instance alone.
+        if (instance != this)
+            return;
         instance = null;
         Disposed = true;
     }

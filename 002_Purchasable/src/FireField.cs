@@ -1,3 +1,4 @@
+using System.Linq;
 using CallbackManagement;
 using UnityEngine;
 

@@ -33,11 +33,15 @@ public class IAPStoreProxy : IStoreListener
             {
                 s_Initializing = true;
                 var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-                foreach (Item item in ItemSettings.Instance.Items)
+                ItemSettings settings = ItemSettings.Instance;
+                if (settings != null)
                 {
-                    if (item.PriceType == CurrencyType.RealMoney)
+                    foreach (Item item in settings.Items)
                     {
-                        builder.AddProduct(item.ID, ProductType.Consumable);
+                        if (item.PriceType == CurrencyType.RealMoney)
+                        {
+                            builder.AddProduct(item.ID, ProductType.Consumable);
+                        }
                     }
                 }
                 UnityPurchasing.Initialize(s_Listener, builder);

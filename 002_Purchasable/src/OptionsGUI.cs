@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CallbackManagement;
 using RalroRo.Attributes;
 using UnityEngine;

@@ -237,7 +237,7 @@ public class TestClass
 		// Always the same value, so a dictionary keyed by it can hold one entry at most. CreateNew
 		// passes a count of 1 for DictionaryEnumEnum because a second Add would throw on the
 		// repeated key.
-		return WireType.String;
+		return WireType.Length;
 	}
 	
 	public static TestClassInner RandomInheritance()

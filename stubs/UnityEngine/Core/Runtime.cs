@@ -138,6 +138,12 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        // There is no browser or store to open: the request is logged.
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL: " + url);
+        }
+
         // Only asks the host to quit (Player.QuitRequested).
         public static void Quit()
         {

@@ -15,6 +15,11 @@ namespace UnityEngine
         // World-space axis-aligned box around the shape.
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            return bounds.ClosestPoint(position);
+        }
+
         // Ray against the shape: a ray that starts inside does not hit, as in Unity.
         internal virtual bool IntersectRay(Ray ray, out float distance, out Vector3 normal)
         {

@@ -53,6 +53,17 @@ namespace UnityEngine
             }
         }
 
+        // An impulse away from the point that falls off linearly to zero at the radius.
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            Vector3 offset = position - explosionPosition;
+            float distance = offset.magnitude;
+            if (explosionRadius > 0f && distance > explosionRadius)
+                return;
+            float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+            AddForce((distance > 0f ? offset / distance : Vector3.up) * explosionForce * falloff, ForceMode.Impulse);
+        }
+
         public void MovePosition(Vector3 position)
         {
             transform.position = position;
