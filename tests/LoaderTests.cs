@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace Tests
@@ -10,7 +11,6 @@ namespace Tests
         [Fact]
         public void Settings_asset_in_resources_is_read()
         {
-            World.Fresh();
             var written = new WebSocketProxySettings
             {
                 IsEnabled = true,
@@ -21,7 +21,12 @@ namespace Tests
                     new WebSocketEntry { URL = "ws://b", Port = "2" }
                 }
             };
-            File.WriteAllBytes(Path.Combine(World.Resources, "WebSocketProxySettings.bytes"), ProtobufSerializer.Instance.SerializeObject(written));
+            World.Fresh(() =>
+            {
+                File.WriteAllBytes(Path.Combine(World.Resources, "WebSocketProxySettings.bytes"), ProtobufSerializer.Instance.SerializeObject(written));
+                // Read once per process: start this type over as a new process would.
+                typeof(Loader<WebSocketProxySettings>).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            });
 
             WebSocketProxySettings settings = WebSocketProxySettings.Instance;
             Assert.True(settings.IsEnabled);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -16,7 +15,7 @@ namespace Tests
             Assert.NotNull(created.GetComponent<EventSystem>());
             Assert.Same(created, SharedEventSystem.Instance);
 
-            SceneManager.LoadScene("Level1");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Level1");
             Player.Frame();
             Assert.True(created != null);
             Assert.Same(created, SharedEventSystem.Instance);

@@ -28,10 +28,10 @@ namespace Tests
         }
 
         /// <summary>
-        /// A clean engine, empty data and Resources folders, and the framework started as the
-        /// program starts it.
+        /// A clean engine, empty data and Resources folders (then filled by <paramref name="seed"/>),
+        /// and the game started as the program starts it.
         /// </summary>
-        public static void Fresh()
+        public static void Fresh(Action seed = null)
         {
             Player.Reset();
             // CallbackManager makes its object once per process; the engine reset destroyed it,
@@ -50,6 +50,7 @@ namespace Tests
             Application.persistentDataPath = Data;
             UnityEngine.Resources.Roots.Clear();
             UnityEngine.Resources.Roots.Add(Resources);
+            seed?.Invoke();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             GameManager.Resume();
             Time.timeScale = 1f;
