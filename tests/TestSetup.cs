@@ -29,17 +29,11 @@ namespace Tests
 
         /// <summary>
         /// A clean engine, empty data and Resources folders (then filled by <paramref name="seed"/>),
-        /// and the game started as the program starts it.
+        /// and the game started as the program starts it (unless <paramref name="start"/> is false).
         /// </summary>
-        public static void Fresh(Action seed = null)
+        public static void Fresh(Action seed = null, bool start = true)
         {
-            Player.Reset();
-            // CallbackManager makes its object once per process; the engine reset destroyed it,
-            // so its static scheduler starts over as in a new process.
-            typeof(CallbackManager).GetField("HasInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-            typeof(CallbackManager).GetField("BaseWorker", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new CallbackManager.Worker());
-            StorageManager.ClearAll();
-            ObjectPool.ClearCache();
+            NewProcess();
             foreach (string dir in new[] { Data, Resources })
             {
                 foreach (string file in Directory.GetFiles(dir))
@@ -50,13 +44,36 @@ namespace Tests
             Application.persistentDataPath = Data;
             UnityEngine.Resources.Roots.Clear();
             UnityEngine.Resources.Roots.Add(Resources);
+            // Then the game's shipped data, as the program reads it.
+            UnityEngine.Resources.Roots.Add(Path.Combine(AppContext.BaseDirectory, "Resources"));
             seed?.Invoke();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             GameManager.Resume();
             Time.timeScale = 1f;
+            if (!start)
+            {
+                return;
+            }
             Assembly game = typeof(GameManager).Assembly;
             Player.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.BeforeSceneLoad);
             Player.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
+        }
+
+        /// <summary>
+        /// A clean engine and the framework's statics as a new process has them; the data and
+        /// Resources folders are kept.
+        /// </summary>
+        public static void NewProcess()
+        {
+            Player.Reset();
+            // CallbackManager makes its object once per process; the engine reset destroyed it,
+            // so its static scheduler starts over as in a new process.
+            typeof(CallbackManager).GetField("HasInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            typeof(CallbackManager).GetField("BaseWorker", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new CallbackManager.Worker());
+            StorageManager.ClearAll();
+            ObjectPool.ClearCache();
+            // The save's cached instance, as a new process would not have it.
+            typeof(TinyData).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
         /// <summary>

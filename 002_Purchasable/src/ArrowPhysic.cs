@@ -152,11 +152,10 @@ public class ArrowPhysic
 		// Stops at the first sample whose box meets the enemy circle.
 		for (int i = 0; i <= Precision && !flag; i++)
 		{
-			// Points[i] is the sample one step earlier, because Points is offset by the padding
-			// slot.
 			Vector3 vector2 = TargetPositions[i];
 			// Cheap x-distance rejection, 1.2 units, before the rotated-box and circle tests run.
-			if (!(Mathf.Abs(vector2.x - Points[i].x) > 1.2f))
+			// Sample i is Points[i + 1], because Points is offset by the padding slot.
+			if (!(Mathf.Abs(vector2.x - Points[i + 1].x) > 1.2f))
 			{
 				// The enemy radius is shrunk to 90% for both tests.
 				bool flag2 = PhysicsExtension.RectCircleIntersection(Center[i], AABBMin[i], AABBMin2[i], AABBMax[i], AABBMax2[i], vector2 + vector, num * 0.9f);

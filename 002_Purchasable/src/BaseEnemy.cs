@@ -91,7 +91,7 @@ public class BaseEnemy : BaseBehaviour, ICallbackReceiver, IDespawn, IHit
     private void EffectCheck()
     {
         this.previousCount  =  this.currentCount;
-        this.PreviousEffects = this.CurrentEffects;
+        this.CurrentEffects.CopyTo(this.PreviousEffects, 0);
         this.previousStatus =  this.currentStatus;
         this.currentStatus  =  BaseEnemy.StatusEffect.Normal;
 

@@ -461,7 +461,7 @@ public class ArrowSpawner : BaseSingleton<ArrowSpawner>, CallbackManagement.ICal
 					for (int k = 0; k <= 100; k++)
 					{
 						Vector3 targetPosition = ArrowPhysic.TargetPositions[k];
-						if (!(Mathf.Abs(targetPosition.x - arrow.Physic.Points[k].x) > 1.2f))
+						if (!(Mathf.Abs(targetPosition.x - arrow.Physic.Points[k + 1].x) > 1.2f))
 						{
 							bool intersects = PhysicsExtension.AABBCircleIntersection(arrow.Physic.AABBMin[k], arrow.Physic.AABBMax[k], targetPosition + headOffset, radius);
 							hitsHead = hitsHead || intersects || BaseSingleton<GameControl>.Instance.AlwaysShowHeadshots;

@@ -68,8 +68,7 @@ public class BowInfo : Item
 	{
 		get
 		{
-			// Strictly greater, so gold equal to the price does not count as enough.
-			return TinyData.Instance.Gold > Price;
+			return TinyData.Instance.Gold >= Price;
 		}
 	}
 

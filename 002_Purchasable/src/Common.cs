@@ -82,9 +82,9 @@ public static class CommonButtonActions
 
     public static void AdvanceLevel()
     {
-        // Level is capped at 72. Setting uses integer division: 23 gives 0, 24 gives 1, 72 gives
-        // 3.
-        if (TinyData.Instance.SelectedLevel < 72)
+        // Level is capped at 71, the last of the three settings' 72 levels. Setting uses integer
+        // division: 23 gives 0, 24 gives 1, 71 gives 2.
+        if (TinyData.Instance.SelectedLevel < 71)
             TinyData.Instance.SelectedLevel++;
 
         TinyData.Instance.SelectedSetting = TinyData.Instance.SelectedLevel / 24;

@@ -870,6 +870,7 @@ public class GameControl : BaseSingleton<GameControl>, ICallbackReceiver
 			// Endless mode uses a single default arrow with 100 shots and no selected extras.
 			TinyData.Instance.SelectedArrows[0] = -1;
 			TinyData.Instance.SelectedArrows[1] = -1;
+			GameArrows.Clear();
 			GameArrows.Add(new GameArrow() {
 				InternalType = 0,
 				Quantity = 100,

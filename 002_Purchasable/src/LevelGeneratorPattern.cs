@@ -9,6 +9,7 @@ public class LevelGeneratorPattern
 	public string Name;
 	public string GUID;
 	public int SimultaniousEnemiesOnScreen;
+	[NonSerialized] private int balancerCut;
 	public float MinDelay;
 	public float MaxDelay;
 	public int[] PathDistribution = { 0, 0, 100, 0, 0 };
@@ -28,8 +29,10 @@ public class LevelGeneratorPattern
 	/// </summary>
 	public void Generate(bool applyBalancer = true )
 	{
-		if(applyBalancer)
-			SimultaniousEnemiesOnScreen = Mathf.Max(SimultaniousEnemiesOnScreen - PlayBalancer.SimultaniousEnemyModifier, 1); // At least there must be 1 item in the map.
+		// The last call's cut is undone first, so a repeated Generate (each endless wave) cuts once.
+		SimultaniousEnemiesOnScreen += balancerCut;
+		balancerCut = applyBalancer ? Mathf.Min(PlayBalancer.SimultaniousEnemyModifier, SimultaniousEnemiesOnScreen - 1) : 0; // At least there must be 1 item in the map.
+		SimultaniousEnemiesOnScreen -= balancerCut;
 
 		GameControl.SpawnInfos.Clear();
 		float AccumulativeDelay = 0;
@@ -73,7 +76,7 @@ public class LevelGeneratorPattern
 			{
 				int enemy = enemies[itemCount];
 				EnemyData data = Loader<EnemyDatabase>.Instance.Enemies[enemy];
-				int path = data.OverridePath > 0 ? data.OverridePath : ArrayExtension.RandomIndexByWeight(PathDistribution);
+				int path = data.OverridePath > -1 ? data.OverridePath : ArrayExtension.RandomIndexByWeight(PathDistribution);
 				// Check whether the enemy thrower alone is enough time..(for javelin throw)
 				if(data.Throwing)
 				{

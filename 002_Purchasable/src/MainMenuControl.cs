@@ -2,8 +2,8 @@ using CallbackManagement;
 using UnityEngine;
 
 /// <summary>
-/// Root controller of the "Main_menu" scene. At start it brings up the menu (MenuGUI, MenuStatGUI,
-/// MainMenuWorldGUI, MenuCamera, the bow models), plays the selected setting's music and, when
+/// Root controller of the "Main_menu" scene. At start it plays the selected setting's music, brings
+/// up the menu's GUIs (MenuGUI, MenuStatGUI), shows the equipped bows on the scene's characters and, when
 /// the menu was entered from a level's smith button (FirstScreenSmith), opens the smith. It also
 /// switches between the characters view, the story map of a world and the smith, and keeps the
 /// background blur of the panels opened over the menu.
@@ -32,19 +32,22 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         blurRequests = 0;
         storyOpen = false;
 
-        MenuCamera camera = RalroRoSingleton<MenuCamera>.Instance;
-        RalroRoSingleton<MainMenuWorldGUI>.Init();
-        RalroRoSingleton<MainMenuAnimationController>.Instance.RefreshBows();
-
-        MenuGUI.Show(FirstScreenSmith);
-        MenuStatGUI.Show(true);
-
         StartMusic();
 
         // Input was switched off when the previous scene started loading.
         Common.ActivateUI();
 
-        if (FirstScreenSmith && camera.LookAt == MenuCamera.LookAtTypeEnum.BlackSmith)
+        // The camera, the world bubbles and the characters are objects of the scene: they set
+        // themselves up when it loads (the camera already faces the smith when FirstScreenSmith).
+        if (RalroRoSingleton<MainMenuAnimationController>.Initialized)
+        {
+            RalroRoSingleton<MainMenuAnimationController>.Instance.RefreshBows();
+        }
+
+        MenuGUI.Show(FirstScreenSmith);
+        MenuStatGUI.Show(true);
+
+        if (FirstScreenSmith)
         {
             OpenSmith();
         }

@@ -26,12 +26,21 @@ public class RewardItem : Item
 	public int AdditionalField { get; set; }
 	
 	/// <summary>
+	/// The settings' Reward, kept on the first Prepare: this entry is shared by every popup.
+	/// </summary>
+	[NonSerialized]
+	float? settingsReward;
+	
+	/// <summary>
 	/// Runs the reward rules in order, so a later rule overwrites an earlier one: an XP or Storage
 	/// reward ignores the level-based amount, and the normal-chest percentage scales whatever
-	/// result is left.
+	/// result is left. Each call starts again from the settings' Reward.
 	/// </summary>
 	public void Prepare(bool isRewardedChest)
 	{
+		if(settingsReward == null)
+			settingsReward = Reward;
+		Reward = settingsReward.Value;
 		if(RewardBasedOnLevel)
 		{
 			Reward = BaseAmount + AmountPerLevel * TinyData.CurrentLevel;

@@ -142,8 +142,8 @@ public static class Smith
             ClaimArrows();
         }
 		ArrowData data = Loader<ArrowDatabase>.Instance.Arrows[type];
-		// Seconds converted to ticks; int overflows for durations above roughly 214 seconds.
-		int duration = data.ProductionDuration * 10000000;
+		// Seconds converted to ticks.
+		long duration = data.ProductionDuration * 10000000L;
 		var currentJobs = TinyData.Instance.SmithJobs;
 		for(int i = 0; i < quantity; i++)
 		{
@@ -311,7 +311,7 @@ public static class Smith
 	public static void AddTrapToQueue(int type)
 	{
 		TrapData data = Loader<TrapDatabase>.Instance.Traps[type];
-		int duration = data.ProductionDuration * 10000000;
+		long duration = data.ProductionDuration * 10000000L;
 		var currentJobs = TinyData.Instance.TrapJobs;
 		currentJobs.Add(new TrapJob
 			{

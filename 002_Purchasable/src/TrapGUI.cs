@@ -86,6 +86,13 @@ public class TrapGUI : BaseBehaviour, CallbackManagement.ICallbackReceiver
 
     public void Show()
     {
+        for (int i = 0; i < this.TrapHerps.Length; i++)
+        {
+            this.TrapHerps[i].show();
+        }
+        // The add button queues the selected trap.
+        this.TrapAddToProductionItem.OnClickCallback = MID_ADD_TO_QUEUE;
+        this.Refresh();
 	}
 
     public void Hide()
@@ -107,9 +114,8 @@ public class TrapGUI : BaseBehaviour, CallbackManagement.ICallbackReceiver
 		List<TrapJob> trapJobs = TinyData.Instance.TrapJobs;
 		// Only one trap type may be queued at a time; an empty queue accepts any type.
 		bool flag = (trapJobs.Count <= 0) ? true : (trapJobs[0].InternalType == type);
-		// The capacity check uses the queue requirement of the type already queued, or 0 when the
-		// queue is empty.
-		int num = (trapJobs.Count <= 0) ? 0 : Loader<TrapDatabase>.Instance.Traps[trapJobs[0].InternalType].QueueRequirement;
+		// The trap being added must fit in the store.
+		int num = Loader<TrapDatabase>.Instance.Traps[type].QueueRequirement;
 		if (Smith.CurrentJobItems + num > Smith.MaxQuantityBasedOnLevel)
 		{
 			// ReferenceFrameCount changes on each new pointer press, so this notice fires once per

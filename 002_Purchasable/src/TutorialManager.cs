@@ -249,7 +249,7 @@ public class TutorialManager : RalroRoSingleton<TutorialManager>
 
                 // The purchase canvas stays interactable during a tutorial while it is flagged
                 // always active.
-                if (PurchaseGUI.Initialized && canvasGroup == PurchaseGUI.Instance.CurrentCanvas && PurchaseGUI.AlwaysActive)
+                if (PurchaseGUI.Initialized && item == PurchaseGUI.Instance.CurrentCanvas.gameObject && PurchaseGUI.AlwaysActive)
                 {
                     canvasGroup.interactable = true;
                 }

@@ -366,7 +366,7 @@ public class VictoryGUI : FadeableGUI<VictoryGUI>, ICallbackReceiver {
             if(startCount > 1) {
                 GUIFireWork.PopRandom(2, 0.3f);
             }
-            if (startCount > 1) {
+            if (startCount > 2) {
                 GUIFireWork.PopRandom(2, 0.6f);
             }
             popped = true;

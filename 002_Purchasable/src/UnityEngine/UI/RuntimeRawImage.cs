@@ -310,7 +310,7 @@ namespace UnityEngine.UI
                 UpdateGeometry();
         }
 
-        public AtlasNode node { get { return null; } }
+        public AtlasNode node { get; private set; }
 
         /// <summary>
         /// UV rectangle used by the texture.
