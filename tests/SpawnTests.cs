@@ -40,7 +40,7 @@ namespace Tests
             for (int i = 0; i < spawns.Count; i++)
             {
                 EnemyData data = enemies[spawns[i].EnemyID];
-                Assert.True(data.OverridePath > 0 ? spawns[i].PathID == data.OverridePath : spawns[i].PathID == 1 || spawns[i].PathID == 3);
+                Assert.True(data.OverridePath > -1 ? spawns[i].PathID == data.OverridePath : spawns[i].PathID == 1 || spawns[i].PathID == 3);
                 if (i > 0)
                     Assert.True(spawns[i].Delay >= spawns[i - 1].Delay);
                 int onScreen = spawns.Take(i).Count(s => s.Delay + enemies[s.EnemyID].GetTimeSpentOnScreen > spawns[i].Delay);

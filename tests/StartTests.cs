@@ -10,7 +10,7 @@ namespace Tests
         /// the second (a new process) loads it.
         /// </summary>
         [Fact]
-        public void MainMenuWritesTheSaveAndTheNextStartLoadsIt()
+        public void Main_menu_start_writes_the_save_and_the_next_start_loads_it()
         {
             World.Fresh(start: false);
             string file = StorageManager.GetFileName(typeof(TinyData));

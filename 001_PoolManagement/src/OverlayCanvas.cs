@@ -55,12 +55,6 @@ public class OverlayCanvas : RalroRoSingleton<OverlayCanvas>
 
     static List<CanvasElement> canvases = new List<CanvasElement>();
     /// <summary>
-    /// Gets an overlay canvas given a layer, using the default width and height.
-    /// This creates and clone a prefab in: Resources/Canvases/OverlayCanvas
-    /// The sorting order is set to <field name="layer"/>
-    /// </summary>
-    /// <param name="width">Width.</param>
-    /// <summary>
     /// Gets an overlay canvas for the layer with the defaults of DefaultCanvas: width matched, raycaster on.
     /// </summary>
     public static Canvas Get(int layer)
@@ -68,6 +62,12 @@ public class OverlayCanvas : RalroRoSingleton<OverlayCanvas>
         return Get(layer, true, true);
     }
 
+    /// <summary>
+    /// Gets an overlay canvas given a layer, using the default width and height.
+    /// This creates and clone a prefab in: Resources/Canvases/OverlayCanvas
+    /// The sorting order is set to <field name="layer"/>
+    /// </summary>
+    /// <param name="width">Width.</param>
     public static Canvas Get(int layer, bool width, bool useRaycaster = true)
     {
         // Here "width" is the width-match flag, not a pixel size.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Root controller of the "Main_menu" scene. At start it plays the selected setting's music, brings
 /// up the menu's GUIs (MenuGUI, MenuStatGUI), shows the equipped bows on the scene's characters and, when
 /// the menu was entered from a level's smith button (FirstScreenSmith), opens the smith. It also
-/// switches between the characters view, the story map of a world and the smith, and keeps the
+/// switches between the characters view and the smith, closes the story map, and keeps the
 /// background blur of the panels opened over the menu.
 /// </summary>
 public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackReceiver
@@ -23,14 +23,12 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     /// Open panels that asked for the blur; the blur ends when the last one closes.
     /// </summary>
     private int blurRequests;
-    private bool storyOpen;
 
     public override void Start()
     {
         base.Start();
 
         blurRequests = 0;
-        storyOpen = false;
 
         StartMusic();
 
@@ -119,30 +117,6 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     }
 
     /// <summary>
-    /// A world (0 Man, 1 Dwarf, 2 Elf) was tapped in the characters view: selects its setting and
-    /// opens its story map over the blurred menu. Locked worlds do nothing.
-    /// </summary>
-    public void OpenStory(int setting)
-    {
-        if (storyOpen || MenuCamera.IsTransitioning || RalroRoSingleton<MenuCamera>.Instance.LookAt != MenuCamera.LookAtTypeEnum.Characters)
-        {
-            return;
-        }
-        if (!TinyData.IsSettingUnlocked((LevelSettingTypeEnum)setting))
-        {
-            Debug.Log("Setting " + (LevelSettingTypeEnum)setting + " is locked");
-            return;
-        }
-        TinyData.Instance.SelectedSetting = setting;
-        storyOpen = true;
-        MainMenuWorldGUI.HideMessage();
-        MenuGUI.HideAll();
-        MenuStatGUI.HideRight();
-        StartBlurEffect();
-        FadeableGUI<StoryGUI>.Show(null);
-    }
-
-    /// <summary>
     /// Back button of the story map; ignored while the days are still flying in.
     /// </summary>
     public void CloseStory()
@@ -152,7 +126,6 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         {
             return;
         }
-        storyOpen = false;
         story.Hide(null);
         MenuStatGUI.ShowRight();
         StopBlurEffect();
@@ -164,7 +137,6 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     /// </summary>
     public void ReactivateBaseUIs()
     {
-        storyOpen = false;
         blurRequests = 0;
         MenuGUI.ShowAll();
         MenuStatGUI.Show(true);
@@ -181,8 +153,7 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     }
 
     /// <summary>
-    /// When the last blurred panel closes, the blur ends and the menu buttons come back (unless
-    /// the story map is open).
+    /// When the last blurred panel closes, the blur ends and the menu buttons come back.
     /// </summary>
     public void StopBlurEffect()
     {
@@ -192,10 +163,7 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         }
         RalroRoSingleton<PostEffectManager>.Instance.EndBlur();
         RalroRoSingleton<MenuCamera>.Instance.ParallaxScript.enabled = true;
-        if (!storyOpen)
-        {
-            MenuGUI.ShowAll();
-        }
+        MenuGUI.ShowAll();
     }
 
     public void OnCallback(int methodID, float time)

@@ -118,6 +118,8 @@ namespace UnityEngine
             var asset = LoadFile(path, systemTypeInstance);
             if (asset != null)
                 s_Cache[path] = asset;
+            else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+                Debug.LogWarning("Resources: the prefab '" + path + "' is engine content that is not here.");
             return asset;
         }
 
