@@ -9,8 +9,6 @@ public static class FastTexture2DManager
 {
     public class FastTexture2D
     {
-        public string Path;
-        public int UUID;
         public Texture2D Texture;
     }
 

@@ -104,11 +104,6 @@ public static class GameManager
     /// </summary>
     public static void LerpTimeModifier(int type, float from, float to, float duration)
     {
-        if (duration <= 0)
-        {
-            ChangeTimeScaleModifier(type, to);
-            return;
-        }
         int id = ++lastLerpId;
         lerpIds[type] = id;
         SetModifier(type, from);

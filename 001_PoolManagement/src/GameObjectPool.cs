@@ -11,11 +11,6 @@ public class GameObjectPool
 {
     public GameObject Prefab;
 
-    /// <summary>
-    /// Where new copies go; the template's own parent when not set.
-    /// </summary>
-    public Transform Parent;
-
     public List<GameObject> Items = new List<GameObject>();
 
     private int capacity;
@@ -26,10 +21,9 @@ public class GameObjectPool
         set
         {
             capacity = Mathf.Max(0, value);
-            Transform parent = Parent != null ? Parent : Prefab.transform.parent;
             while (Items.Count < capacity)
             {
-                Items.Add(UnityEngine.Object.Instantiate(Prefab, parent, false));
+                Items.Add(UnityEngine.Object.Instantiate(Prefab, Prefab.transform.parent, false));
             }
             for (int i = 0; i < Items.Count; i++)
             {

@@ -8,10 +8,6 @@ public class JsonIgnoreAttribute : Attribute
 {
     public JsonIgnoreWhen When;
 
-    public JsonIgnoreAttribute() : this(JsonIgnoreWhen.Serializing | JsonIgnoreWhen.Deserializing)
-    {
-    }
-
     public JsonIgnoreAttribute(JsonIgnoreWhen when)
     {
         When = when;

@@ -12,7 +12,7 @@ using UnityEngine;
 /// StorageManager's fallback serializer: UTF-8 JSON through Newtonsoft.Json. It takes the members
 /// the engine's serializer would take (public fields, and fields marked [SerializeField] or
 /// [JsonSerialize], not [NonSerialized]), properties only when marked [JsonSerialize] or
-/// [JsonIgnore(JsonIgnoreWhen.AlwaysSerialize)], and leaves out what [JsonIgnore] names.
+/// [JsonIgnore(JsonIgnoreWhen.AlwaysSerialize)], and leaves out what the [JsonIgnore] flags name.
 /// </summary>
 public class JsonSerializer : ISerializer
 {

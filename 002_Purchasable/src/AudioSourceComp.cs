@@ -20,11 +20,6 @@ public class AudioSourceComp : MonoBehaviour
     private float fade = 1f;
     private float fadeSpeed;
 
-    public AudioSource Source
-    {
-        get { return source; }
-    }
-
     public bool isPlaying
     {
         get { return this != null && (source.isPlaying || source.loop); }

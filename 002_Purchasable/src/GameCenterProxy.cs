@@ -30,12 +30,7 @@ public static class GameCenterProxy
 
     public static void Authenticate(Action<bool> onDone)
     {
-        Social.localUser.Authenticate(success =>
-        {
-            Debug.Log(ProviderName + " sign-in: " + (success ? "signed in as " + Social.localUser.userName : "failed"));
-            if (onDone != null)
-                onDone(success);
-        });
+        Social.localUser.Authenticate(onDone);
     }
 
     public static void ReportProgress(string achievementID, double progress, Action<bool> onDone)

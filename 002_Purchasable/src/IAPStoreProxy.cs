@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
@@ -33,15 +32,11 @@ public class IAPStoreProxy : IStoreListener
             {
                 s_Initializing = true;
                 var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-                ItemSettings settings = ItemSettings.Instance;
-                if (settings != null)
+                foreach (Item item in ItemSettings.Instance.Items)
                 {
-                    foreach (Item item in settings.Items)
+                    if (item.PriceType == CurrencyType.RealMoney)
                     {
-                        if (item.PriceType == CurrencyType.RealMoney)
-                        {
-                            builder.AddProduct(item.ID, ProductType.Consumable);
-                        }
+                        builder.AddProduct(item.ID, ProductType.Consumable);
                     }
                 }
                 UnityPurchasing.Initialize(s_Listener, builder);
@@ -67,9 +62,7 @@ public class IAPStoreProxy : IStoreListener
     {
         if (GetProduct(id) == null)
         {
-            Debug.Log("IAP: cannot buy " + id + ": the store is not available.");
-            if (onFail != null)
-                onFail();
+            onFail();
             return;
         }
 
@@ -90,22 +83,19 @@ public class IAPStoreProxy : IStoreListener
 
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
-        Debug.Log("IAP: store ready.");
         s_Initializing = false;
         s_Controller = controller;
     }
 
     public void OnInitializeFailed(InitializationFailureReason error)
     {
-        Debug.Log("IAP: store not available: " + error);
         s_Initializing = false;
     }
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
-        Debug.Log("IAP: paid " + e.purchasedProduct.definition.id);
         PendingPurchase purchase = TakePending(e.purchasedProduct);
-        if (purchase != null && purchase.OnSuccess != null)
+        if (purchase != null)
         {
             purchase.OnSuccess(e.purchasedProduct);
         }
@@ -114,9 +104,8 @@ public class IAPStoreProxy : IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
-        Debug.Log("IAP: purchase of " + (product == null ? "?" : product.definition.id) + " failed: " + reason);
         PendingPurchase purchase = TakePending(product);
-        if (purchase != null && purchase.OnFail != null)
+        if (purchase != null)
         {
             purchase.OnFail();
         }

@@ -174,11 +174,6 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         }
     }
 
-    public void FreeTokens()
-    {
-        OpenSmithToken.Cancel();
-    }
-
     public void OnDisable()
     {
         OpenSmithToken.Cancel();

@@ -9,12 +9,10 @@ using UnityEngine;
 public static class PhysicsExtension
 {
     /// <summary>
-    /// The two launch angles that reach a point at a given speed.
+    /// The higher of the two launch angles that reach a point at a given speed.
     /// </summary>
     public struct AngleResult
     {
-        public bool CanHit;
-        public float AngleLowerRadian;
         public float AngleHigherRadian;
     }
 
@@ -114,9 +112,9 @@ public static class PhysicsExtension
     }
 
     /// <summary>
-    /// Launch angles that reach (x, y) relative to the launch point at this velocity's speed:
-    /// tan(a) = (v^2 -/+ sqrt(v^4 - g (g x^2 + 2 y v^2))) / (g x). Out of range gives the 45 degree
-    /// shot (the farthest) and CanHit false.
+    /// The higher launch angle that reaches (x, y) relative to the launch point at this velocity's
+    /// speed: tan(a) = (v^2 + sqrt(v^4 - g (g x^2 + 2 y v^2))) / (g x). Out of range gives the
+    /// farthest shot.
     /// </summary>
     public static AngleResult AngleToHitCoordinate(this Vector3 velocity, float x, float y)
     {
@@ -124,9 +122,7 @@ public static class PhysicsExtension
         float g = GravityMagnitude;
         float d = v2 * v2 - g * (g * x * x + 2f * y * v2);
         AngleResult result;
-        result.CanHit = d >= 0f;
         float root = Mathf.Sqrt(Mathf.Max(d, 0f));
-        result.AngleLowerRadian = Mathf.Atan2(v2 - root, g * x);
         result.AngleHigherRadian = Mathf.Atan2(v2 + root, g * x);
         return result;
     }

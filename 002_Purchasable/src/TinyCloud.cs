@@ -53,7 +53,6 @@ public static class TinyCloud
     {
         if (string.IsNullOrEmpty(Global.UserId))
         {
-            Debug.Log("Cloud backup skipped: no user ID.");
             return;
         }
 
@@ -75,10 +74,6 @@ public static class TinyCloud
                 if (result.Success)
                 {
                     syncable.SetCloudTimeStamp(time);
-                }
-                else
-                {
-                    Debug.Log("Cloud backup of " + className + " failed: " + result.code);
                 }
             }, Global.UserId, serializer.VersionNumber, className, serializer.SerializeObject(entry.Value), time);
         }

@@ -9,13 +9,5 @@ namespace KJson
         public JsonWriter()
         {
         }
-
-        public JsonWriter(StringBuilder sb) : base(sb)
-        {
-        }
-
-        public JsonWriter(TextWriter writer) : base(writer)
-        {
-        }
     }
 }

@@ -12,16 +12,13 @@ namespace Facebook.Unity
 
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        GET
     }
 
     public enum OGActionType
     {
         SEND,
-        ASKFOR,
-        TURN
+        ASKFOR
     }
 
     public interface IResult
@@ -29,7 +26,6 @@ namespace Facebook.Unity
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult

@@ -36,31 +36,6 @@ public class SupersonicError
 
 public class SupersonicPlacement
 {
-    readonly string placementName;
-    readonly string rewardName;
-    readonly int rewardAmount;
-
-    public SupersonicPlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        this.placementName = placementName;
-        this.rewardName = rewardName;
-        this.rewardAmount = rewardAmount;
-    }
-
-    public string getPlacementName()
-    {
-        return placementName;
-    }
-
-    public string getRewardName()
-    {
-        return rewardName;
-    }
-
-    public int getRewardAmount()
-    {
-        return rewardAmount;
-    }
 }
 
 // The SDK's event receiver; its static events are what the SDK raises.

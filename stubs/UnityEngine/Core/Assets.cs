@@ -22,12 +22,6 @@ namespace UnityEngine
             return so;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            var type = Resources.FindType(className);
-            return type != null ? CreateInstance(type) : null;
-        }
-
         internal static ScriptableObject CreateQuiet(Type type)
         {
             if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
@@ -42,10 +36,6 @@ namespace UnityEngine
         {
             Engine.CallScriptableObjectMessage(so, "Awake");
             Engine.CallScriptableObjectMessage(so, "OnEnable");
-        }
-
-        public void SetDirty()
-        {
         }
     }
 
@@ -237,36 +227,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var list = new List<T>();
-            foreach (var o in LoadAll(path, typeof(T)))
-                list.Add((T)o);
-            return list.ToArray();
-        }
-
-        static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            path = (path ?? "").Replace('\\', '/').Trim('/');
-            var names = new SortedSet<string>(StringComparer.Ordinal);
-            foreach (var root in Roots)
-            {
-                var dir = Path.Combine(root, path);
-                if (!Directory.Exists(dir))
-                    continue;
-                foreach (var file in Directory.GetFiles(dir))
-                    names.Add(Path.GetFileNameWithoutExtension(file));
-            }
-            var result = new List<Object>();
-            foreach (var n in names)
-            {
-                var o = Load(path.Length == 0 ? n : path + "/" + n, systemTypeInstance);
-                if (o != null)
-                    result.Add(o);
-            }
-            return result.ToArray();
-        }
-
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var pair in new List<KeyValuePair<string, Object>>(s_Cache))
@@ -274,11 +234,6 @@ namespace UnityEngine
                 if (ReferenceEquals(pair.Value, assetToUnload))
                     s_Cache.Remove(pair.Key);
             }
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
         }
 
         internal static void ClearCache()

@@ -46,11 +46,6 @@ namespace UnityEngine
     {
         float m_WaitUntil = -1f;
 
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
         public float waitTime { get; set; }
 
         public override bool keepWaiting
@@ -74,21 +69,10 @@ namespace UnityEngine
         {
             get { return true; }
         }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
     }
 
     public class ResourceRequest : AsyncOperation
     {
-        internal Object m_Asset;
-
-        public Object asset
-        {
-            get { return m_Asset; }
-        }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -331,11 +315,6 @@ namespace UnityEngine
                     e.Cancelled = true;
             }
             s_Entries.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Entries.Exists(e => !e.Cancelled && e.Owner == (object)owner && (method == null || e.Method == method));
         }
 
         internal static void Run()

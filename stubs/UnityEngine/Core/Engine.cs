@@ -698,9 +698,6 @@ namespace UnityEngine
         // Set by Application.Quit(); the host ends the run when it sees it.
         public static bool QuitRequested { get; internal set; }
 
-        // Scene names by build index (SceneManager.LoadScene(int), Scene.buildIndex); empty unless the host fills it.
-        public static readonly List<string> BuildScenes = new List<string>();
-
         public static void RunInitializeOnLoadMethods(Assembly assembly, RuntimeInitializeLoadType loadType)
         {
             Type[] types;

@@ -76,11 +76,6 @@ namespace UnityEngine
             set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
 
-        public Scene scene
-        {
-            get { return SceneManager.SceneFromHandle(m_Transform.root.gameObject.m_Scene); }
-        }
-
         public bool CompareTag(string tag)
         {
             return m_Tag == tag;
@@ -220,45 +215,10 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            CollectInChildren(m_Transform, type, includeInactive, list, true);
-            return list.Count > 0 ? list[0] : null;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             CollectInChildren(m_Transform, typeof(T), includeInactive, list, false);
-            return list.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            CollectInChildren(m_Transform, typeof(T), includeInactive, results, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(m_Transform, type, includeInactive, list, false);
             return list.ToArray();
         }
 
@@ -295,31 +255,6 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            var list = new List<Component>();
-            CollectInParent(type, false, list, true);
-            return list.Count > 0 ? list[0] : null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            CollectInParent(typeof(T), includeInactive, list, false);
-            return list.ToArray();
-        }
-
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            CollectInParent(typeof(T), includeInactive, results, false);
-        }
-
         void CollectInParent<T>(Type type, bool includeInactive, List<T> results, bool firstOnly)
         {
             for (var t = m_Transform; t != null; t = t.m_Parent)
@@ -339,32 +274,6 @@ namespace UnityEngine
         }
 
         // ---- find ----
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Engine.GameObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                if (name.Contains("/"))
-                {
-                    var path = name.TrimStart('/');
-                    var first = path.Split('/')[0];
-                    if (go.m_Transform.m_Parent == null && go.m_Name == first)
-                    {
-                        var rest = path.Length > first.Length ? path.Substring(first.Length + 1) : "";
-                        var t = rest.Length == 0 ? go.m_Transform : go.m_Transform.Find(rest);
-                        if (t != null && t.m_GameObject.activeInHierarchy)
-                            return t.m_GameObject;
-                    }
-                }
-                else if (go.m_Name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
 
     }
 }

@@ -95,40 +95,6 @@ namespace UnityEngine
             Culture = System.Globalization.CultureInfo.InvariantCulture
         };
 
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-                return "";
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            var o = FromJson(json, typeof(T));
-            return o == null ? default(T) : (T)o;
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json))
-                return null;
-            if (typeof(Object).IsAssignableFrom(type))
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            return JsonConvert.DeserializeObject(json, type, s_Settings);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json) || objectToOverwrite == null)
-                return;
-            JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
-        }
-
         internal static void Populate(JObject json, object target)
         {
             JsonSerializer.Create(s_Settings).Populate(json.CreateReader(), target);
@@ -144,75 +110,6 @@ namespace UnityEngine
         static string FilePath
         {
             get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); }
-        }
-
-        static Dictionary<string, object> Values
-        {
-            get
-            {
-                var file = FilePath;
-                if (s_Values != null && s_File == file)
-                    return s_Values;
-                s_File = file;
-                s_Values = new Dictionary<string, object>();
-                if (File.Exists(file))
-                {
-                    try
-                    {
-                        foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties())
-                        {
-                            if (p.Value.Type == JTokenType.Integer)
-                                s_Values[p.Name] = (int)p.Value;
-                            else if (p.Value.Type == JTokenType.Float)
-                                s_Values[p.Name] = (float)p.Value;
-                            else
-                                s_Values[p.Name] = (string)p.Value;
-                        }
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogWarning("PlayerPrefs: could not read " + file + ": " + e.Message);
-                    }
-                }
-                return s_Values;
-            }
-        }
-
-        public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
-        public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is float f ? f : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()

@@ -7,15 +7,6 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 
     public class Object
@@ -53,11 +44,6 @@ namespace UnityEngine
         }
 
         public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
 
         public override string ToString()
         {
@@ -126,11 +112,6 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             if (IsNull(target))
@@ -148,34 +129,9 @@ namespace UnityEngine
             return Engine.Clone(original, null, false, null, null);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Engine.Clone(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Engine.Clone(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Clone(original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, false, null, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -186,11 +142,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Engine.Clone(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, true, position, rotation);
         }
 
         internal Object CloneShallow()
@@ -223,11 +174,6 @@ namespace UnityEngine
             foreach (var o in Engine.FindObjects(typeof(T), false))
                 list.Add((T)o);
             return list.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindObjects(type, false)).ToArray();
         }
     }
 }

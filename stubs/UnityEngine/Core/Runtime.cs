@@ -17,16 +17,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time - s_LevelLoadTime; }
-        }
-
         public static float timeScale
         {
             get { return s_TimeScale; }
@@ -67,25 +57,15 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
-        Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
-        Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22,
-        Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29,
-        Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
-        Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+        Chinese = 6, English = 10, French = 14, German = 15, Portuguese = 28, Russian = 30, Spanish = 34,
+        ChineseSimplified = 40, ChineseTraditional = 41
     }
 
     public static class Application
@@ -128,7 +108,6 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.game.player";
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -153,11 +132,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         static void Write(string level, string message)
         {
             Console.Out.WriteLine(level.Length == 0 ? message : "[" + level + "] " + message);
@@ -170,16 +144,8 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("", Text(message)); }
         public static void Log(object message, Object context) { Write("", Text(message)); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning", Text(message)); }
-        public static void LogWarning(object message, Object context) { Write("Warning", Text(message)); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write("Warning", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error", Text(message)); }
-        public static void LogError(object message, Object context) { Write("Error", Text(message)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write("Error", string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {
@@ -190,31 +156,5 @@ namespace UnityEngine
         {
             LogException(exception);
         }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-                Write("Assert", "Assertion failed");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-                Write("Assert", Text(message));
-        }
-
-        public static void Assert(bool condition, object message, Object context)
-        {
-            Assert(condition, message);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
 }

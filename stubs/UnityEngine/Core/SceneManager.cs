@@ -8,8 +8,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public struct Scene
@@ -21,60 +20,9 @@ namespace UnityEngine.SceneManagement
             m_Handle = handle;
         }
 
-        public int handle
-        {
-            get { return m_Handle; }
-        }
-
         public string name
         {
             get { return SceneManager.NameOf(m_Handle); }
-        }
-
-        public string path
-        {
-            get { return "Assets/Scenes/" + name + ".unity"; }
-        }
-
-        public int buildIndex
-        {
-            get { return m_Handle == SceneManager.DontDestroyOnLoadHandle ? -1 : Player.BuildScenes.IndexOf(name); }
-        }
-
-        public bool isLoaded
-        {
-            get { return SceneManager.IsLoaded(m_Handle); }
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Handle != 0 && SceneManager.NameOf(m_Handle) != null;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Engine.GameObjects())
-            {
-                if (go.m_Transform.m_Parent == null && go.m_Scene == m_Handle)
-                    list.Add(go);
-            }
-            return list.ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Handle == b.m_Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Handle != b.m_Handle;
         }
 
         public override bool Equals(object other)
@@ -118,47 +66,9 @@ namespace UnityEngine.SceneManagement
             return s_Names.TryGetValue(handle, out n) ? n : null;
         }
 
-        internal static bool IsLoaded(int handle)
-        {
-            return handle == DontDestroyOnLoadHandle || s_Loaded.Contains(handle);
-        }
-
-        internal static Scene SceneFromHandle(int handle)
-        {
-            return new Scene(handle);
-        }
-
-        public static int sceneCount
-        {
-            get { return s_Loaded.Count; }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return Player.BuildScenes.Count; }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(s_Active);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!s_Loaded.Contains(scene.handle))
-                return false;
-            s_Active = scene.handle;
-            return true;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (var h in s_Loaded)
-            {
-                if (s_Names[h] == name)
-                    return new Scene(h);
-            }
-            return new Scene(0);
         }
 
         public static void LoadScene(string sceneName)
@@ -169,21 +79,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Request(sceneName, mode);
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(NameFromIndex(sceneBuildIndex), LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            LoadScene(NameFromIndex(sceneBuildIndex), mode);
-        }
-
-        static string NameFromIndex(int index)
-        {
-            return index >= 0 && index < Player.BuildScenes.Count ? Player.BuildScenes[index] : "Scene" + index;
         }
 
         // Inside a frame the load waits for the frame's end (after its destroys), as the engine loads at the next frame.

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
         Self = 1
     }
 
@@ -105,29 +104,6 @@ namespace UnityEngine
             return b == 0f ? a : a / b;
         }
 
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                if (part.Length == 0)
-                    continue;
-                Transform found = null;
-                foreach (var c in t.m_Children)
-                {
-                    if (c.m_GameObject.m_Name == part)
-                    {
-                        found = c;
-                        break;
-                    }
-                }
-                if (found == null)
-                    return null;
-                t = found;
-            }
-            return t;
-        }
-
         public int GetSiblingIndex()
         {
             return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
@@ -221,12 +197,6 @@ namespace UnityEngine
             set { localRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; }
@@ -238,18 +208,6 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             return localToWorldMatrix.MultiplyPoint3x4(p);
@@ -258,26 +216,6 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             return worldToLocalMatrix.MultiplyPoint3x4(p);
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position = relativeTo == Space.World ? position + translation : position + TransformDirection(translation);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -292,11 +230,6 @@ namespace UnityEngine
         public void LookAt(Transform target)
         {
             LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)

@@ -19,17 +19,9 @@ namespace UnityEngine
             this.inTangent = 0f;
             this.outTangent = 0f;
         }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
-    // Keys kept sorted by time; Evaluate is cubic Hermite between keys and holds the end values outside them.
+    // Keys kept sorted by time.
     [Serializable]
     public class AnimationCurve
     {
@@ -37,40 +29,6 @@ namespace UnityEngine
 
         public AnimationCurve()
         {
-        }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
-        public Keyframe[] keys
-        {
-            get { return m_Curve.ToArray(); }
-            set
-            {
-                m_Curve = new List<Keyframe>(value ?? new Keyframe[0]);
-                m_Curve.Sort((a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length { get { return m_Curve.Count; } }
-
-        public Keyframe this[int index] { get { return m_Curve[index]; } }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
         // Adds a key with smooth tangents (slope between its neighbours); returns -1 if a key already has that time.
@@ -98,40 +56,6 @@ namespace UnityEngine
                 return -1;
             m_Curve.Insert(index, key);
             return index;
-        }
-
-        public void RemoveKey(int index)
-        {
-            m_Curve.RemoveAt(index);
-        }
-
-        public float Evaluate(float time)
-        {
-            int count = m_Curve.Count;
-            if (count == 0)
-                return 0f;
-            if (time <= m_Curve[0].time)
-                return m_Curve[0].value;
-            if (time >= m_Curve[count - 1].time)
-                return m_Curve[count - 1].value;
-            int i = 1;
-            while (m_Curve[i].time < time)
-                i++;
-            Keyframe k0 = m_Curve[i - 1];
-            Keyframe k1 = m_Curve[i];
-            float dt = k1.time - k0.time;
-            if (dt <= 0f)
-                return k1.value;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
-                return k0.value;
-            float t = (time - k0.time) / dt;
-            float t2 = t * t;
-            float t3 = t2 * t;
-            float h00 = 2f * t3 - 3f * t2 + 1f;
-            float h10 = t3 - 2f * t2 + t;
-            float h01 = -2f * t3 + 3f * t2;
-            float h11 = t3 - t2;
-            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
         }
     }
 }

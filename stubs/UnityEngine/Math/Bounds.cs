@@ -43,25 +43,11 @@ namespace UnityEngine
             Encapsulate(bounds.max);
         }
 
-        public void Expand(float amount)
-        {
-            m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-        }
-
         public bool Contains(Vector3 point)
         {
             Vector3 lo = min;
             Vector3 hi = max;
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            Vector3 olo = bounds.min;
-            Vector3 ohi = bounds.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
         }
 
         public Vector3 ClosestPoint(Vector3 point)
@@ -111,12 +97,6 @@ namespace UnityEngine
                 return false;
             distance = Math.Max(tMin, 0f);
             return true;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
         }
 
         public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }

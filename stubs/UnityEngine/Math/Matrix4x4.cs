@@ -108,44 +108,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector4 GetColumn(int index)
-        {
-            return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        }
-
-        public Vector4 GetRow(int index)
-        {
-            return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        }
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 t = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                    for (int c = 0; c < 4; c++)
-                        t[r, c] = this[c, r];
-                return t;
-            }
-        }
-
         public Matrix4x4 inverse { get { return Inverse(this); } }
 
         // General inverse by cofactors; a singular matrix gives the zero matrix, as in Unity.
@@ -181,15 +143,6 @@ namespace UnityEngine
             return result;
         }
 
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            Vector3 v = MultiplyPoint3x4(point);
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            if (w == 0f)
-                return v;
-            return v / w;
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
             return new Vector3(
@@ -198,29 +151,12 @@ namespace UnityEngine
                 m20 * point.x + m21 * point.y + m22 * point.z + m23);
         }
 
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            return new Vector3(
-                m00 * vector.x + m01 * vector.y + m02 * vector.z,
-                m10 * vector.x + m11 * vector.y + m12 * vector.z,
-                m20 * vector.x + m21 * vector.y + m22 * vector.z);
-        }
-
         public static Matrix4x4 Scale(Vector3 vector)
         {
             Matrix4x4 m = identity;
             m.m00 = vector.x;
             m.m11 = vector.y;
             m.m22 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
             return m;
         }
 
@@ -245,36 +181,6 @@ namespace UnityEngine
             return m;
         }
 
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            this = TRS(pos, q, s);
-        }
-
-        // OpenGL-style projections, as Unity builds them.
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = 2f / (right - left);
-            m.m11 = 2f / (top - bottom);
-            m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left);
-            m.m13 = -(top + bottom) / (top - bottom);
-            m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = f / aspect;
-            m.m11 = f;
-            m.m22 = (zFar + zNear) / (zNear - zFar);
-            m.m23 = 2f * zFar * zNear / (zNear - zFar);
-            m.m32 = -1f;
-            return m;
-        }
-
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
         {
             Matrix4x4 res = new Matrix4x4();
@@ -287,18 +193,6 @@ namespace UnityEngine
             }
             return res;
         }
-
-        public static Vector4 operator *(Matrix4x4 lhs, Vector4 v)
-        {
-            return new Vector4(
-                lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-                lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-                lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-                lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-        }
-
-        public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) { return lhs.Equals(rhs); }
-        public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !lhs.Equals(rhs); }
 
         public bool Equals(Matrix4x4 other)
         {

@@ -25,41 +25,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
 
         // Euler angles in degrees, each in [0, 360); Unity applies z, then x, then y.
         public Vector3 eulerAngles
@@ -108,13 +74,6 @@ namespace UnityEngine
             return angle;
         }
 
-        public Quaternion normalized { get { return Normalize(this); } }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Quaternion Normalize(Quaternion q)
         {
             float mag = (float)Math.Sqrt(Dot(q, q));
@@ -147,16 +106,6 @@ namespace UnityEngine
             float half = angle * Mathf.Deg2Rad * 0.5f;
             float s = (float)Math.Sin(half);
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            if (q.w < 0f)
-                q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-            float s = (float)Math.Sqrt(1f - q.w * q.w);
-            axis = s < 1E-04f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
         }
 
         public static Quaternion LookRotation(Vector3 forward)
@@ -211,39 +160,6 @@ namespace UnityEngine
             return Normalize(q);
         }
 
-        public void SetLookRotation(Vector3 view)
-        {
-            this = LookRotation(view);
-        }
-
-        public void SetLookRotation(Vector3 view, Vector3 up)
-        {
-            this = LookRotation(view, up);
-        }
-
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            Vector3 a = fromDirection.normalized;
-            Vector3 b = toDirection.normalized;
-            float dot = Vector3.Dot(a, b);
-            if (dot > 0.999999f)
-                return identity;
-            if (dot < -0.999999f)
-            {
-                Vector3 axis = Vector3.Cross(Vector3.right, a);
-                if (axis.sqrMagnitude < 1E-06f)
-                    axis = Vector3.Cross(Vector3.up, a);
-                return AngleAxis(180f, axis);
-            }
-            Vector3 c = Vector3.Cross(a, b);
-            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
-        }
-
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            this = FromToRotation(fromDirection, toDirection);
-        }
-
         public static Quaternion Inverse(Quaternion rotation)
         {
             float n = Dot(rotation, rotation);
@@ -255,13 +171,6 @@ namespace UnityEngine
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        // Angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
         }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
@@ -299,14 +208,6 @@ namespace UnityEngine
             float wa = (float)Math.Sin((1f - t) * theta) / sinTheta;
             float wb = (float)Math.Sin(t * theta) / sinTheta;
             return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-                return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

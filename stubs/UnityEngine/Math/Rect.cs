@@ -31,39 +31,10 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            m_XMin = position.x;
-            m_YMin = position.y;
-            m_Width = size.x;
-            m_Height = size.y;
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
-        public void Set(float x, float y, float width, float height)
-        {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
-        }
-
         public float x { get { return m_XMin; } set { m_XMin = value; } }
         public float y { get { return m_YMin; } set { m_YMin = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_XMin, m_YMin); }
-            set { m_XMin = value.x; m_YMin = value.y; }
-        }
 
         public Vector2 size
         {
@@ -81,12 +52,6 @@ namespace UnityEngine
         {
             get { return new Vector2(xMin, yMin); }
             set { xMin = value.x; yMin = value.y; }
-        }
-
-        public Vector2 max
-        {
-            get { return new Vector2(xMax, yMax); }
-            set { xMax = value.x; yMax = value.y; }
         }
 
         // Setting a min edge keeps the opposite edge in place, as in Unity.
@@ -122,13 +87,6 @@ namespace UnityEngine
         public bool Contains(Vector3 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point, bool allowInverse)
-        {
-            if (!allowInverse)
-                return Contains(point);
-            return OrderMinMax(this).Contains(point);
         }
 
         public bool Overlaps(Rect other)

@@ -9,8 +9,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -34,18 +32,9 @@ namespace UnityEngine
         Additive
     }
 
-    public enum AnimationCullingType
-    {
-        AlwaysAnimate,
-        BasedOnRenderers
-    }
-
     public class AnimationClip : Object
     {
-        public float frameRate = 60f;
         public WrapMode wrapMode = WrapMode.Default;
-        public bool legacy = true;
-        public Bounds localBounds;
 
         public AnimationClip()
         {
@@ -53,10 +42,6 @@ namespace UnityEngine
 
         // Read-only in the engine (it comes from the clip's curves); settable here, where clips have no curves.
         public float length { get; set; }
-
-        public void SampleAnimation(GameObject go, float time)
-        {
-        }
     }
 
     public class AnimationState
@@ -125,10 +110,6 @@ namespace UnityEngine
         static readonly HashSet<Animation> s_ticking = new HashSet<Animation>(ReferenceEqualityComparer.Instance);
 
         public AnimationClip clip;
-        public bool playAutomatically = true;
-        public bool animatePhysics;
-        public AnimationCullingType cullingType = AnimationCullingType.AlwaysAnimate;
-        public Bounds localBounds;
 
         WrapMode m_wrapMode = WrapMode.Default;
 
@@ -151,17 +132,6 @@ namespace UnityEngine
             }
         }
 
-        public WrapMode wrapMode
-        {
-            get { return m_wrapMode; }
-            set
-            {
-                m_wrapMode = value;
-                foreach (AnimationState s in m_states)
-                    s.wrapMode = value;
-            }
-        }
-
         public AnimationState this[string name]
         {
             get { return Find(name); }
@@ -181,17 +151,6 @@ namespace UnityEngine
         public IEnumerator GetEnumerator()
         {
             return new List<AnimationState>(m_states).GetEnumerator();
-        }
-
-        public int GetClipCount()
-        {
-            return m_states.Count;
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = Find(name);
-            return s != null ? s.clip : null;
         }
 
         AnimationState Find(string name)
@@ -219,24 +178,9 @@ namespace UnityEngine
                 this.clip = clip;
         }
 
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame)
-        {
-            AddClip(clip, newName);
-        }
-
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame)
-        {
-            AddClip(clip, newName);
-        }
-
         public void RemoveClip(AnimationClip clip)
         {
             m_states.RemoveAll(s => s.clip == clip);
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            m_states.RemoveAll(s => s.name == clipName);
         }
 
         public bool IsPlaying(string name)
@@ -302,11 +246,6 @@ namespace UnityEngine
             Blend(animation, 1f, 0.3f);
         }
 
-        public void Blend(string animation, float targetWeight)
-        {
-            Blend(animation, targetWeight, 0.3f);
-        }
-
         public void Blend(string animation, float targetWeight, float fadeLength)
         {
             AnimationState state = Find(animation);
@@ -320,11 +259,6 @@ namespace UnityEngine
         public AnimationState PlayQueued(string animation)
         {
             return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue)
-        {
-            return PlayQueued(animation, queue, PlayMode.StopSameLayer);
         }
 
         // A queued state starts when the other states of its layer have finished (at once with QueueMode.PlayNow).
@@ -360,16 +294,6 @@ namespace UnityEngine
             return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
         }
 
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-        {
-            return PlayQueued(animation, queue, PlayMode.StopSameLayer);
-        }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode)
-        {
-            return PlayQueued(animation, queue, mode);
-        }
-
         public void Stop()
         {
             foreach (AnimationState s in m_states)
@@ -381,19 +305,6 @@ namespace UnityEngine
             AnimationState s = Find(name);
             if (s != null)
                 StopState(s);
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_states)
-                s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = Find(name);
-            if (s != null)
-                s.time = 0f;
         }
 
         // No pose to apply.

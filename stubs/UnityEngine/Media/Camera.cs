@@ -7,10 +7,7 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        Depth = 3
     }
 
     public class Camera : Behaviour
@@ -21,9 +18,7 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
 
@@ -57,21 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current
-        {
-            get { return null; }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return EnabledCameras().ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return EnabledCameras().Count; }
-        }
-
         public float aspect
         {
             get
@@ -81,11 +61,6 @@ namespace UnityEngine
                 return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f;
             }
             set { m_aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_aspect = -1f;
         }
 
         public Rect pixelRect
@@ -206,11 +181,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         public Ray ViewportPointToRay(Vector3 position)

@@ -10,9 +10,6 @@ namespace UnityEngine
         static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
         static readonly List<string> s_names = new List<string>();
 
-        public int maximumLOD = 600;
-        public static int globalMaximumLOD = 600;
-
         public Shader()
         {
         }
@@ -53,23 +50,6 @@ namespace UnityEngine
             {
                 return id >= 1 && id <= s_names.Count ? s_names[id - 1] : "#" + id;
             }
-        }
-
-        public bool isSupported
-        {
-            get { return true; }
-        }
-
-        public static void SetGlobalFloat(string name, float value)
-        {
-        }
-
-        public static void SetGlobalColor(string name, Color value)
-        {
-        }
-
-        public static void SetGlobalTexture(string name, Texture value)
-        {
         }
     }
 
@@ -127,18 +107,6 @@ namespace UnityEngine
                 m_keywords.Add(k);
         }
 
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(m_keywords).ToArray(); }
-            set
-            {
-                m_keywords.Clear();
-                if (value != null)
-                    foreach (string k in value)
-                        m_keywords.Add(k);
-            }
-        }
-
         public Color color
         {
             get { return GetColor("_Color"); }
@@ -157,71 +125,25 @@ namespace UnityEngine
             set { SetTextureOffset("_MainTex", value); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
         T Get<T>(string name, T fallback)
         {
             object value;
             return m_values.TryGetValue(name, out value) && value is T ? (T)value : fallback;
         }
 
-        public bool HasProperty(string name)
-        {
-            return m_values.ContainsKey(name);
-        }
-
-        public bool HasProperty(int nameID)
-        {
-            return HasProperty(Shader.IDToName(nameID));
-        }
-
         public void SetColor(string name, Color value) { m_values[name] = value; }
         public void SetColor(int nameID, Color value) { SetColor(Shader.IDToName(nameID), value); }
         public Color GetColor(string name) { return Get(name, Color.white); }
-        public Color GetColor(int nameID) { return GetColor(Shader.IDToName(nameID)); }
 
         public void SetFloat(string name, float value) { m_values[name] = value; }
         public void SetFloat(int nameID, float value) { SetFloat(Shader.IDToName(nameID), value); }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public float GetFloat(int nameID) { return GetFloat(Shader.IDToName(nameID)); }
-
-        public void SetInt(string name, int value) { m_values[name] = (float)value; }
-        public void SetInt(int nameID, int value) { SetInt(Shader.IDToName(nameID), value); }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
-        public int GetInt(int nameID) { return GetInt(Shader.IDToName(nameID)); }
 
         public void SetVector(string name, Vector4 value) { m_values[name] = value; }
-        public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IDToName(nameID), value); }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public Vector4 GetVector(int nameID) { return GetVector(Shader.IDToName(nameID)); }
 
         public void SetTexture(string name, Texture value) { m_values[name] = value; }
-        public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IDToName(nameID), value); }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-        public Texture GetTexture(int nameID) { return GetTexture(Shader.IDToName(nameID)); }
 
         public void SetTextureOffset(string name, Vector2 value) { m_values[name + "_ST.offset"] = value; }
-        public void SetTextureOffset(int nameID, Vector2 value) { SetTextureOffset(Shader.IDToName(nameID), value); }
         public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
-
-        public void SetTextureScale(string name, Vector2 value) { m_values[name + "_ST.scale"] = value; }
-        public void SetTextureScale(int nameID, Vector2 value) { SetTextureScale(Shader.IDToName(nameID), value); }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
-
-        public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_keywords.Contains(keyword); }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            if (mat == null)
-                return;
-            foreach (var kv in mat.m_values)
-                m_values[kv.Key] = kv.Value;
-        }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         int[] m_triangles = new int[0];
 
         public Bounds bounds;
-        internal Component m_instanceOwner;     // the filter this mesh was copied for by MeshFilter.mesh
 
         public Mesh()
         {
@@ -23,12 +22,6 @@ namespace UnityEngine
         {
             get { return (Vector3[])m_vertices.Clone(); }
             set { m_vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-        }
-
-        public Vector3[] normals
-        {
-            get { return (Vector3[])m_normals.Clone(); }
-            set { m_normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
         }
 
         public Vector2[] uv
@@ -63,11 +56,6 @@ namespace UnityEngine
         {
             if (channel == 0)
                 uv = uvs.ToArray();
-        }
-
-        public void SetTriangles(int[] inTriangles, int submesh)
-        {
-            triangles = inTriangles;
         }
 
         public void SetTriangles(List<int> inTriangles, int submesh)
@@ -105,30 +93,6 @@ namespace UnityEngine
             }
             bounds = new Bounds((min + max) * 0.5f, max - min);
         }
-
-        public void RecalculateNormals()
-        {
-            var normals = new Vector3[m_vertices.Length];
-            for (int i = 0; i + 2 < m_triangles.Length; i += 3)
-            {
-                int a = m_triangles[i], b = m_triangles[i + 1], c = m_triangles[i + 2];
-                Vector3 n = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-                normals[a] += n;
-                normals[b] += n;
-                normals[c] += n;
-            }
-            for (int i = 0; i < normals.Length; i++)
-                normals[i] = normals[i].normalized;
-            m_normals = normals;
-        }
-
-        public void MarkDynamic()
-        {
-        }
-
-        public void UploadMeshData(bool markNoLongerReadable)
-        {
-        }
     }
 
     public class MeshFilter : Component
@@ -139,28 +103,6 @@ namespace UnityEngine
         {
             get { return m_mesh; }
             set { m_mesh = value; }
-        }
-
-        // As in the engine, reading mesh gives this filter its own copy of the shared mesh (once).
-        public Mesh mesh
-        {
-            get
-            {
-                if (m_mesh != null && !ReferenceEquals(m_mesh.m_instanceOwner, this))
-                {
-                    string name = m_mesh.name;
-                    m_mesh = (Mesh)Object.Instantiate(m_mesh);
-                    m_mesh.name = name + " Instance";
-                    m_mesh.m_instanceOwner = this;
-                }
-                return m_mesh;
-            }
-            set
-            {
-                m_mesh = value;
-                if (value != null)
-                    value.m_instanceOwner = this;
-            }
         }
     }
 }

@@ -11,28 +11,12 @@ namespace UnityEngine
         StopEmitting = 1
     }
 
-    public enum ParticleSystemSimulationSpace
-    {
-        Local = 0,
-        World = 1,
-        Custom = 2
-    }
-
     public enum ParticleSystemCurveMode
     {
         Constant = 0,
         Curve = 1,
         TwoCurves = 2,
         TwoConstants = 3
-    }
-
-    public enum ParticleSystemGradientMode
-    {
-        Color = 0,
-        Gradient = 1,
-        TwoColors = 2,
-        TwoGradients = 3,
-        RandomColor = 4
     }
 
     public class ParticleSystem : Component
@@ -49,14 +33,6 @@ namespace UnityEngine
                 mode = ParticleSystemCurveMode.Constant;
                 constantMin = 0f;
                 constantMax = constant;
-                curveMultiplier = 1f;
-            }
-
-            public MinMaxCurve(float min, float max)
-            {
-                mode = ParticleSystemCurveMode.TwoConstants;
-                constantMin = min;
-                constantMax = max;
                 curveMultiplier = 1f;
             }
 
@@ -98,43 +74,6 @@ namespace UnityEngine
             }
         }
 
-        public struct MinMaxGradient
-        {
-            public ParticleSystemGradientMode mode;
-            public Color colorMin;
-            public Color colorMax;
-
-            public MinMaxGradient(Color color)
-            {
-                mode = ParticleSystemGradientMode.Color;
-                colorMin = color;
-                colorMax = color;
-            }
-
-            public MinMaxGradient(Color min, Color max)
-            {
-                mode = ParticleSystemGradientMode.TwoColors;
-                colorMin = min;
-                colorMax = max;
-            }
-
-            public Color color
-            {
-                get { return colorMax; }
-                set { colorMax = value; }
-            }
-
-            public Color Evaluate(float time)
-            {
-                return mode == ParticleSystemGradientMode.TwoColors ? Color.Lerp(colorMin, colorMax, 0.5f) : colorMax;
-            }
-
-            public static implicit operator MinMaxGradient(Color color)
-            {
-                return new MinMaxGradient(color);
-            }
-        }
-
         public struct Burst
         {
             public float time;
@@ -142,54 +81,6 @@ namespace UnityEngine
             public short maxCount;
             public int cycleCount;
             public float repeatInterval;
-
-            public Burst(float time, short count)
-            {
-                this.time = time;
-                minCount = count;
-                maxCount = count;
-                cycleCount = 1;
-                repeatInterval = 0.01f;
-            }
-
-            public Burst(float time, short minCount, short maxCount)
-            {
-                this.time = time;
-                this.minCount = minCount;
-                this.maxCount = maxCount;
-                cycleCount = 1;
-                repeatInterval = 0.01f;
-            }
-        }
-
-        public struct MainModule
-        {
-            readonly ParticleSystem m_ps;
-
-            internal MainModule(ParticleSystem ps)
-            {
-                m_ps = ps;
-            }
-
-            public float duration { get { return m_ps.m_duration; } set { m_ps.m_duration = value; } }
-            public bool loop { get { return m_ps.m_loop; } set { m_ps.m_loop = value; } }
-            public bool prewarm { get { return m_ps.m_prewarm; } set { m_ps.m_prewarm = value; } }
-            public MinMaxCurve startDelay { get { return m_ps.m_startDelay; } set { m_ps.m_startDelay = value; } }
-            public float startDelayMultiplier { get { return m_ps.m_startDelay.constant; } set { m_ps.m_startDelay.constant = value; } }
-            public MinMaxCurve startLifetime { get { return m_ps.m_startLifetime; } set { m_ps.m_startLifetime = value; } }
-            public float startLifetimeMultiplier { get { return m_ps.m_startLifetime.constant; } set { m_ps.m_startLifetime.constant = value; } }
-            public MinMaxCurve startSpeed { get { return m_ps.m_startSpeed; } set { m_ps.m_startSpeed = value; } }
-            public float startSpeedMultiplier { get { return m_ps.m_startSpeed.constant; } set { m_ps.m_startSpeed.constant = value; } }
-            public MinMaxCurve startSize { get { return m_ps.m_startSize; } set { m_ps.m_startSize = value; } }
-            public float startSizeMultiplier { get { return m_ps.m_startSize.constant; } set { m_ps.m_startSize.constant = value; } }
-            public MinMaxCurve startRotation { get { return m_ps.m_startRotation; } set { m_ps.m_startRotation = value; } }
-            public MinMaxGradient startColor { get { return m_ps.m_startColor; } set { m_ps.m_startColor = value; } }
-            public MinMaxCurve gravityModifier { get { return m_ps.m_gravityModifier; } set { m_ps.m_gravityModifier = value; } }
-            public float simulationSpeed { get { return m_ps.m_simulationSpeed; } set { m_ps.m_simulationSpeed = value; } }
-            public bool playOnAwake { get { return m_ps.m_playOnAwake; } set { m_ps.m_playOnAwake = value; } }
-            public int maxParticles { get { return m_ps.m_maxParticles; } set { m_ps.m_maxParticles = value; } }
-            public ParticleSystemSimulationSpace simulationSpace { get { return m_ps.m_simulationSpace; } set { m_ps.m_simulationSpace = value; } }
-            public bool useUnscaledTime { get { return m_ps.m_useUnscaledTime; } set { m_ps.m_useUnscaledTime = value; } }
         }
 
         public struct EmissionModule
@@ -202,52 +93,14 @@ namespace UnityEngine
             }
 
             public bool enabled { get { return m_ps.m_emissionEnabled; } set { m_ps.m_emissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return m_ps.m_rateOverTime; } set { m_ps.m_rateOverTime = value; } }
-            public float rateOverTimeMultiplier { get { return m_ps.m_rateOverTime.constant; } set { m_ps.m_rateOverTime.constant = value; } }
-            public MinMaxCurve rate { get { return m_ps.m_rateOverTime; } set { m_ps.m_rateOverTime = value; } }
-
-            public int burstCount
-            {
-                get { return m_ps.Own().m_bursts.Count; }
-            }
-
-            public void SetBursts(Burst[] bursts)
-            {
-                SetBursts(bursts, bursts != null ? bursts.Length : 0);
-            }
-
-            public void SetBursts(Burst[] bursts, int size)
-            {
-                List<Burst> list = m_ps.Own().m_bursts;
-                list.Clear();
-                for (int i = 0; i < size; i++)
-                    list.Add(bursts[i]);
-            }
-
-            public int GetBursts(Burst[] bursts)
-            {
-                List<Burst> list = m_ps.Own().m_bursts;
-                int n = Mathf.Min(bursts.Length, list.Count);
-                for (int i = 0; i < n; i++)
-                    bursts[i] = list[i];
-                return n;
-            }
         }
 
         float m_duration = 5f;
         bool m_loop = true;
-        bool m_prewarm;
         MinMaxCurve m_startDelay = 0f;
         MinMaxCurve m_startLifetime = 5f;
-        MinMaxCurve m_startSpeed = 5f;
-        MinMaxCurve m_startSize = 1f;
-        MinMaxCurve m_startRotation = 0f;
-        MinMaxGradient m_startColor = Color.white;
-        MinMaxCurve m_gravityModifier = 0f;
         float m_simulationSpeed = 1f;
-        bool m_playOnAwake = true;
         int m_maxParticles = 1000;
-        ParticleSystemSimulationSpace m_simulationSpace = ParticleSystemSimulationSpace.Local;
         bool m_useUnscaledTime;
         bool m_emissionEnabled = true;
         MinMaxCurve m_rateOverTime = 10f;
@@ -277,11 +130,6 @@ namespace UnityEngine
             return this;
         }
 
-        public MainModule main
-        {
-            get { return new MainModule(this); }
-        }
-
         public EmissionModule emission
         {
             get { return new EmissionModule(this); }
@@ -289,32 +137,9 @@ namespace UnityEngine
 
         // Legacy members.
         public float duration { get { return m_duration; } }
-        public bool loop { get { return m_loop; } set { m_loop = value; } }
-        public float startDelay { get { return m_startDelay.constant; } set { m_startDelay = value; } }
         public float startLifetime { get { return m_startLifetime.constant; } set { m_startLifetime = value; } }
-        public float startSpeed { get { return m_startSpeed.constant; } set { m_startSpeed = value; } }
-        public float startSize { get { return m_startSize.constant; } set { m_startSize = value; } }
-        public float startRotation { get { return m_startRotation.constant; } set { m_startRotation = value; } }
-        public Color startColor { get { return m_startColor.color; } set { m_startColor = value; } }
-        public float gravityModifier { get { return m_gravityModifier.constant; } set { m_gravityModifier = value; } }
-        public float playbackSpeed { get { return m_simulationSpeed; } set { m_simulationSpeed = value; } }
-        public bool playOnAwake { get { return m_playOnAwake; } set { m_playOnAwake = value; } }
-        public int maxParticles { get { return m_maxParticles; } set { m_maxParticles = value; } }
-        public ParticleSystemSimulationSpace simulationSpace { get { return m_simulationSpace; } set { m_simulationSpace = value; } }
-        public float emissionRate { get { return m_rateOverTime.constant; } set { m_rateOverTime = value; } }
-        public bool enableEmission { get { return m_emissionEnabled; } set { m_emissionEnabled = value; } }
 
         public bool isPlaying { get { return Own().m_playing && !m_paused; } }
-        public bool isPaused { get { return Own().m_playing && m_paused; } }
-        public bool isStopped { get { return !Own().m_playing; } }
-        public bool isEmitting { get { return Own().m_playing && m_emitting; } }
-        public int particleCount { get { return Own().m_lives.Count; } }
-
-        public float time
-        {
-            get { return Mathf.Max(0f, Own().m_time - m_startDelay.constant); }
-            set { Own().m_time = value + m_startDelay.constant; }
-        }
 
         List<ParticleSystem> Targets(bool withChildren)
         {
@@ -361,11 +186,6 @@ namespace UnityEngine
             Stop(true, ParticleSystemStopBehavior.StopEmitting);
         }
 
-        public void Stop(bool withChildren)
-        {
-            Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
-        }
-
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             foreach (ParticleSystem ps in Targets(withChildren))
@@ -382,20 +202,6 @@ namespace UnityEngine
             }
         }
 
-        public void Pause()
-        {
-            Pause(true);
-        }
-
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Targets(withChildren))
-            {
-                if (ps.Own().m_playing)
-                    ps.m_paused = true;
-            }
-        }
-
         public void Clear()
         {
             Clear(true);
@@ -405,21 +211,6 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in Targets(withChildren))
                 ps.Own().m_lives.Clear();
-        }
-
-        public bool IsAlive()
-        {
-            return IsAlive(true);
-        }
-
-        public bool IsAlive(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Targets(withChildren))
-            {
-                if (ps.Own().m_playing && (ps.m_emitting || ps.m_lives.Count > 0))
-                    return true;
-            }
-            return false;
         }
 
         public void Emit(int count)
@@ -437,16 +228,6 @@ namespace UnityEngine
                 }
                 EnsureTicking();
             }
-        }
-
-        public void Simulate(float t)
-        {
-            Simulate(t, true, true, true);
-        }
-
-        public void Simulate(float t, bool withChildren)
-        {
-            Simulate(t, withChildren, true, true);
         }
 
         public void Simulate(float t, bool withChildren, bool restart)

@@ -10,16 +10,13 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum InitializationFailureReason
     {
         PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public enum PurchaseFailureReason
@@ -29,9 +26,7 @@ namespace UnityEngine.Purchasing
         ProductUnavailable,
         SignatureInvalid,
         UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum PurchaseProcessingResult
@@ -90,11 +85,6 @@ namespace UnityEngine.Purchasing
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
 
-        public bool hasReceipt
-        {
-            get { return !string.IsNullOrEmpty(receipt); }
-        }
-
         internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
@@ -112,24 +102,9 @@ namespace UnityEngine.Purchasing
             m_products = products;
         }
 
-        public Product[] all
-        {
-            get { return m_products.ToArray(); }
-        }
-
-        public HashSet<Product> set
-        {
-            get { return new HashSet<Product>(m_products); }
-        }
-
         public Product WithID(string id)
         {
             return m_products.Find(p => p.definition.id == id);
-        }
-
-        public Product WithStoreSpecificID(string id)
-        {
-            return m_products.Find(p => p.definition.storeSpecificId == id);
         }
     }
 
@@ -149,22 +124,16 @@ namespace UnityEngine.Purchasing
 
     public interface IAppleExtensions : IStoreExtension
     {
-        void RestoreTransactions(Action<bool> callback);
     }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
     }
 
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(Product product, string payload);
         void InitiatePurchase(string productId);
-        void InitiatePurchase(string productId, string payload);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
@@ -181,13 +150,7 @@ namespace UnityEngine.Purchasing
 
     public enum AppStore
     {
-        NotSpecified,
-        GooglePlay,
-        AmazonAppStore,
-        AppleAppStore,
-        MacAppStore,
-        WinRT,
-        fake
+        NotSpecified
     }
 
     public class StandardPurchasingModule : IPurchasingModule
@@ -198,22 +161,11 @@ namespace UnityEngine.Purchasing
         {
             return new StandardPurchasingModule { appStore = AppStore.NotSpecified };
         }
-
-        public static StandardPurchasingModule Instance(AppStore androidStore)
-        {
-            return new StandardPurchasingModule { appStore = androidStore };
-        }
     }
 
     public class IDs : IEnumerable<KeyValuePair<string, string>>
     {
         readonly Dictionary<string, string> m_ids = new Dictionary<string, string>();
-
-        public void Add(string id, params string[] stores)
-        {
-            foreach (string store in stores)
-                m_ids[store] = id;
-        }
 
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
         {
@@ -233,11 +185,6 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
         {
             return new ConfigurationBuilder();
-        }
-
-        public HashSet<ProductDefinition> products
-        {
-            get { return new HashSet<ProductDefinition>(m_products); }
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
@@ -288,10 +235,6 @@ namespace UnityEngine.Purchasing
             var controller = new StandInStoreController(listener, new ProductCollection(products));
             listener.OnInitialized(controller, controller);
         }
-
-        public static void ClearTransactionLog()
-        {
-        }
     }
 
     class StandInStoreController : IStoreController, IExtensionProvider, IAppleExtensions
@@ -307,19 +250,9 @@ namespace UnityEngine.Purchasing
             this.products = products;
         }
 
-        public void InitiatePurchase(Product product)
-        {
-            InitiatePurchase(product, null);
-        }
-
         public void InitiatePurchase(string productId)
         {
             InitiatePurchase(products.WithID(productId), null);
-        }
-
-        public void InitiatePurchase(string productId, string payload)
-        {
-            InitiatePurchase(products.WithID(productId), payload);
         }
 
         public void InitiatePurchase(Product product, string payload)
@@ -345,23 +278,6 @@ namespace UnityEngine.Purchasing
             product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
             if (m_listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending)
                 m_pending.Add(id);
-        }
-
-        public void ConfirmPendingPurchase(Product product)
-        {
-            if (product != null)
-                m_pending.Remove(product.definition.id);
-        }
-
-        public T GetExtension<T>() where T : IStoreExtension
-        {
-            return this is T ? (T)(object)this : default(T);
-        }
-
-        public void RestoreTransactions(Action<bool> callback)
-        {
-            if (callback != null)
-                callback(false);
         }
     }
 }

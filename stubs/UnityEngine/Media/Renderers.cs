@@ -7,18 +7,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public int sortingLayerID;
-        public bool receiveShadows = true;
-        public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
 
         Material[] m_shared = new Material[0];
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
 
         public virtual Bounds bounds
         {
@@ -37,12 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_shared.Clone(); }
-            set { m_shared = value != null ? (Material[])value.Clone() : new Material[0]; }
-        }
-
         // As in the engine, reading material(s) gives this renderer its own copies of the shared materials
         // (once: a material this renderer already owns is not copied again).
         public Material material
@@ -57,22 +41,6 @@ namespace UnityEngine
                 sharedMaterial = value;
                 if (value != null)
                     value.m_instanceOwner = this;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                MakeInstances();
-                return sharedMaterials;
-            }
-            set
-            {
-                sharedMaterials = value;
-                foreach (Material m in m_shared)
-                    if (m != null)
-                        m.m_instanceOwner = this;
             }
         }
 
@@ -112,18 +80,12 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh;
-        public Transform rootBone;
-        public Transform[] bones = new Transform[0];
-        public Bounds localBounds;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class LineRenderer : Renderer
@@ -146,11 +108,8 @@ namespace UnityEngine
 
         public float startWidth = 1f;
         public float endWidth = 1f;
-        public float widthMultiplier = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
-        public bool useWorldSpace = true;
-        public bool loop;
 
         public int positionCount
         {
@@ -164,12 +123,6 @@ namespace UnityEngine
             }
         }
 
-        public int numPositions
-        {
-            get { return positionCount; }
-            set { positionCount = value; }
-        }
-
         public void SetVertexCount(int count)
         {
             positionCount = count;
@@ -178,26 +131,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position)
         {
             m_positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_positions[index];
-        }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            positionCount = positions.Length;
-            for (int i = 0; i < positions.Length; i++)
-                m_positions[i] = positions[i];
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Mathf.Min(positions.Length, m_positions.Count);
-            for (int i = 0; i < n; i++)
-                positions[i] = m_positions[i];
-            return n;
         }
 
         public void SetColors(Color start, Color end)
@@ -216,33 +149,9 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time = 5f;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public float widthMultiplier = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public bool emitting = true;
-        public bool autodestruct;
-        public float minVertexDistance = 0.1f;
-
-        public int positionCount
-        {
-            get { return 0; }
-        }
-
-        public void Clear()
-        {
-        }
     }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode
-    {
-        Off,
-        On,
-        TwoSided,
-        ShadowsOnly
-    }
 }

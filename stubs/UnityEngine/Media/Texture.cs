@@ -8,44 +8,18 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
+        Bilinear
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        BGRA32 = 14,
-        DXT1 = 10,
-        DXT5 = 12,
-        PVRTC_RGB4 = 32,
-        PVRTC_RGBA4 = 33,
-        ETC_RGB4 = 34,
-        ETC2_RGBA8 = 47
+        RGBA32 = 4
     }
 
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        Default = 7,
-        RGB565 = 4,
-        ARGB4444 = 5,
-        R8 = 16
+        Default = 7
     }
 
     public class Texture : Object
@@ -54,9 +28,6 @@ namespace UnityEngine
         protected int m_height;
 
         public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public int anisoLevel = 1;
-        public float mipMapBias;
 
         public virtual int width
         {
@@ -68,11 +39,6 @@ namespace UnityEngine
         {
             get { return m_height; }
             set { m_height = value; }
-        }
-
-        public Vector2 texelSize
-        {
-            get { return new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f); }
         }
     }
 
@@ -95,10 +61,6 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap)
-        {
-        }
-
         public bool Resize(int width, int height)
         {
             m_width = Math.Max(0, width);
@@ -107,80 +69,12 @@ namespace UnityEngine
             return true;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_width == 0 || m_height == 0)
-                return Color.clear;
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * m_width), (int)(v * m_height));
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_width || y >= m_height)
-                return;
-            m_pixels[y * m_width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_pixels.Clone();
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
-        }
-
-        public Color32[] GetPixels32()
-        {
-            var result = new Color32[m_pixels.Length];
-            for (int i = 0; i < m_pixels.Length; i++)
-                result[i] = m_pixels[i];
-            return result;
-        }
-
         public void SetPixels(Color[] colors)
         {
             Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
         }
 
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            for (int i = 0; i < colors.Length && i < m_pixels.Length; i++)
-                m_pixels[i] = colors[i];
-        }
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        // No image decoder here: the bytes are kept as they are (EncodeToPNG gives them back) and the size is
+        // No image decoder here: the bytes are kept as they are and the size is
         // read from a PNG header when there is one.
         public bool LoadImage(byte[] data)
         {
@@ -193,21 +87,6 @@ namespace UnityEngine
                     Resize(w, h);
             }
             return true;
-        }
-
-        public bool LoadImage(byte[] data, bool markNonReadable)
-        {
-            return LoadImage(data);
-        }
-
-        public byte[] EncodeToPNG()
-        {
-            return m_encoded != null ? (byte[])m_encoded.Clone() : new byte[0];
-        }
-
-        public byte[] EncodeToJPG()
-        {
-            return EncodeToPNG();
         }
 
         public static Texture2D whiteTexture
@@ -230,9 +109,6 @@ namespace UnityEngine
 
         public int depth;
         public RenderTextureFormat format = RenderTextureFormat.Default;
-        public bool useMipMap;
-        public bool autoGenerateMips = true;
-        public int antiAliasing = 1;
         bool m_created;
 
         public static RenderTexture active;
@@ -247,11 +123,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
         {
             this.format = format;
-        }
-
-        public static RenderTexture GetTemporary(int width, int height)
-        {
-            return GetTemporary(width, height, 0, RenderTextureFormat.Default);
         }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
@@ -294,20 +165,6 @@ namespace UnityEngine
             m_created = true;
             return true;
         }
-
-        public void Release()
-        {
-            m_created = false;
-        }
-
-        public bool IsCreated()
-        {
-            return m_created;
-        }
-
-        public void DiscardContents()
-        {
-        }
     }
 
     public enum SpriteMeshType
@@ -333,21 +190,6 @@ namespace UnityEngine
             return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero);
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-        }
-
         // pivot is given relative to the rect (0..1) and kept in pixels, as the engine reports it.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
         {
@@ -365,37 +207,6 @@ namespace UnityEngine
         public Rect textureRect
         {
             get { return rect; }
-        }
-
-        public Vector2 textureRectOffset
-        {
-            get { return Vector2.zero; }
-        }
-
-        public Bounds bounds
-        {
-            get
-            {
-                var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-                var center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
-                return new Bounds(center, size);
-            }
-        }
-
-        public Vector2[] uv
-        {
-            get
-            {
-                float w = texture != null && texture.width > 0 ? texture.width : 1f;
-                float h = texture != null && texture.height > 0 ? texture.height : 1f;
-                return new Vector2[]
-                {
-                    new Vector2(rect.xMin / w, rect.yMax / h),
-                    new Vector2(rect.xMax / w, rect.yMax / h),
-                    new Vector2(rect.xMin / w, rect.yMin / h),
-                    new Vector2(rect.xMax / w, rect.yMin / h)
-                };
-            }
         }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -150,26 +149,6 @@ namespace UnityEngine
             }
         }
 
-        public int bytesDownloaded
-        {
-            get { return bytes.Length; }
-        }
-
-        public float progress
-        {
-            get { return m_done ? 1f : 0f; }
-        }
-
-        public float uploadProgress
-        {
-            get { return m_done ? 1f : 0f; }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { lock (m_lock) return new Dictionary<string, string>(m_responseHeaders); }
-        }
-
         public Texture2D texture
         {
             get
@@ -183,16 +162,6 @@ namespace UnityEngine
                 }
                 return m_texture;
             }
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return WebUtility.UrlEncode(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WebUtility.UrlDecode(s);
         }
 
         public void Dispose()
@@ -210,43 +179,6 @@ namespace UnityEngine
         readonly List<string> m_types = new List<string>();
         readonly string m_boundary = "----UnityFormBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
         bool m_multipart;
-
-        public void AddField(string fieldName, string value)
-        {
-            AddField(fieldName, value, Encoding.UTF8);
-        }
-
-        public void AddField(string fieldName, string value, Encoding e)
-        {
-            m_names.Add(fieldName);
-            m_values.Add(e.GetBytes(value ?? ""));
-            m_fileNames.Add(null);
-            m_types.Add("text/plain; charset=\"" + e.WebName + "\"");
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, null, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            m_multipart = true;
-            m_names.Add(fieldName);
-            m_values.Add(contents ?? new byte[0]);
-            m_fileNames.Add(fileName ?? fieldName + ".dat");
-            m_types.Add(mimeType ?? "application/octet-stream");
-        }
 
         public Dictionary<string, string> headers
         {

@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public bool isTrigger { get; set; }
 
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-
         // World-space axis-aligned box around the shape.
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 

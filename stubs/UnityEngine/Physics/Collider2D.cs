@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public bool isTrigger { get; set; }
 
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         // Ray in the x-y plane against the shape; a ray that starts inside hits at distance 0.

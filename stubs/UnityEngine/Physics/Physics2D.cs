@@ -9,11 +9,7 @@ namespace UnityEngine
     // at distance 0, as Unity does by default.
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
         public static bool queriesHitTriggers { get; set; } = true;
 

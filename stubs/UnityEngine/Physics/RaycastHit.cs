@@ -29,10 +29,6 @@ namespace UnityEngine
         public float distance { get; set; }
 
         public Collider collider { get { return m_Collider; } }
-
-        public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-
-        public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
     }
 
     // An empty hit (no collider) is false.
@@ -59,14 +55,5 @@ namespace UnityEngine
         public float fraction { get; set; }
 
         public Collider2D collider { get { return m_Collider; } }
-
-        public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-
-        public Rigidbody2D rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
-        }
     }
 }

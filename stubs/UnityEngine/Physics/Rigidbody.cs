@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         Force = 0,
         Impulse = 1,
-        VelocityChange = 2,
         Acceleration = 5
     }
 
@@ -16,11 +15,7 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
 
-        public Vector3 angularVelocity { get; set; }
-
         public bool isKinematic { get; set; }
-
-        public bool useGravity { get; set; } = true;
 
         public float mass { get; set; } = 1f;
 
@@ -28,17 +23,6 @@ namespace UnityEngine
         {
             get { return transform.position; }
             set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
-        public void AddForce(Vector3 force)
-        {
-            AddForce(force, ForceMode.Force);
         }
 
         // Force and Acceleration act over one fixed step (Time.fixedDeltaTime).
@@ -62,16 +46,6 @@ namespace UnityEngine
                 return;
             float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
             AddForce((distance > 0f ? offset / distance : Vector3.up) * explosionForce * falloff, ForceMode.Impulse);
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
         }
     }
 }

@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public enum ForceMode2D
     {
-        Force = 0,
-        Impulse = 1
+        Force = 0
     }
 
     // Holds its values only: there is no simulation, so forces just change the recorded velocity.
@@ -14,19 +13,7 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
 
-        public float angularVelocity { get; set; }
-
-        public bool isKinematic { get; set; }
-
-        public float gravityScale { get; set; } = 1f;
-
         public float mass { get; set; } = 1f;
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
 
         public void AddForce(Vector2 force)
         {
@@ -40,11 +27,6 @@ namespace UnityEngine
                 velocity += force / mass * Time.fixedDeltaTime;
             else
                 velocity += force / mass;
-        }
-
-        public void MovePosition(Vector2 position)
-        {
-            this.position = position;
         }
     }
 }

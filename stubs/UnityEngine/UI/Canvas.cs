@@ -103,26 +103,9 @@ namespace UnityEngine
 
         public int sortingLayerID { get; set; }
 
-        public string sortingLayerName { get; set; } = "Default";
-
         public bool overrideSorting { get; set; }
 
-        public bool pixelPerfect { get; set; }
-
-        public bool overridePixelPerfect { get; set; }
-
         public float referencePixelsPerUnit { get; set; } = 100f;
-
-        public float normalizedSortingGridSize { get; set; } = 0.1f;
-
-        public int targetDisplay { get; set; }
-
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
-
-        public int renderOrder
-        {
-            get { return sortingOrder; }
-        }
 
         public bool isRootCanvas
         {
@@ -130,21 +113,6 @@ namespace UnityEngine
             {
                 var parent = transform.parent;
                 return parent == null || parent.GetComponentInParent<Canvas>() == null;
-            }
-        }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null)
-                        root = c;
-                }
-                return root;
             }
         }
 
@@ -176,17 +144,6 @@ namespace UnityEngine
                 rt.position = new Vector3(screen.width * 0.5f, screen.height * 0.5f, 0f);
             }
         }
-    }
-
-    [Flags]
-    public enum AdditionalCanvasShaderChannels
-    {
-        None = 0,
-        TexCoord1 = 1,
-        TexCoord2 = 2,
-        TexCoord3 = 4,
-        Normal = 8,
-        Tangent = 16
     }
 
     public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
@@ -281,18 +238,6 @@ namespace UnityEngine
 
         public bool cull { get; set; }
 
-        public bool hasMoved
-        {
-            get { return false; }
-        }
-
-        public int absoluteDepth
-        {
-            get { return -1; }
-        }
-
-        public bool cullTransparentMesh { get; set; }
-
         public int materialCount
         {
             get { return m_Materials.Length; }
@@ -304,24 +249,9 @@ namespace UnityEngine
             }
         }
 
-        public void SetColor(Color color)
-        {
-            m_Color = color;
-        }
-
-        public Color GetColor()
-        {
-            return m_Color;
-        }
-
         public void SetAlpha(float alpha)
         {
             m_Color.a = alpha;
-        }
-
-        public float GetAlpha()
-        {
-            return m_Color.a;
         }
 
         public void SetMaterial(Material material, int index)
@@ -329,23 +259,6 @@ namespace UnityEngine
             if (index >= m_Materials.Length)
                 materialCount = index + 1;
             m_Materials[index] = material;
-        }
-
-        public void SetMaterial(Material material, Texture texture)
-        {
-            materialCount = Math.Max(1, materialCount);
-            m_Materials[0] = material;
-            m_Texture = texture;
-        }
-
-        public Material GetMaterial()
-        {
-            return GetMaterial(0);
-        }
-
-        public Material GetMaterial(int index)
-        {
-            return index >= 0 && index < m_Materials.Length ? m_Materials[index] : null;
         }
 
         public void SetTexture(Texture texture)
@@ -420,27 +333,10 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
-
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
             Vector2 localPoint;
             return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint) && rect.rect.Contains(localPoint);
-        }
-
-        public static Ray ScreenPointToRay(Camera cam, Vector2 screenPos)
-        {
-            if (cam != null)
-                return cam.ScreenPointToRay(screenPos);
-            return new Ray(new Vector3(screenPos.x, screenPos.y, -100f), Vector3.forward);
-        }
-
-        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas)
-        {
-            return rectTransform.rect;
         }
     }
 
@@ -456,21 +352,9 @@ namespace UnityEngine
         {
         }
 
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
         public int left { get { return m_Left; } set { m_Left = value; } }
 
-        public int right { get { return m_Right; } set { m_Right = value; } }
-
         public int top { get { return m_Top; } set { m_Top = value; } }
-
-        public int bottom { get { return m_Bottom; } set { m_Bottom = value; } }
 
         public int horizontal
         {
@@ -480,16 +364,6 @@ namespace UnityEngine
         public int vertical
         {
             get { return m_Top + m_Bottom; }
-        }
-
-        public Rect Add(Rect rect)
-        {
-            return new Rect(rect.x - m_Left, rect.y - m_Bottom, rect.width + horizontal, rect.height + vertical);
-        }
-
-        public Rect Remove(Rect rect)
-        {
-            return new Rect(rect.x + m_Left, rect.y + m_Bottom, rect.width - horizontal, rect.height - vertical);
         }
 
         public override string ToString()

@@ -53,10 +53,6 @@ namespace UnityEngine.UI
 
         public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
 
-        public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } set { m_ReferencePixelsPerUnit = value; } }
-
-        public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = Mathf.Max(0.01f, value); } }
-
         public Vector2 referenceResolution
         {
             get { return m_ReferenceResolution; }
@@ -74,14 +70,6 @@ namespace UnityEngine.UI
         public ScreenMatchMode screenMatchMode { get { return m_ScreenMatchMode; } set { m_ScreenMatchMode = value; } }
 
         public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
-
-        public Unit physicalUnit { get { return m_PhysicalUnit; } set { m_PhysicalUnit = value; } }
-
-        public float fallbackScreenDPI { get { return m_FallbackScreenDPI; } set { m_FallbackScreenDPI = value; } }
-
-        public float defaultSpriteDPI { get { return m_DefaultSpriteDPI; } set { m_DefaultSpriteDPI = Mathf.Max(1, value); } }
-
-        public float dynamicPixelsPerUnit { get { return m_DynamicPixelsPerUnit; } set { m_DynamicPixelsPerUnit = value; } }
 
         protected override void OnEnable()
         {
@@ -204,27 +192,11 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects
-        {
-            None = 0,
-            TwoD = 1,
-            ThreeD = 2,
-            All = 3
-        }
-
-        [SerializeField] private bool m_IgnoreReversedGraphics = true;
-        [SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;
-        [SerializeField] protected LayerMask m_BlockingMask = -1;
-
         private Canvas m_Canvas;
 
         protected GraphicRaycaster()
         {
         }
-
-        public bool ignoreReversedGraphics { get { return m_IgnoreReversedGraphics; } set { m_IgnoreReversedGraphics = value; } }
-
-        public BlockingObjects blockingObjects { get { return m_BlockingObjects; } set { m_BlockingObjects = value; } }
 
         private Canvas canvas
         {
@@ -300,20 +272,11 @@ namespace UnityEngine.UI
             get { return m_RectTransform != null ? m_RectTransform : (m_RectTransform = GetComponent<RectTransform>()); }
         }
 
-        public Rect canvasRect
-        {
-            get { return rectTransform.rect; }
-        }
-
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
         {
             if (!isActiveAndEnabled)
                 return true;
             return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-        }
-
-        public virtual void PerformClipping()
-        {
         }
     }
 }

@@ -31,31 +31,11 @@ namespace UnityEngine.EventSystems
             return isActiveAndEnabled;
         }
 
-        protected virtual void OnValidate()
-        {
-        }
-
-        protected virtual void OnRectTransformDimensionsChange()
-        {
-        }
-
-        protected virtual void OnBeforeTransformParentChanged()
-        {
-        }
-
         protected virtual void OnTransformParentChanged()
         {
         }
 
-        protected virtual void OnDidApplyAnimationProperties()
-        {
-        }
-
         protected virtual void OnCanvasGroupChanged()
-        {
-        }
-
-        protected virtual void OnCanvasHierarchyChanged()
         {
         }
 
@@ -88,33 +68,6 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-
-        public bool used { get; private set; }
-
-        public virtual void Use()
-        {
-            used = true;
-        }
-
-        public virtual void Reset()
-        {
-            used = false;
-        }
-
-        public BaseInputModule currentInputModule
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; }
-        }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set
-            {
-                if (m_EventSystem != null)
-                    m_EventSystem.SetSelectedGameObject(value, this);
-            }
-        }
     }
 
     public class AxisEventData : BaseEventData
@@ -142,33 +95,13 @@ namespace UnityEngine.EventSystems
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return module != null && gameObject != null; }
-        }
-
-        public void Clear()
-        {
-            this = default(RaycastResult);
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        public enum FramePressState
-        {
-            Pressed,
-            Released,
-            PressedAndReleased,
-            NotChanged
+            Left = 0
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -186,19 +119,9 @@ namespace UnityEngine.EventSystems
             button = InputButton.Left;
         }
 
-        public List<GameObject> hovered = new List<GameObject>();
-
         public GameObject pointerEnter { get; set; }
 
         public GameObject lastPress { get; private set; }
-
-        public GameObject rawPointerPress { get; set; }
-
-        public GameObject pointerDrag { get; set; }
-
-        public RaycastResult pointerCurrentRaycast { get; set; }
-
-        public RaycastResult pointerPressRaycast { get; set; }
 
         public bool eligibleForClick { get; set; }
 
@@ -234,26 +157,6 @@ namespace UnityEngine.EventSystems
                 lastPress = m_PointerPress;
                 m_PointerPress = value;
             }
-        }
-
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
-        }
-
-        public Camera pressEventCamera
-        {
-            get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
-        }
-
-        public bool IsPointerMoving()
-        {
-            return delta.sqrMagnitude > 0f;
-        }
-
-        public bool IsScrolling()
-        {
-            return scrollDelta.sqrMagnitude > 0f;
         }
 
         public override string ToString()
@@ -294,37 +197,22 @@ namespace UnityEngine.EventSystems
 
     public interface IInitializePotentialDragHandler : IEventSystemHandler
     {
-        void OnInitializePotentialDrag(PointerEventData eventData);
     }
 
     public interface IBeginDragHandler : IEventSystemHandler
     {
-        void OnBeginDrag(PointerEventData eventData);
     }
 
     public interface IDragHandler : IEventSystemHandler
     {
-        void OnDrag(PointerEventData eventData);
     }
 
     public interface IEndDragHandler : IEventSystemHandler
     {
-        void OnEndDrag(PointerEventData eventData);
-    }
-
-    public interface IDropHandler : IEventSystemHandler
-    {
-        void OnDrop(PointerEventData eventData);
     }
 
     public interface IScrollHandler : IEventSystemHandler
     {
-        void OnScroll(PointerEventData eventData);
-    }
-
-    public interface IUpdateSelectedHandler : IEventSystemHandler
-    {
-        void OnUpdateSelected(BaseEventData eventData);
     }
 
     public interface ISelectHandler : IEventSystemHandler
@@ -339,17 +227,10 @@ namespace UnityEngine.EventSystems
 
     public interface IMoveHandler : IEventSystemHandler
     {
-        void OnMove(AxisEventData eventData);
     }
 
     public interface ISubmitHandler : IEventSystemHandler
     {
-        void OnSubmit(BaseEventData eventData);
-    }
-
-    public interface ICancelHandler : IEventSystemHandler
-    {
-        void OnCancel(BaseEventData eventData);
     }
 
     public static class ExecuteEvents
@@ -364,23 +245,9 @@ namespace UnityEngine.EventSystems
             return result;
         }
 
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, e) => h.OnPointerEnter(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, e) => h.OnPointerExit(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown(ValidateEventData<PointerEventData>(e));
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } = (h, e) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, e) => h.OnBeginDrag(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, e) => h.OnEndDrag(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IDropHandler> dropHandler { get; } = (h, e) => h.OnDrop(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, e) => h.OnScroll(ValidateEventData<PointerEventData>(e));
-        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, e) => h.OnUpdateSelected(e);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, e) => h.OnSelect(e);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, e) => h.OnDeselect(e);
-        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, e) => h.OnMove(ValidateEventData<AxisEventData>(e));
-        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
-        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, e) => h.OnCancel(e);
 
         // The target's components that handle T; a Behaviour only while active and enabled.
         static List<T> GetHandlers<T>(GameObject go) where T : IEventSystemHandler
@@ -417,80 +284,14 @@ namespace UnityEngine.EventSystems
             }
             return handlers.Count > 0;
         }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            var handlerObject = GetEventHandler<T>(root);
-            if (handlerObject == null)
-                return null;
-            Execute(handlerObject, eventData, callbackFunction);
-            return handlerObject;
-        }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-        {
-            return GetHandlers<T>(go).Count > 0;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            if (root == null)
-                return null;
-            for (var t = root.transform; t != null; t = t.parent)
-            {
-                if (CanHandleEvent<T>(t.gameObject))
-                    return t.gameObject;
-            }
-            return null;
-        }
     }
 
     [RequireComponent(typeof(EventSystem))]
     public abstract class BaseInputModule : UIBehaviour
     {
-        EventSystem m_EventSystem;
-
-        protected EventSystem eventSystem
-        {
-            get { return m_EventSystem != null ? m_EventSystem : (m_EventSystem = GetComponent<EventSystem>()); }
-        }
-
         public virtual bool IsPointerOverGameObject(int pointerId)
         {
             return false;
-        }
-
-        public virtual bool IsModuleSupported()
-        {
-            return true;
-        }
-
-        public virtual bool ShouldActivateModule()
-        {
-            return enabled && gameObject.activeInHierarchy;
-        }
-
-        public virtual void ActivateModule()
-        {
-        }
-
-        public virtual void DeactivateModule()
-        {
-        }
-
-        public virtual void UpdateModule()
-        {
-        }
-
-        public abstract void Process();
-    }
-
-    // The engine's touch/mouse module. Input is not read by itself here: a test drives the UI
-    // through ExecuteEvents, so Process does nothing.
-    public class StandaloneInputModule : BaseInputModule
-    {
-        public override void Process()
-        {
         }
     }
 
@@ -498,21 +299,11 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
 
-        internal static List<BaseRaycaster> raycasters
-        {
-            get { return s_Raycasters; }
-        }
-
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
 
         public abstract Camera eventCamera { get; }
 
         public virtual int sortOrderPriority
-        {
-            get { return int.MinValue; }
-        }
-
-        public virtual int renderOrderPriority
         {
             get { return int.MinValue; }
         }
@@ -552,30 +343,10 @@ namespace UnityEngine.EventSystems
         }
 
         [SerializeField] GameObject m_FirstSelected;
-        [SerializeField] bool m_sendNavigationEvents = true;
-        [SerializeField] int m_DragThreshold = 10;
 
         GameObject m_CurrentSelected;
         bool m_SelectionGuard;
         BaseEventData m_DummyData;
-
-        public bool sendNavigationEvents
-        {
-            get { return m_sendNavigationEvents; }
-            set { m_sendNavigationEvents = value; }
-        }
-
-        public int pixelDragThreshold
-        {
-            get { return m_DragThreshold; }
-            set { m_DragThreshold = value; }
-        }
-
-        public GameObject firstSelectedGameObject
-        {
-            get { return m_FirstSelected; }
-            set { m_FirstSelected = value; }
-        }
 
         public GameObject currentSelectedGameObject
         {
@@ -585,11 +356,6 @@ namespace UnityEngine.EventSystems
         public bool alreadySelecting
         {
             get { return m_SelectionGuard; }
-        }
-
-        public bool isFocused
-        {
-            get { return true; }
         }
 
         // The first enabled input module on this object.
@@ -641,44 +407,12 @@ namespace UnityEngine.EventSystems
             SetSelectedGameObject(selected, baseEventDataCache);
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            return IsPointerOverGameObject(-1);
-        }
-
         // Asks the input module, as the engine does; with no module (or the plain one) the
         // pointer is over nothing.
         public bool IsPointerOverGameObject(int pointerId)
         {
             var module = currentInputModule;
             return module != null && module.IsPointerOverGameObject(pointerId);
-        }
-
-        // Every enabled raycaster's hits, nearest first.
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-        {
-            raycastResults.Clear();
-            foreach (var module in BaseRaycaster.raycasters.ToArray())
-            {
-                if (module != null && module.IsActive())
-                    module.Raycast(eventData, raycastResults);
-            }
-            raycastResults.Sort((a, b) =>
-            {
-                if (a.module != b.module && a.module != null && b.module != null)
-                {
-                    int order = b.module.sortOrderPriority.CompareTo(a.module.sortOrderPriority);
-                    if (order != 0)
-                        return order;
-                }
-                if (a.sortingOrder != b.sortingOrder)
-                    return b.sortingOrder.CompareTo(a.sortingOrder);
-                if (a.depth != b.depth)
-                    return b.depth.CompareTo(a.depth);
-                if (a.distance != b.distance)
-                    return a.distance.CompareTo(b.distance);
-                return a.index.CompareTo(b.index);
-            });
         }
 
         protected override void Start()

@@ -7,12 +7,8 @@ namespace UnityEngine.UI
 {
     public enum CanvasUpdate
     {
-        Prelayout = 0,
-        Layout = 1,
         PostLayout = 2,
-        PreRender = 3,
-        LatePreRender = 4,
-        MaxUpdateValue = 5
+        PreRender = 3
     }
 
     public interface ICanvasElement
@@ -20,8 +16,6 @@ namespace UnityEngine.UI
         void Rebuild(CanvasUpdate executing);
 
         Transform transform { get; }
-
-        void LayoutComplete();
 
         void GraphicUpdateComplete();
 
@@ -37,11 +31,6 @@ namespace UnityEngine.UI
 
         readonly List<ICanvasElement> m_GraphicRebuildQueue = new List<ICanvasElement>();
         bool m_PerformingGraphicUpdate;
-
-        public static CanvasUpdateRegistry instance
-        {
-            get { return s_Instance; }
-        }
 
         internal static void EnsureHooked()
         {
@@ -60,23 +49,9 @@ namespace UnityEngine.UI
                 s_Instance.m_GraphicRebuildQueue.Add(element);
         }
 
-        public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element)
-        {
-        }
-
         public static void UnRegisterCanvasElementForRebuild(ICanvasElement element)
         {
             s_Instance.m_GraphicRebuildQueue.Remove(element);
-        }
-
-        public static bool IsRebuildingGraphics()
-        {
-            return s_Instance.m_PerformingGraphicUpdate;
-        }
-
-        public static bool IsRebuildingLayout()
-        {
-            return false;
         }
 
         internal static void PerformUpdate()
@@ -121,11 +96,6 @@ namespace UnityEngine.UI
         static readonly List<Graphic> s_EmptyList = new List<Graphic>();
 
         readonly Dictionary<Canvas, List<Graphic>> m_Graphics = new Dictionary<Canvas, List<Graphic>>();
-
-        public static GraphicRegistry instance
-        {
-            get { return s_Instance; }
-        }
 
         public static void RegisterGraphicForCanvas(Canvas c, Graphic graphic)
         {
@@ -224,11 +194,6 @@ namespace UnityEngine.UI
         }
 
         protected bool useLegacyMeshGeneration { get; set; }
-
-        public int depth
-        {
-            get { return canvasRenderer.absoluteDepth; }
-        }
 
         public RectTransform rectTransform
         {
@@ -345,10 +310,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void LayoutComplete()
-        {
-        }
-
         public virtual void GraphicUpdateComplete()
         {
         }
@@ -453,40 +414,9 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public Vector2 PixelAdjustPoint(Vector2 point)
-        {
-            if (!canvas || canvas.renderMode == RenderMode.WorldSpace || canvas.scaleFactor == 0f || !canvas.pixelPerfect)
-                return point;
-            float scale = canvas.scaleFactor;
-            return new Vector2(Mathf.Round(point.x * scale) / scale, Mathf.Round(point.y * scale) / scale);
-        }
-
         public Rect GetPixelAdjustedRect()
         {
             return rectTransform.rect;
-        }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-        }
-
-        // Nothing is drawn, so the fade lands at once on the renderer's colour.
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
-        {
-            if (canvasRenderer == null || (!useRGB && !useAlpha))
-                return;
-            Color current = canvasRenderer.GetColor();
-            if (!useRGB)
-                targetColor = new Color(current.r, current.g, current.b, targetColor.a);
-            else if (!useAlpha)
-                targetColor = new Color(targetColor.r, targetColor.g, targetColor.b, current.a);
-            canvasRenderer.SetColor(targetColor);
-        }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
         }
 
         protected override void OnEnable()
@@ -530,61 +460,15 @@ namespace UnityEngine.UI
 
     public interface IMaskable
     {
-        void RecalculateMasking();
     }
 
     public interface IClippable
     {
-        GameObject gameObject { get; }
-
-        void RecalculateClipping();
-
-        RectTransform rectTransform { get; }
-
-        void Cull(Rect clipRect, bool validRect);
-
-        void SetClipRect(Rect value, bool validRect);
     }
 
     public abstract class MaskableGraphic : Graphic, IMaskable, IClippable
     {
-        [SerializeField] private bool m_Maskable = true;
-
         [NonSerialized] protected bool m_ShouldRecalculateStencil = true;
-        [NonSerialized] protected Material m_MaskMaterial;
-        [NonSerialized] protected int m_StencilValue;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set
-            {
-                if (value == m_Maskable)
-                    return;
-                m_Maskable = value;
-                m_ShouldRecalculateStencil = true;
-                SetMaterialDirty();
-            }
-        }
-
-        public virtual void RecalculateMasking()
-        {
-            m_ShouldRecalculateStencil = true;
-            SetMaterialDirty();
-        }
-
-        public virtual void RecalculateClipping()
-        {
-        }
-
-        public virtual void Cull(Rect clipRect, bool validRect)
-        {
-            canvasRenderer.cull = !validRect || !clipRect.Overlaps(rectTransform.rect, true);
-        }
-
-        public virtual void SetClipRect(Rect clipRect, bool validRect)
-        {
-        }
 
         protected override void OnEnable()
         {

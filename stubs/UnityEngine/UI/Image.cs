@@ -27,13 +27,10 @@ namespace UnityEngine.UI
         [NonSerialized] private Sprite m_OverrideSprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect = false;
-        [SerializeField] private bool m_FillCenter = true;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [Range(0, 1)]
         [SerializeField] private float m_FillAmount = 1.0f;
-        [SerializeField] private bool m_FillClockwise = true;
         [SerializeField] private int m_FillOrigin;
-        private float m_AlphaHitTestMinimumThreshold = 0;
 
         protected Image()
         {
@@ -63,33 +60,6 @@ namespace UnityEngine.UI
                 SetAllDirty();
             }
         }
-
-        public Type type { get { return m_Type; } set { if (m_Type != value) { m_Type = value; SetVerticesDirty(); } } }
-
-        public bool preserveAspect { get { return m_PreserveAspect; } set { if (m_PreserveAspect != value) { m_PreserveAspect = value; SetVerticesDirty(); } } }
-
-        public bool fillCenter { get { return m_FillCenter; } set { if (m_FillCenter != value) { m_FillCenter = value; SetVerticesDirty(); } } }
-
-        public FillMethod fillMethod { get { return m_FillMethod; } set { if (m_FillMethod != value) { m_FillMethod = value; SetVerticesDirty(); m_FillOrigin = 0; } } }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set
-            {
-                value = Mathf.Clamp01(value);
-                if (m_FillAmount == value)
-                    return;
-                m_FillAmount = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public bool fillClockwise { get { return m_FillClockwise; } set { if (m_FillClockwise != value) { m_FillClockwise = value; SetVerticesDirty(); } } }
-
-        public int fillOrigin { get { return m_FillOrigin; } set { if (m_FillOrigin != value) { m_FillOrigin = value; SetVerticesDirty(); } } }
-
-        public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
 
         public override Texture mainTexture
         {
@@ -267,7 +237,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] private int m_FontSize = 14;
 
         protected Text()
         {
@@ -292,19 +261,6 @@ namespace UnityEngine.UI
                     SetVerticesDirty();
                     SetLayoutDirty();
                 }
-            }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set
-            {
-                if (m_FontSize == value)
-                    return;
-                m_FontSize = value;
-                SetVerticesDirty();
-                SetLayoutDirty();
             }
         }
 

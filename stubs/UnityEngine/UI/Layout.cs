@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI layout: LayoutElement, LayoutGroup, Horizontal/VerticalLayoutGroup, LayoutUtility): written from the project's callers.
+// Stand-in for the Unity engine (UnityEngine.UI layout: LayoutElement, LayoutGroup, HorizontalLayoutGroup, LayoutUtility): written from the project's callers.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -7,15 +7,7 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8
+        UpperLeft = 0
     }
 }
 
@@ -23,10 +15,6 @@ namespace UnityEngine.UI
 {
     public interface ILayoutElement
     {
-        void CalculateLayoutInputHorizontal();
-
-        void CalculateLayoutInputVertical();
-
         float minWidth { get; }
 
         float preferredWidth { get; }
@@ -44,16 +32,9 @@ namespace UnityEngine.UI
 
     public interface ILayoutController
     {
-        void SetLayoutHorizontal();
-
-        void SetLayoutVertical();
     }
 
     public interface ILayoutGroup : ILayoutController
-    {
-    }
-
-    public interface ILayoutSelfController : ILayoutController
     {
     }
 
@@ -147,14 +128,6 @@ namespace UnityEngine.UI
         }
 
         public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
-
-        public virtual void CalculateLayoutInputHorizontal()
-        {
-        }
-
-        public virtual void CalculateLayoutInputVertical()
-        {
-        }
 
         public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
 
@@ -328,15 +301,6 @@ namespace UnityEngine.UI
         protected void SetDirty()
         {
         }
-
-        protected bool isRootLayoutGroup
-        {
-            get
-            {
-                var parent = transform.parent;
-                return parent == null || parent.GetComponent(typeof(ILayoutGroup)) == null;
-            }
-        }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -348,14 +312,6 @@ namespace UnityEngine.UI
         [SerializeField] protected bool m_ChildControlHeight = true;
 
         public float spacing { get { return m_Spacing; } set { SetProperty(ref m_Spacing, value); } }
-
-        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { SetProperty(ref m_ChildForceExpandWidth, value); } }
-
-        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { SetProperty(ref m_ChildForceExpandHeight, value); } }
-
-        public bool childControlWidth { get { return m_ChildControlWidth; } set { SetProperty(ref m_ChildControlWidth, value); } }
-
-        public bool childControlHeight { get { return m_ChildControlHeight; } set { SetProperty(ref m_ChildControlHeight, value); } }
 
         // Sums the children's sizes along the layout axis, or takes the largest across it.
         protected void CalcAlongAxis(int axis, bool isVertical)
@@ -510,34 +466,6 @@ namespace UnityEngine.UI
         public override void SetLayoutVertical()
         {
             SetChildrenAlongAxis(1, false);
-        }
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        protected VerticalLayoutGroup()
-        {
-        }
-
-        public override void CalculateLayoutInputHorizontal()
-        {
-            base.CalculateLayoutInputHorizontal();
-            CalcAlongAxis(0, true);
-        }
-
-        public override void CalculateLayoutInputVertical()
-        {
-            CalcAlongAxis(1, true);
-        }
-
-        public override void SetLayoutHorizontal()
-        {
-            SetChildrenAlongAxis(0, true);
-        }
-
-        public override void SetLayoutVertical()
-        {
-            SetChildrenAlongAxis(1, true);
         }
     }
 }

@@ -18,13 +18,6 @@ namespace UnityEngine.UI
             Clamped
         }
 
-        public enum ScrollbarVisibility
-        {
-            Permanent,
-            AutoHide,
-            AutoHideAndExpandViewport
-        }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
         {
@@ -37,18 +30,11 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Elasticity = 0.1f;
         [SerializeField] private bool m_Inertia = true;
         [SerializeField] private float m_DecelerationRate = 0.135f;
-        [SerializeField] private float m_ScrollSensitivity = 1.0f;
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private Scrollbar m_HorizontalScrollbar;
         [SerializeField] private Scrollbar m_VerticalScrollbar;
-        [SerializeField] private ScrollbarVisibility m_HorizontalScrollbarVisibility;
-        [SerializeField] private ScrollbarVisibility m_VerticalScrollbarVisibility;
-        [SerializeField] private float m_HorizontalScrollbarSpacing;
-        [SerializeField] private float m_VerticalScrollbarSpacing;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
-        private Vector2 m_PointerStartLocalCursor = Vector2.zero;
-        protected Vector2 m_ContentStartPosition = Vector2.zero;
         protected Bounds m_ContentBounds;
         protected Bounds m_ViewBounds;
         private Vector2 m_Velocity;
@@ -56,7 +42,6 @@ namespace UnityEngine.UI
         private Vector2 m_PrevPosition = Vector2.zero;
         private bool m_HasRebuiltLayout;
         private RectTransform m_ViewRect;
-        private RectTransform m_Rect;
 
         protected ScrollRect()
         {
@@ -64,33 +49,7 @@ namespace UnityEngine.UI
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; m_ViewRect = null; } }
-
-        public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
-
-        public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
-
-        public ScrollbarVisibility horizontalScrollbarVisibility { get { return m_HorizontalScrollbarVisibility; } set { m_HorizontalScrollbarVisibility = value; } }
-
-        public ScrollbarVisibility verticalScrollbarVisibility { get { return m_VerticalScrollbarVisibility; } set { m_VerticalScrollbarVisibility = value; } }
-
-        public float horizontalScrollbarSpacing { get { return m_HorizontalScrollbarSpacing; } set { m_HorizontalScrollbarSpacing = value; } }
-
-        public float verticalScrollbarSpacing { get { return m_VerticalScrollbarSpacing; } set { m_VerticalScrollbarSpacing = value; } }
 
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
@@ -106,11 +65,6 @@ namespace UnityEngine.UI
             }
         }
 
-        private RectTransform rectTransform
-        {
-            get { return m_Rect != null ? m_Rect : (m_Rect = GetComponent<RectTransform>()); }
-        }
-
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
         public virtual void Rebuild(CanvasUpdate executing)
@@ -121,10 +75,6 @@ namespace UnityEngine.UI
                 UpdatePrevData();
                 m_HasRebuiltLayout = true;
             }
-        }
-
-        public virtual void LayoutComplete()
-        {
         }
 
         public virtual void GraphicUpdateComplete()
@@ -170,92 +120,6 @@ namespace UnityEngine.UI
         public virtual void StopMovement()
         {
             m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive())
-                return;
-
-            EnsureLayoutHasRebuilt();
-            UpdateBounds();
-
-            Vector2 delta = data.scrollDelta;
-            delta.y *= -1;
-            if (vertical && !horizontal)
-            {
-                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-                    delta.y = delta.x;
-                delta.x = 0;
-            }
-            if (horizontal && !vertical)
-            {
-                if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
-                    delta.x = delta.y;
-                delta.y = 0;
-            }
-
-            Vector2 position = m_Content.anchoredPosition;
-            position += delta * m_ScrollSensitivity;
-            if (m_MovementType == MovementType.Clamped)
-                position += CalculateOffset(position - m_Content.anchoredPosition);
-
-            SetContentAnchoredPosition(position);
-            UpdateBounds();
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
-                return;
-
-            UpdateBounds();
-
-            m_PointerStartLocalCursor = Vector2.zero;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            m_Dragging = false;
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
-                return;
-
-            Vector2 localCursor;
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out localCursor))
-                return;
-
-            UpdateBounds();
-
-            var pointerDelta = localCursor - m_PointerStartLocalCursor;
-            Vector2 position = m_ContentStartPosition + pointerDelta;
-
-            Vector2 offset = CalculateOffset(position - m_Content.anchoredPosition);
-            position += offset;
-            if (m_MovementType == MovementType.Elastic)
-            {
-                if (offset.x != 0)
-                    position.x = position.x - RubberDelta(offset.x, m_ViewBounds.size.x);
-                if (offset.y != 0)
-                    position.y = position.y - RubberDelta(offset.y, m_ViewBounds.size.y);
-            }
-
-            SetContentAnchoredPosition(position);
         }
 
         protected virtual void SetContentAnchoredPosition(Vector2 position)
@@ -410,11 +274,6 @@ namespace UnityEngine.UI
                 m_Velocity[axis] = 0;
                 UpdateBounds();
             }
-        }
-
-        private static float RubberDelta(float overStretching, float viewSize)
-        {
-            return (1 - (1 / ((Mathf.Abs(overStretching) * 0.55f / viewSize) + 1))) * viewSize * Mathf.Sign(overStretching);
         }
 
         // View and content rects in the view's local space.

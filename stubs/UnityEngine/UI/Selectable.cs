@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         public enum Mode
         {
             None = 0,
-            Horizontal = 1,
-            Vertical = 2,
             Automatic = 3,
             Explicit = 4
         }
@@ -53,9 +51,7 @@ namespace UnityEngine.UI
         public enum Transition
         {
             None,
-            ColorTint,
-            SpriteSwap,
-            Animation
+            ColorTint
         }
 
         protected enum SelectionState
@@ -67,11 +63,6 @@ namespace UnityEngine.UI
         }
 
         static readonly List<Selectable> s_List = new List<Selectable>();
-
-        public static List<Selectable> allSelectables
-        {
-            get { return s_List; }
-        }
 
         [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
@@ -89,14 +80,6 @@ namespace UnityEngine.UI
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
 
         public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-
-        public Image image
-        {
-            get { return m_TargetGraphic as Image; }
-            set { m_TargetGraphic = value; }
-        }
 
         public bool interactable
         {
@@ -117,11 +100,6 @@ namespace UnityEngine.UI
         private bool isPointerDown { get; set; }
 
         private bool hasSelection { get; set; }
-
-        protected SelectionState currentSelectionState
-        {
-            get { return m_CurrentSelectionState; }
-        }
 
         protected override void Awake()
         {
@@ -262,43 +240,6 @@ namespace UnityEngine.UI
             DoStateTransition(transitionState, instant);
         }
 
-        public virtual Selectable FindSelectableOnLeft()
-        {
-            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null;
-        }
-
-        public virtual Selectable FindSelectableOnRight()
-        {
-            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null;
-        }
-
-        public virtual Selectable FindSelectableOnUp()
-        {
-            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null;
-        }
-
-        public virtual Selectable FindSelectableOnDown()
-        {
-            return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null;
-        }
-
-        void Navigate(AxisEventData eventData, Selectable sel)
-        {
-            if (sel != null && sel.IsActive())
-                eventData.selectedObject = sel.gameObject;
-        }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Right: Navigate(eventData, FindSelectableOnRight()); break;
-                case MoveDirection.Up: Navigate(eventData, FindSelectableOnUp()); break;
-                case MoveDirection.Left: Navigate(eventData, FindSelectableOnLeft()); break;
-                case MoveDirection.Down: Navigate(eventData, FindSelectableOnDown()); break;
-            }
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left)
@@ -382,34 +323,15 @@ namespace UnityEngine.UI
                 return;
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-            if (!IsActive() || !IsInteractable())
-                return;
-            DoStateTransition(SelectionState.Pressed, false);
-        }
     }
 
     public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction
-        {
-            LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
-        }
-
         [Serializable]
         public class SliderEvent : UnityEvent<float>
         {
         }
 
-        [SerializeField] private RectTransform m_FillRect;
-        [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
         [SerializeField] private float m_MinValue = 0;
         [SerializeField] private float m_MaxValue = 1;
         [SerializeField] private bool m_WholeNumbers = false;
@@ -419,12 +341,6 @@ namespace UnityEngine.UI
         protected Slider()
         {
         }
-
-        public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
-
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
-
-        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
 
@@ -436,24 +352,6 @@ namespace UnityEngine.UI
         {
             get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
             set { Set(value); }
-        }
-
-        public float normalizedValue
-        {
-            get
-            {
-                if (Mathf.Approximately(minValue, maxValue))
-                    return 0;
-                return Mathf.InverseLerp(minValue, maxValue, value);
-            }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
-
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         float ClampValue(float input)
@@ -473,34 +371,16 @@ namespace UnityEngine.UI
             if (sendCallback)
                 m_OnValueChanged.Invoke(newValue);
         }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            eventData.useDragThreshold = false;
-        }
     }
 
     public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction
-        {
-            LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
-        }
-
         [Serializable]
         public class ScrollEvent : UnityEvent<float>
         {
         }
 
         [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
         [Range(0f, 1f)]
         [SerializeField] private float m_Value;
         [Range(0f, 1f)]
@@ -514,8 +394,6 @@ namespace UnityEngine.UI
         }
 
         public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
-
-        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
 
         public float value
         {
@@ -535,14 +413,7 @@ namespace UnityEngine.UI
             set { m_Size = Mathf.Clamp01(value); }
         }
 
-        public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; Set(m_Value); } }
-
         public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
 
         void Set(float input, bool sendCallback = true)
         {
@@ -552,19 +423,6 @@ namespace UnityEngine.UI
                 return;
             if (sendCallback)
                 m_OnValueChanged.Invoke(value);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            eventData.useDragThreshold = false;
         }
     }
 }

@@ -8,25 +8,16 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     public enum UnityEventCallState
     {
         Off = 0,
-        EditorAndRuntime = 1,
         RuntimeOnly = 2
     }
 
     public enum PersistentListenerMode
     {
-        EventDefined,
-        Void,
-        Object,
-        Int,
-        Float,
-        String,
-        Bool
+        EventDefined
     }
 
     // One serialized (inspector) listener: a method name on a target object. It is copied with
@@ -43,8 +34,7 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        // The engine keeps the serialized listeners here (UnityEditor.Events.UnityEventTools and
-        // reflection-based helpers add to it through AddPersistentListener/RegisterPersistentListener).
+        // The engine keeps the serialized listeners here.
         [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         // Runtime listeners: a delegate field, so Instantiate does not copy them.
@@ -72,51 +62,6 @@ namespace UnityEngine.Events
         public void RemoveAllListeners()
         {
             m_Calls = null;
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return m_PersistentCalls.Count;
-        }
-
-        public Object GetPersistentTarget(int index)
-        {
-            return index >= 0 && index < m_PersistentCalls.Count ? m_PersistentCalls[index].m_Target : null;
-        }
-
-        public string GetPersistentMethodName(int index)
-        {
-            return index >= 0 && index < m_PersistentCalls.Count ? m_PersistentCalls[index].m_MethodName : string.Empty;
-        }
-
-        public void SetPersistentListenerState(int index, UnityEventCallState state)
-        {
-            if (index >= 0 && index < m_PersistentCalls.Count)
-                m_PersistentCalls[index].m_CallState = state;
-        }
-
-        internal void AddPersistentListener()
-        {
-            m_PersistentCalls.Add(new PersistentCall());
-        }
-
-        internal void RemovePersistentListener(int index)
-        {
-            if (index >= 0 && index < m_PersistentCalls.Count)
-                m_PersistentCalls.RemoveAt(index);
-        }
-
-        // Points the persistent listener at index to a method of targetObj; a method without
-        // parameters is called as Void, one taking the event's arguments as EventDefined.
-        protected void RegisterPersistentListener(int index, object targetObj, MethodInfo method)
-        {
-            if (index < 0 || index >= m_PersistentCalls.Count || method == null)
-                return;
-            var call = m_PersistentCalls[index];
-            call.m_Target = targetObj as Object;
-            call.m_MethodName = method.Name;
-            call.m_Mode = method.GetParameters().Length == 0 ? PersistentListenerMode.Void : PersistentListenerMode.EventDefined;
-            call.m_CallState = UnityEventCallState.RuntimeOnly;
         }
 
         public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
@@ -211,48 +156,6 @@ namespace UnityEngine.Events
             var calls = (UnityAction<T0>)Calls;
             if (calls != null)
                 calls(arg0);
-        }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
-    {
-        protected override Type[] EventArgumentTypes
-        {
-            get { return new[] { typeof(T0), typeof(T1) }; }
-        }
-
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            InvokeAll(new object[] { arg0, arg1 });
-            var calls = (UnityAction<T0, T1>)Calls;
-            if (calls != null)
-                calls(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        protected override Type[] EventArgumentTypes
-        {
-            get { return new[] { typeof(T0), typeof(T1), typeof(T2) }; }
-        }
-
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            InvokeAll(new object[] { arg0, arg1, arg2 });
-            var calls = (UnityAction<T0, T1, T2>)Calls;
-            if (calls != null)
-                calls(arg0, arg1, arg2);
         }
     }
 }
