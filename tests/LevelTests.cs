@@ -70,5 +70,16 @@ namespace Tests
             Assert.Single(GameControl.GameArrows);
             Assert.Equal(100, GameControl.GameArrows[0].CurrentQuantity);
         }
+
+        [Fact]
+        public void Menu_music_ends_with_its_scene_so_the_level_loop_plays_alone()
+        {
+            World.Fresh();
+            AudioSourceComp menuMusic = AudioManagerGenerated.Assets_Music_Human_Loop_wav.Play();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Level1");
+            Player.Frame();
+            // GameControl starts the level's loop without stopping the menu's.
+            Assert.True(menuMusic == null);
+        }
     }
 }

@@ -183,5 +183,14 @@ namespace Tests
             Assert.Equal(1, read.DailyMission.Missions[2].CurrentValue);
             Assert.False(read.DailyMission.NeedNew);
         }
+
+        [Fact]
+        public void XP_past_the_last_level_keeps_the_top_level()
+        {
+            World.Fresh();
+            int top = ScriptableObjectBase<ExperienceSettings>.Instance.TotalXPForLevel.Count - 1;
+            // Enemy kills pay XP without end (replays, endless mode).
+            Assert.Equal(top, TinyData.LevelForXP(TinyData.TotalXPForLevel(top) + 10));
+        }
     }
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// One playing sound: an AudioSource on its own object, made by an AudioManagerGenerated clip
 /// handle. It follows the volume settings of AudioManager (music or sound effects), fades out on
-/// Stop(fade) and removes itself when it has finished. Music loops until it is stopped and is
-/// kept across scene loads.
+/// Stop(fade) and removes itself when it has finished. Music loops until it is stopped or its
+/// scene is unloaded (each scene starts its own loop).
 /// </summary>
 public class AudioSourceComp : MonoBehaviour
 {
@@ -35,10 +35,6 @@ public class AudioSourceComp : MonoBehaviour
         if (parent != null)
         {
             go.transform.SetParent(parent, false);
-        }
-        else if (music)
-        {
-            DontDestroyOnLoad(go);
         }
 
         var comp = go.AddComponent<AudioSourceComp>();

@@ -656,11 +656,12 @@ public class TinyData : ISyncableObject, IOnCreateNew, IOnReBuild
     }
 
     /// <summary>
-    /// Returns the index of the first total-XP threshold above xp; levels are zero-based.
+    /// Returns the index of the first total-XP threshold above xp, or the last level past them all;
+    /// levels are zero-based.
     /// </summary>
     public static int LevelForXP(int xp)
     {
-        int levelIndex = 0;
+        int levelIndex = ScriptableObjectBase<ExperienceSettings>.Instance.TotalXPForLevel.Count - 1;
         for (int i = 0, length = ScriptableObjectBase<ExperienceSettings>.Instance.TotalXPForLevel.Count; i < length; ++i)
         {
             if (ScriptableObjectBase<ExperienceSettings>.Instance.TotalXPForLevel[i] > xp)
