@@ -75,32 +75,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public float pixelsPerUnit
-        {
-            get
-            {
-                float spritePixelsPerUnit = 100;
-                if (sprite)
-                    spritePixelsPerUnit = sprite.pixelsPerUnit;
-                float referencePixelsPerUnit = 100;
-                if (canvas)
-                    referencePixelsPerUnit = canvas.referencePixelsPerUnit;
-                return spritePixelsPerUnit / referencePixelsPerUnit;
-            }
-        }
-
-        public override void SetNativeSize()
-        {
-            if (overrideSprite != null)
-            {
-                float w = overrideSprite.rect.width / pixelsPerUnit;
-                float h = overrideSprite.rect.height / pixelsPerUnit;
-                rectTransform.anchorMax = rectTransform.anchorMin;
-                rectTransform.sizeDelta = new Vector2(w, h);
-                SetAllDirty();
-            }
-        }
-
         // A quad (shrunk to the sprite's ratio with preserveAspect), cut to fillAmount along x or y
         // when filled horizontally or vertically; other types draw the whole quad.
         protected override void OnPopulateMesh(VertexHelper toFill)
@@ -201,18 +175,6 @@ namespace UnityEngine.UI
                     return;
                 m_UVRect = value;
                 SetVerticesDirty();
-            }
-        }
-
-        public override void SetNativeSize()
-        {
-            Texture tex = mainTexture;
-            if (tex != null)
-            {
-                int w = Mathf.RoundToInt(tex.width * uvRect.width);
-                int h = Mathf.RoundToInt(tex.height * uvRect.height);
-                rectTransform.anchorMax = rectTransform.anchorMin;
-                rectTransform.sizeDelta = new Vector2(w, h);
             }
         }
 
