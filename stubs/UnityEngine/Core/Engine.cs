@@ -752,11 +752,10 @@ namespace UnityEngine
             Engine.SendToAll(paused, false);
         }
 
-        // OnApplicationQuit to every script, then PlayerPrefs are saved (as the engine does on quit).
+        // OnApplicationQuit to every script, as the engine does on quit.
         public static void Quit()
         {
             Engine.SendToAll(false, true);
-            PlayerPrefs.Save();
         }
 
         // Destroys every object and resets Time, the scenes, the Resources cache and the quit flag.
@@ -766,7 +765,6 @@ namespace UnityEngine
             Time.Reset();
             SceneManager.Reset();
             Resources.ClearCache();
-            PlayerPrefs.Forget();
             QuitRequested = false;
         }
     }

@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.JsonUtility, PlayerPrefs): written from the project's callers.
+// Stand-in for the Unity engine (UnityEngine.JsonUtility): written from the project's callers.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
@@ -98,35 +97,6 @@ namespace UnityEngine
         internal static void Populate(JObject json, object target)
         {
             JsonSerializer.Create(s_Settings).Populate(json.CreateReader(), target);
-        }
-    }
-
-    // Kept in playerprefs.json under Application.persistentDataPath; written by Save() and on quit.
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, object> s_Values;
-        static string s_File;
-
-        static string FilePath
-        {
-            get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); }
-        }
-
-        public static void Save()
-        {
-            if (s_Values == null)
-                return;
-            var obj = new JObject();
-            foreach (var pair in s_Values)
-                obj[pair.Key] = JToken.FromObject(pair.Value);
-            File.WriteAllText(FilePath, obj.ToString());
-        }
-
-        // Drops what is in memory (Player.Reset); the file is read again on next use.
-        internal static void Forget()
-        {
-            s_Values = null;
-            s_File = null;
         }
     }
 }

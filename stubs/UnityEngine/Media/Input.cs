@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Input, Touch, TouchPhase, KeyCode, Gyroscope): written from the
-// project's callers. There is no device: no touches, buttons or keys unless a test sets them through the
-// public Set* methods below (which the engine itself does not have).
+// project's callers. There is no device: no touches, buttons or keys, and the mouse stays at the origin.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,8 +39,7 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, bool[]> s_keys = new Dictionary<KeyCode, bool[]>();
         static readonly Gyroscope s_gyro = new Gyroscope();
 
-        // Settable here (read-only in the engine) so tests can point the mouse.
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get; }
 
         public static Gyroscope gyro
         {

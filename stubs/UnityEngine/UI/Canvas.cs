@@ -13,11 +13,6 @@ namespace UnityEngine
         WorldSpace = 2
     }
 
-    public interface ICanvasRaycastFilter
-    {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
-    }
-
     [RequireComponent(typeof(RectTransform))]
     [DisallowMultipleComponent]
     public sealed class Canvas : Behaviour
@@ -146,7 +141,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
+    public sealed class CanvasGroup : Behaviour
     {
         float m_Alpha = 1f;
         bool m_Interactable = true;
@@ -200,11 +195,6 @@ namespace UnityEngine
                 m_IgnoreParentGroups = value;
                 NotifyChanged();
             }
-        }
-
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return blocksRaycasts;
         }
 
         // The engine sends OnCanvasGroupChanged to every UIBehaviour at and below the group.
@@ -320,23 +310,6 @@ namespace UnityEngine
                 return false;
             worldPoint = origin + direction * distance;
             return true;
-        }
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = Vector2.zero;
-            Vector3 worldPoint;
-            if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out worldPoint))
-                return false;
-            Vector3 local = rect.InverseTransformPoint(worldPoint);
-            localPoint = new Vector2(local.x, local.y);
-            return true;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 localPoint;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint) && rect.rect.Contains(localPoint);
         }
     }
 

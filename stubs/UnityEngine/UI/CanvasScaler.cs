@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.UI.CanvasScaler, GraphicRaycaster, RectMask2D): written from the project's callers.
-using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -188,95 +187,16 @@ namespace UnityEngine.UI
         }
     }
 
-    // Hits the canvas's raycast-target graphics whose rect holds the pointer, top-most first.
+    // Nothing raycasts the UI here: the component only marks a canvas that takes input.
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        private Canvas m_Canvas;
-
         protected GraphicRaycaster()
         {
         }
-
-        private Canvas canvas
-        {
-            get { return m_Canvas != null ? m_Canvas : (m_Canvas = GetComponent<Canvas>()); }
-        }
-
-        public override int sortOrderPriority
-        {
-            get { return canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority; }
-        }
-
-        public override Camera eventCamera
-        {
-            get
-            {
-                if (canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay
-                    || (canvas.renderMode == RenderMode.ScreenSpaceCamera && canvas.worldCamera == null))
-                    return null;
-                return canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
-            }
-        }
-
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            if (canvas == null)
-                return;
-            var cam = eventCamera;
-            var graphics = GraphicRegistry.GetGraphicsForCanvas(canvas);
-            var hits = new List<Graphic>();
-            foreach (var graphic in graphics)
-            {
-                if (graphic == null || !graphic.raycastTarget || !graphic.isActiveAndEnabled || graphic.canvasRenderer.cull)
-                    continue;
-                if (!RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, eventData.position, cam))
-                    continue;
-                if (graphic.Raycast(eventData.position, cam))
-                    hits.Add(graphic);
-            }
-            // Later siblings are drawn on top: order by hierarchy position, top-most first.
-            hits.Sort((a, b) => HierarchyOrder(b).CompareTo(HierarchyOrder(a)));
-            for (int i = 0; i < hits.Count; i++)
-            {
-                resultAppendList.Add(new RaycastResult
-                {
-                    gameObject = hits[i].gameObject,
-                    module = this,
-                    distance = 0f,
-                    screenPosition = eventData.position,
-                    index = resultAppendList.Count,
-                    depth = hits.Count - i,
-                    sortingLayer = canvas.sortingLayerID,
-                    sortingOrder = canvas.sortingOrder,
-                    worldPosition = hits[i].transform.position
-                });
-            }
-        }
-
-        static string HierarchyOrder(Graphic g)
-        {
-            var parts = new List<string>();
-            for (var t = g.transform; t != null; t = t.parent)
-                parts.Insert(0, t.GetSiblingIndex().ToString("D6"));
-            return string.Join("/", parts);
-        }
     }
 
-    public class RectMask2D : UIBehaviour, ICanvasRaycastFilter
+    public class RectMask2D : UIBehaviour
     {
-        RectTransform m_RectTransform;
-
-        public RectTransform rectTransform
-        {
-            get { return m_RectTransform != null ? m_RectTransform : (m_RectTransform = GetComponent<RectTransform>()); }
-        }
-
-        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            if (!isActiveAndEnabled)
-                return true;
-            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-        }
     }
 }

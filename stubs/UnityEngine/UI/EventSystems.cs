@@ -51,15 +51,6 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public enum MoveDirection
-    {
-        Left,
-        Up,
-        Right,
-        Down,
-        None
-    }
-
     public class BaseEventData
     {
         readonly EventSystem m_EventSystem;
@@ -68,33 +59,6 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-    }
-
-    public class AxisEventData : BaseEventData
-    {
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-            moveVector = Vector2.zero;
-            moveDir = MoveDirection.None;
-        }
-
-        public Vector2 moveVector { get; set; }
-
-        public MoveDirection moveDir { get; set; }
-    }
-
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-        public BaseRaycaster module;
-        public float distance;
-        public float index;
-        public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
     }
 
     public class PointerEventData : BaseEventData
@@ -225,14 +189,6 @@ namespace UnityEngine.EventSystems
         void OnDeselect(BaseEventData eventData);
     }
 
-    public interface IMoveHandler : IEventSystemHandler
-    {
-    }
-
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-    }
-
     public static class ExecuteEvents
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
@@ -297,29 +253,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseRaycaster : UIBehaviour
     {
-        static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
-
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-
-        public abstract Camera eventCamera { get; }
-
-        public virtual int sortOrderPriority
-        {
-            get { return int.MinValue; }
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (!s_Raycasters.Contains(this))
-                s_Raycasters.Add(this);
-        }
-
-        protected override void OnDisable()
-        {
-            s_Raycasters.Remove(this);
-            base.OnDisable();
-        }
     }
 
     [DisallowMultipleComponent]

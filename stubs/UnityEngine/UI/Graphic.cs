@@ -89,47 +89,15 @@ namespace UnityEngine.UI
         }
     }
 
-    // The graphics of each canvas that take raycasts (GraphicRaycaster reads them).
+    // The engine lists each canvas's graphics here for its raycaster; nothing raycasts here.
     public class GraphicRegistry
     {
-        static readonly GraphicRegistry s_Instance = new GraphicRegistry();
-        static readonly List<Graphic> s_EmptyList = new List<Graphic>();
-
-        readonly Dictionary<Canvas, List<Graphic>> m_Graphics = new Dictionary<Canvas, List<Graphic>>();
-
         public static void RegisterGraphicForCanvas(Canvas c, Graphic graphic)
         {
-            if (c == null || graphic == null)
-                return;
-            List<Graphic> graphics;
-            if (!s_Instance.m_Graphics.TryGetValue(c, out graphics))
-            {
-                graphics = new List<Graphic>();
-                s_Instance.m_Graphics.Add(c, graphics);
-            }
-            if (!graphics.Contains(graphic))
-                graphics.Add(graphic);
         }
 
         public static void UnregisterGraphicForCanvas(Canvas c, Graphic graphic)
         {
-            if (ReferenceEquals(c, null))
-                return;
-            List<Graphic> graphics;
-            if (s_Instance.m_Graphics.TryGetValue(c, out graphics))
-            {
-                graphics.Remove(graphic);
-                if (graphics.Count == 0)
-                    s_Instance.m_Graphics.Remove(c);
-            }
-        }
-
-        public static IList<Graphic> GetGraphicsForCanvas(Canvas canvas)
-        {
-            List<Graphic> graphics;
-            if (!ReferenceEquals(canvas, null) && s_Instance.m_Graphics.TryGetValue(canvas, out graphics))
-                return graphics;
-            return s_EmptyList;
         }
     }
 
@@ -392,26 +360,6 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize()
         {
-        }
-
-        public virtual bool Raycast(Vector2 sp, Camera eventCamera)
-        {
-            if (!isActiveAndEnabled)
-                return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                foreach (var filter in t.GetComponents<ICanvasRaycastFilter>())
-                {
-                    var b = filter as Behaviour;
-                    if (b != null && !b.isActiveAndEnabled)
-                        continue;
-                    if (!filter.IsRaycastLocationValid(sp, eventCamera))
-                        return false;
-                }
-                if (t.GetComponent<Canvas>() != null && t.GetComponent<Canvas>().overrideSorting)
-                    break;
-            }
-            return true;
         }
 
         public Rect GetPixelAdjustedRect()

@@ -5,40 +5,24 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    // Moves its content inside the viewport: by drag and scroll events, and by velocity
-    // (inertia) each LateUpdate; normalized positions are worked out from the two rects.
+    // Moves its content inside the viewport by normalized positions, worked out from the two
+    // rects; nothing drags it here, and each LateUpdate reports a moved content.
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ICanvasElement
     {
-        public enum MovementType
-        {
-            Unrestricted,
-            Elastic,
-            Clamped
-        }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
         {
         }
 
         [SerializeField] private RectTransform m_Content;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] private float m_Elasticity = 0.1f;
-        [SerializeField] private bool m_Inertia = true;
-        [SerializeField] private float m_DecelerationRate = 0.135f;
         [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private Scrollbar m_HorizontalScrollbar;
-        [SerializeField] private Scrollbar m_VerticalScrollbar;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         protected Bounds m_ContentBounds;
         protected Bounds m_ViewBounds;
         private Vector2 m_Velocity;
-        private bool m_Dragging;
         private Vector2 m_PrevPosition = Vector2.zero;
         private bool m_HasRebuiltLayout;
         private RectTransform m_ViewRect;
@@ -81,24 +65,10 @@ namespace UnityEngine.UI
         {
         }
 
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (m_HorizontalScrollbar)
-                m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalNormalizedPosition);
-            if (m_VerticalScrollbar)
-                m_VerticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
-        }
-
         protected override void OnDisable()
         {
-            if (m_HorizontalScrollbar)
-                m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition);
-            if (m_VerticalScrollbar)
-                m_VerticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
             m_HasRebuiltLayout = false;
             m_Velocity = Vector2.zero;
-            m_Dragging = false;
             base.OnDisable();
         }
 
@@ -122,21 +92,6 @@ namespace UnityEngine.UI
             m_Velocity = Vector2.zero;
         }
 
-        protected virtual void SetContentAnchoredPosition(Vector2 position)
-        {
-            if (!m_Horizontal)
-                position.x = m_Content.anchoredPosition.x;
-            if (!m_Vertical)
-                position.y = m_Content.anchoredPosition.y;
-
-            if (position != m_Content.anchoredPosition)
-            {
-                m_Content.anchoredPosition = position;
-                UpdateBounds();
-            }
-        }
-
-        // Applies elasticity, inertia and velocity while not dragged, then reports a moved content.
         protected virtual void LateUpdate()
         {
             if (!m_Content)
@@ -144,53 +99,8 @@ namespace UnityEngine.UI
 
             EnsureLayoutHasRebuilt();
             UpdateBounds();
-            float deltaTime = Time.unscaledDeltaTime;
-            Vector2 offset = CalculateOffset(Vector2.zero);
-            if (!m_Dragging && (offset != Vector2.zero || m_Velocity != Vector2.zero))
-            {
-                Vector2 position = m_Content.anchoredPosition;
-                for (int axis = 0; axis < 2; axis++)
-                {
-                    if (m_MovementType == MovementType.Elastic && offset[axis] != 0)
-                    {
-                        float speed = m_Velocity[axis];
-                        float smoothTime = m_Elasticity;
-                        position[axis] = Mathf.SmoothDamp(m_Content.anchoredPosition[axis], m_Content.anchoredPosition[axis] + offset[axis], ref speed, smoothTime, Mathf.Infinity, deltaTime);
-                        if (Mathf.Abs(speed) < 1)
-                            speed = 0;
-                        m_Velocity[axis] = speed;
-                    }
-                    else if (m_Inertia)
-                    {
-                        m_Velocity[axis] *= Mathf.Pow(m_DecelerationRate, deltaTime);
-                        if (Mathf.Abs(m_Velocity[axis]) < 1)
-                            m_Velocity[axis] = 0;
-                        position[axis] += m_Velocity[axis] * deltaTime;
-                    }
-                    else
-                    {
-                        m_Velocity[axis] = 0;
-                    }
-                }
-
-                if (m_MovementType == MovementType.Clamped)
-                {
-                    offset = CalculateOffset(position - m_Content.anchoredPosition);
-                    position += offset;
-                }
-
-                SetContentAnchoredPosition(position);
-            }
-
-            if (m_Dragging && m_Inertia && deltaTime > 0f)
-            {
-                Vector3 newVelocity = (m_Content.anchoredPosition - m_PrevPosition) / deltaTime;
-                m_Velocity = Vector3.Lerp(m_Velocity, newVelocity, deltaTime * 10);
-            }
-
             if (m_ViewBounds != m_PrevViewBounds || m_ContentBounds != m_PrevContentBounds || m_Content.anchoredPosition != m_PrevPosition)
             {
-                UpdateScrollbars(offset);
                 m_OnValueChanged.Invoke(normalizedPosition);
                 UpdatePrevData();
             }
@@ -204,20 +114,6 @@ namespace UnityEngine.UI
             m_PrevPosition = m_Content == null ? Vector2.zero : m_Content.anchoredPosition;
             m_PrevViewBounds = m_ViewBounds;
             m_PrevContentBounds = m_ContentBounds;
-        }
-
-        private void UpdateScrollbars(Vector2 offset)
-        {
-            if (m_HorizontalScrollbar)
-            {
-                m_HorizontalScrollbar.size = m_ContentBounds.size.x > 0 ? Mathf.Clamp01((m_ViewBounds.size.x - Mathf.Abs(offset.x)) / m_ContentBounds.size.x) : 1;
-                m_HorizontalScrollbar.value = horizontalNormalizedPosition;
-            }
-            if (m_VerticalScrollbar)
-            {
-                m_VerticalScrollbar.size = m_ContentBounds.size.y > 0 ? Mathf.Clamp01((m_ViewBounds.size.y - Mathf.Abs(offset.y)) / m_ContentBounds.size.y) : 1;
-                m_VerticalScrollbar.value = verticalNormalizedPosition;
-            }
         }
 
         public Vector2 normalizedPosition
@@ -253,10 +149,6 @@ namespace UnityEngine.UI
             }
             set { SetNormalizedPosition(value, 1); }
         }
-
-        private void SetHorizontalNormalizedPosition(float value) { SetNormalizedPosition(value, 0); }
-
-        private void SetVerticalNormalizedPosition(float value) { SetNormalizedPosition(value, 1); }
 
         protected virtual void SetNormalizedPosition(float value, int axis)
         {
@@ -321,38 +213,6 @@ namespace UnityEngine.UI
             var bounds = new Bounds(vMin, Vector3.zero);
             bounds.Encapsulate(vMax);
             return bounds;
-        }
-
-        private Vector2 CalculateOffset(Vector2 delta)
-        {
-            Vector2 offset = Vector2.zero;
-            if (m_MovementType == MovementType.Unrestricted)
-                return offset;
-
-            Vector2 min = m_ContentBounds.min;
-            Vector2 max = m_ContentBounds.max;
-
-            if (m_Horizontal)
-            {
-                min.x += delta.x;
-                max.x += delta.x;
-                if (min.x > m_ViewBounds.min.x)
-                    offset.x = m_ViewBounds.min.x - min.x;
-                else if (max.x < m_ViewBounds.max.x)
-                    offset.x = m_ViewBounds.max.x - max.x;
-            }
-
-            if (m_Vertical)
-            {
-                min.y += delta.y;
-                max.y += delta.y;
-                if (max.y < m_ViewBounds.max.y)
-                    offset.y = m_ViewBounds.max.y - max.y;
-                else if (min.y > m_ViewBounds.min.y)
-                    offset.y = m_ViewBounds.min.y - min.y;
-            }
-
-            return offset;
         }
 
         Transform ICanvasElement.transform
