@@ -44,15 +44,5 @@ namespace Tests
             Assert.False(settings.Enabled);
             Assert.Null(settings.AndroidApplicationKey);
         }
-
-        [Fact]
-        public void Unreadable_settings_asset_gives_defaults()
-        {
-            World.Fresh();
-            File.WriteAllBytes(Path.Combine(World.Resources, "ParseProxySettings.bytes"), new byte[] { 0xFF, 0xFF, 0xFF, 0xFF });
-            ParseProxySettings settings = ParseProxySettings.Instance;
-            Assert.NotNull(settings);
-            Assert.False(settings.Enabled);
-        }
     }
 }

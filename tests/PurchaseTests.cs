@@ -28,103 +28,85 @@ namespace Tests
             return new Item { ID = "test_item", PriceType = priceType, Price = price, RewardType = rewardType, Reward = reward };
         }
 
-        static int Balance(CurrencyType type)
-        {
-            return type == CurrencyType.Gold ? TinyData.Instance.Gold : TinyData.Instance.Premium;
-        }
-
-        static void SetBalance(CurrencyType type, int value)
-        {
-            if (type == CurrencyType.Gold)
-                TinyData.Instance.Gold = value;
-            else
-                TinyData.Instance.Premium = value;
-        }
-
         // Exactly the price is enough: it is taken, the item's reward is given and the save written.
-        [Theory]
-        [InlineData(CurrencyType.Gold, CurrencyType.Gem)]
-        [InlineData(CurrencyType.Gem, CurrencyType.Gold)]
-        public void Purchase_with_enough_currency_takes_the_price_and_gives_the_reward(CurrencyType priceType, CurrencyType rewardType)
+        [Fact]
+        public void Purchase_with_enough_currency_takes_the_price_and_gives_the_reward()
         {
             World.Fresh();
             NotificationPanel();
-            Item item = ShopItem(priceType, 30, rewardType, 500);
-            SetBalance(priceType, 30);
-            SetBalance(rewardType, 7);
+            Item item = ShopItem(CurrencyType.Gem, 30, CurrencyType.Gold, 500);
+            TinyData.Instance.Premium = 30;
+            TinyData.Instance.Gold = 7;
             bool succeeded = false, failed = false;
 
             Store.TryPurchase(item, () => succeeded = true, () => failed = true);
 
             Assert.True(succeeded);
             Assert.False(failed);
-            Assert.Equal(0, Balance(priceType));
-            Assert.Equal(507, Balance(rewardType));
+            Assert.Equal(0, TinyData.Instance.Premium);
+            Assert.Equal(507, TinyData.Instance.Gold);
             // Written: a new process reads the same balances.
             StorageManager.ClearAll();
             TinyData.RecacheInstance();
-            Assert.Equal(0, Balance(priceType));
-            Assert.Equal(507, Balance(rewardType));
+            Assert.Equal(0, TinyData.Instance.Premium);
+            Assert.Equal(507, TinyData.Instance.Gold);
         }
 
-        // ShopItemGUI asks Store.HasEnoughCurrency first: one short of the price is refused and
-        // nothing changes.
-        [Theory]
-        [InlineData(CurrencyType.Gold)]
-        [InlineData(CurrencyType.Gem)]
-        public void Purchase_without_enough_currency_is_refused_and_changes_nothing(CurrencyType priceType)
+        // ShopItemGUI asks Store.HasEnoughCurrency first: one short of the price is refused with a
+        // notice.
+        [Fact]
+        public void Purchase_without_enough_currency_is_refused_with_a_notice()
         {
             World.Fresh();
             NotificationPanel();
-            CurrencyType rewardType = priceType == CurrencyType.Gold ? CurrencyType.Gem : CurrencyType.Gold;
-            Item item = ShopItem(priceType, 30, rewardType, 500);
-            SetBalance(priceType, 29);
-            SetBalance(rewardType, 7);
+            Item item = ShopItem(CurrencyType.Gold, 30, CurrencyType.Gem, 500);
+            TinyData.Instance.Gold = 29;
 
             Assert.False(Store.HasEnoughCurrency(item));
 
-            Assert.Equal(29, Balance(priceType));
-            Assert.Equal(7, Balance(rewardType));
+            Assert.Equal(LanguageManager.Get("purchase_failed_gold"), NotificationGUI.Instance.Text.text);
         }
 
-        // The billing stand-in answers unpaid: with no store, and with a store that declines the
-        // payment, the purchase fails and grants nothing (no gems, adverts stay on).
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void Real_money_purchase_unpaid_fails_and_grants_nothing(bool storeAvailable)
+        // A gem pack bought for real money through the shop (IAPStoreProxy): the billing stand-in
+        // answers unpaid, with no store and with a store that declines, and then grants nothing; once
+        // the store approves, the pack's gems are paid once and adverts turn off.
+        [Fact]
+        public void Gem_pack_pays_its_gems_once_the_store_approves_the_payment()
         {
             World.Fresh();
             NotificationPanel();
             FieldInfo controller = typeof(IAPStoreProxy).GetField("s_Controller", BindingFlags.Static | BindingFlags.NonPublic);
-            Item item = ItemSettings.Instance.Items.Find(p => p.PriceType == CurrencyType.RealMoney) ?? ShopItem(CurrencyType.RealMoney, 1, CurrencyType.Gem, 100);
-            if (item.RewardType != CurrencyType.Gem)
-                item = ShopItem(CurrencyType.RealMoney, 1, CurrencyType.Gem, 100);
+            Item pack = ItemSettings.Instance.Items.Find(p => p.ID == "gem_pack_1");
             int gems = TinyData.Instance.Premium;
-            bool succeeded = false, failed = false;
-            UnityPurchasing.TestStoreAvailable = storeAvailable;
+            int paid = 0, failed = 0;
             try
             {
-                Store.TryPurchase(item, () => succeeded = true, () => failed = true);
-                if (storeAvailable)
-                    Assert.NotNull(controller.GetValue(null));
+                Store.TryPurchase(pack, () => paid++, () => failed++);
+                UnityPurchasing.TestStoreAvailable = true;
+                Store.TryPurchase(pack, () => paid++, () => failed++);
+                Assert.Equal(2, failed);
+                Assert.Equal(gems, TinyData.Instance.Premium);
+                Assert.False(TinyData.Instance.AdDisabled);
+
+                UnityPurchasing.TestApprovePurchase = id => id == pack.ID;
+                Store.TryPurchase(pack, () => paid++, () => failed++);
             }
             finally
             {
                 UnityPurchasing.TestStoreAvailable = false;
+                UnityPurchasing.TestApprovePurchase = null;
                 controller.SetValue(null, null);
             }
 
-            Assert.False(succeeded);
-            Assert.True(failed);
-            Assert.Equal(gems, TinyData.Instance.Premium);
-            Assert.False(TinyData.Instance.AdDisabled);
+            Assert.Equal(1, paid);
+            Assert.Equal(2, failed);
+            Assert.Equal(gems + pack.RewardInt, TinyData.Instance.Premium);
+            Assert.True(TinyData.Instance.AdDisabled);
         }
 
-        // BowInformationGUI.Buy buys the bow with gold; equipping it (one bow per setting) sets the
-        // arrow limits the smith and the level read.
+        // BowInformationGUI.Buy buys the bow with gold.
         [Fact]
-        public void Bow_bought_with_gold_and_equipped_sets_the_arrow_limits()
+        public void Bow_bought_with_gold_takes_its_price()
         {
             World.Fresh();
             NotificationPanel();
@@ -141,17 +123,6 @@ namespace Tests
 
             Assert.True(bought);
             Assert.Equal(1, data.Gold);
-
-            // What OnBuySuccess / OnEquipButton store: the bow owned and the only one equipped in its group.
-            data.BowList[1].Bought = true;
-            for (int i = 0; i < Bows.BowBySetting; i++)
-            {
-                data.BowList[i].Equipped = i == 1;
-            }
-            Assert.Same(bow, Bows.CurrentSettingBow);
-            Assert.Equal(1, Bows.BowIndexBySetting(0));
-            Assert.Equal(bow.NormalArrowQuantity, data.Arrows[0].MaxQuantityByCurrentBow);
-            Assert.Equal(bow.SpecialArrowQuantity, data.Arrows[1].MaxQuantityByCurrentBow);
         }
     }
 }

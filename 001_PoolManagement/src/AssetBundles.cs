@@ -31,28 +31,12 @@ public class AssetBundles
 
     static AssetBundles Load()
     {
-        AssetBundles bundles = null;
+        AssetBundles bundles = new AssetBundles();
         TextAsset manifest = Resources.Load<TextAsset>(ManifestResource);
         if (manifest != null)
         {
-            try
-            {
-                bundles = Newtonsoft.Json.JsonConvert.DeserializeObject<AssetBundles>(manifest.text);
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("AssetBundles manifest could not be read: " + e.Message);
-            }
+            bundles = Newtonsoft.Json.JsonConvert.DeserializeObject<AssetBundles>(manifest.text);
         }
-        if (bundles == null)
-        {
-            bundles = new AssetBundles();
-        }
-        if (bundles.Bundles == null)
-        {
-            bundles.Bundles = new List<RalroRoBundle>();
-        }
-        bundles.Bundles.RemoveAll(b => b == null);
         if (!bundles.Bundles.Exists(b => b.ID == 0))
         {
             bundles.Bundles.Add(new RalroRoBundle());

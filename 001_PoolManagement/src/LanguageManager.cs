@@ -99,26 +99,12 @@ public static partial class LanguageManager
     static Dictionary<string, string> LoadTable(string language)
     {
         TextAsset asset = Resources.Load<TextAsset>(ResourcesFolder + language);
-        if (asset != null)
-        {
-            try
-            {
-                var table = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(asset.text);
-                if (table != null)
-                {
-                    return table;
-                }
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("Language table " + language + " could not be read: " + e.Message);
-            }
-        }
-        else
+        if (asset == null)
         {
             Debug.LogWarning("No language table for " + language + " in Resources/" + ResourcesFolder);
+            return new Dictionary<string, string>();
         }
-        return new Dictionary<string, string>();
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(asset.text);
     }
 
     static void NotifyLanguageChanged()

@@ -1,10 +1,9 @@
-using System;
 using UnityEngine;
 
 /// <summary>
 /// Settings and database singleton read from Resources. Instance loads the TextAsset named after
 /// the type (Resources/&lt;TypeName&gt;.bytes) and decodes its bytes with Serializer; when the
-/// asset is absent or cannot be decoded, a default T is used.
+/// asset is absent, a default T is used.
 /// </summary>
 public abstract class Loader<T> : ILoader where T : Loader<T>, new()
 {
@@ -43,19 +42,7 @@ public abstract class Loader<T> : ILoader where T : Loader<T>, new()
             Debug.LogError("No serializer set for " + typeof(T).Name + ", using defaults.");
             return result;
         }
-        try
-        {
-            T loaded = (T)Serializer.DeserializeObject(typeof(T), asset.bytes);
-            if (loaded != null)
-            {
-                result = loaded;
-            }
-        }
-        catch (Exception e)
-        {
-            Debug.LogError("Could not read " + typeof(T).Name + ": " + e.Message);
-        }
-        return result;
+        return (T)Serializer.DeserializeObject(typeof(T), asset.bytes);
     }
 
     /// <summary>

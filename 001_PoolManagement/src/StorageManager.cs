@@ -150,26 +150,14 @@ public static class StorageManager
     }
 
     /// <summary>
-    /// The cached value gets OnInvalidate and is dropped, and its file is deleted, so the next
-    /// Data call creates a new instance.
+    /// Set must run while the entry still exists so the invalidate callback and the save of null
+    /// happen. Removing it and deleting the file afterwards makes the next Data call create anew.
     /// </summary>
     public static void Clear(Type type)
     {
-        object old;
-        if (data.TryGetValue(type, out old))
-        {
-            IOnInvalidate invalidated = old as IOnInvalidate;
-            if (invalidated != null)
-            {
-                invalidated.OnInvalidate();
-            }
-            data.Remove(type);
-        }
-        string fileName = GetFileName(type);
-        if (File.Exists(fileName))
-        {
-            File.Delete(fileName);
-        }
+        Set(type, null);
+        data.Remove(type);
+        File.Delete(GetFileName(type));
     }
 
     /// <summary>

@@ -109,7 +109,6 @@ public enum EnemyType
 /// </summary>
 public enum ArrowType
 {
-    Normal = ArrowDatabase.NORMAL,
     Explosive = ArrowDatabase.EXPLOSIVE,
     Electric = ArrowDatabase.ELECTRIC,
     Fire = ArrowDatabase.FIRE,
@@ -222,5 +221,4 @@ public enum SmithMessageKey
 /// </summary>
 public enum BaseType
 {
-    None,
 }

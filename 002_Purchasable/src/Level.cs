@@ -30,21 +30,17 @@ public class Level
     {
         Level clone = (Level)MemberwiseClone();
         clone.Pattern = ClonePattern(Pattern);
-        clone.FinishReward = FinishReward != null ? FinishReward.Clone() : new LevelReward();
-        clone.StarRewards = new LevelReward[StarRewards != null ? StarRewards.Length : 0];
+        clone.FinishReward = FinishReward.Clone();
+        clone.StarRewards = new LevelReward[StarRewards.Length];
         for (int i = 0; i < clone.StarRewards.Length; i++)
         {
-            clone.StarRewards[i] = StarRewards[i] != null ? StarRewards[i].Clone() : new LevelReward();
+            clone.StarRewards[i] = StarRewards[i].Clone();
         }
         return clone;
     }
 
     static LevelGeneratorPattern ClonePattern(LevelGeneratorPattern source)
     {
-        if (source == null)
-        {
-            return new LevelGeneratorPattern();
-        }
         return new LevelGeneratorPattern
         {
             Name = source.Name,
@@ -52,8 +48,8 @@ public class Level
             SimultaniousEnemiesOnScreen = source.SimultaniousEnemiesOnScreen,
             MinDelay = source.MinDelay,
             MaxDelay = source.MaxDelay,
-            PathDistribution = source.PathDistribution != null ? (int[])source.PathDistribution.Clone() : new int[5],
-            EnemiesDistribution = source.EnemiesDistribution != null ? new List<int>(source.EnemiesDistribution) : new List<int>(),
+            PathDistribution = (int[])source.PathDistribution.Clone(),
+            EnemiesDistribution = new List<int>(source.EnemiesDistribution),
             FirstEnemy = source.FirstEnemy,
             LastEnemy = source.LastEnemy,
         };

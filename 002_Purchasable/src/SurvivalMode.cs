@@ -55,8 +55,7 @@ public static class SurvivalMode
         IsArrowsCountAsPattern = false;
         PatternTarget = Random.Range(0, 3);
         PatternIndex = 0;
-        var signals = RalroRoSingleton<SurvivalPatternGUI>.Instance.Signals;
-        PatternLength = signals != null && signals.Length > 0 ? signals.Length : 3;
+        PatternLength = RalroRoSingleton<SurvivalPatternGUI>.Instance.Signals.Length;
         PatternTimeLeft = PatternLength * SecondsPerPatternArrow;
         PatternRewardQuantity = PatternLength * PatternRewardPerArrow;
         RalroRoSingleton<SurvivalPatternGUI>.Instance.Initialize(PatternTarget);
