@@ -111,6 +111,16 @@ namespace Tests
         }
 
         [Fact]
+        public void Failed_download_hands_its_error_to_the_caller()
+        {
+            var client = new RalroRoWebClient();
+            client.Download(root + "missing");
+            Assert.True(SpinWait.SpinUntil(() => client.IsDone, TimeSpan.FromSeconds(10)));
+            Assert.IsType<WebException>(client.error);
+            Assert.Null(client.data);
+        }
+
+        [Fact]
         public void Second_call_for_a_pending_url_is_dropped()
         {
             World.Fresh();

@@ -16,10 +16,10 @@ namespace Tests
             return level;
         }
 
-        // The first win opens the next level and pays the finish and star rewards with the kills;
-        // a replay with no more stars pays only the kills.
+        // The first win opens the next level and pays the finish reward and the stars it earns with
+        // the kills; a replay pays the kills and only the stars it newly earns.
         [Fact]
-        public void Win_pays_first_finish_and_new_stars_and_a_replay_only_the_kills()
+        public void Win_pays_first_finish_and_new_stars_and_a_replay_only_the_kills_and_new_stars()
         {
             World.Fresh();
             TinyData data = TinyData.Instance;
@@ -27,11 +27,11 @@ namespace Tests
             GameControl.CurrentStat = LevelStat.GetNew;
             new LevelReward { Gold = 4 }.Award(LevelRewardType.Normal, LevelRewardSourceType.Enemy);
 
-            TinyData.Win(RewardedLevel(), 3);
+            TinyData.Win(RewardedLevel(), 1);
 
             Assert.Equal(2, TinyData.Instance.CompletedLevels.Count);
-            Assert.Equal(3, TinyData.Instance.CompletedLevels[0].StarCount);
-            Assert.Equal(gold + 100 + 3 + 4, TinyData.Instance.Gold);
+            Assert.Equal(1, TinyData.Instance.CompletedLevels[0].StarCount);
+            Assert.Equal(gold + 100 + 1 + 4, TinyData.Instance.Gold);
             Assert.Equal(gems + 10, TinyData.Instance.Premium);
             Assert.Equal(LevelStat.EndTypeEnum.Win, GameControl.CurrentStat.EndType);
             Assert.True(GameControl.IsFirstTry);
@@ -39,12 +39,17 @@ namespace Tests
             gold = TinyData.Instance.Gold;
             GameControl.CurrentStat = LevelStat.GetNew;
             new LevelReward { Gold = 4 }.Award(LevelRewardType.Normal, LevelRewardSourceType.Enemy);
-            TinyData.Win(RewardedLevel(), 1);
+            TinyData.Win(RewardedLevel(), 3);
 
             Assert.Equal(2, TinyData.Instance.CompletedLevels.Count);
             Assert.Equal(3, TinyData.Instance.CompletedLevels[0].StarCount);
-            Assert.Equal(gold + 4, TinyData.Instance.Gold);
+            Assert.Equal(gold + 2 + 4, TinyData.Instance.Gold);
             Assert.False(GameControl.IsFirstTry);
+
+            gold = TinyData.Instance.Gold;
+            GameControl.CurrentStat = LevelStat.GetNew;
+            TinyData.Win(RewardedLevel(), 3);
+            Assert.Equal(gold, TinyData.Instance.Gold);
         }
 
         // A defeat pays the kills, opens nothing and records the game over.

@@ -72,8 +72,9 @@ namespace Tests
             typeof(CallbackManager).GetField("BaseWorker", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new CallbackManager.Worker());
             StorageManager.ClearAll();
             ObjectPool.ClearCache();
-            // The save's cached instance, as a new process would not have it.
+            // The saves' cached instances, as a new process would not have them.
             typeof(TinyData).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(DeviceData).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
         /// <summary>

@@ -103,9 +103,10 @@ public class RalroRoWebClient : WebClient
         // itself, so use one instance per upload.
         UploadStringCompleted += (sender, args) =>
         {
-            Response = args.Result;
+            Response = args.Error == null ? args.Result : null;
             IsDone = true;
             Dispose();
+            error = args.Error;
         };
         UploadStringAsync(new Uri(address), method, data);
     }
@@ -131,7 +132,7 @@ public class RalroRoWebClient : WebClient
             // IsDone becomes true on failure and cancellation too. Check error before using data.
             IsDone = true;
             error = e.Error;
-            data = e.Result;
+            data = e.Error == null ? e.Result : null;
         };
         DownloadDataAsync(new Uri(address));
     }

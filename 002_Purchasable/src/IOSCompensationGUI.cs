@@ -15,6 +15,7 @@ public class IOSCompensationGUI : CompensationGUIBase<IOSCompensationGUI>
     public override void OnCompensation()
     {
         base.OnCompensation();
+        TinyData.Instance.PremiumEvent += Amount;
         TinyData.Instance.CompensationsCollected.Add(COMPENSATION_ID);
         TinyData.Save(false);
 

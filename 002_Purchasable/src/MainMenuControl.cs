@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Root controller of the "Main_menu" scene. At start it plays the selected setting's music, brings
 /// up the menu's GUIs (MenuGUI, MenuStatGUI), shows the equipped bows on the scene's characters and, when
-/// the menu was entered from a level's smith button (FirstScreenSmith), opens the smith. It also
-/// switches between the characters view and the smith, closes the story map, and keeps the
+/// the menu was entered from a level's smith button (FirstScreenSmith), opens the smith; it also shows
+/// the update prompt and the compensations not yet collected, and the exit prompt on the back key. It
+/// switches between the characters view, the story map of a world and the smith, and keeps the
 /// background blur of the panels opened over the menu.
 /// </summary>
 public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackReceiver
@@ -23,12 +24,14 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     /// Open panels that asked for the blur; the blur ends when the last one closes.
     /// </summary>
     private int blurRequests;
+    private bool storyOpen;
 
     public override void Start()
     {
         base.Start();
 
         blurRequests = 0;
+        storyOpen = false;
 
         StartMusic();
 
@@ -48,6 +51,29 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         if (FirstScreenSmith)
         {
             OpenSmith();
+        }
+
+        UpdateGUI.ShowIfNeeded();
+        if (!TinyData.Instance.IsCompensationCollected(Version4CompensationGUI.COMPENSATION_ID))
+        {
+            RalroRoSingleton<Version4CompensationGUI>.Instance.Initialize();
+            RalroRoSingleton<Version4CompensationGUI>.Instance.Draw();
+        }
+        if (Application.platform == RuntimePlatform.IPhonePlayer && !TinyData.Instance.IsCompensationCollected(IOSCompensationGUI.COMPENSATION_ID))
+        {
+            RalroRoSingleton<IOSCompensationGUI>.Instance.Initialize();
+            RalroRoSingleton<IOSCompensationGUI>.Instance.Draw();
+        }
+    }
+
+    /// <summary>
+    /// The back key (Escape in the engine) asks whether to leave the game.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            RalroRoSingleton<AndroidExitGUI>.Instance.Show();
         }
     }
 
@@ -117,6 +143,26 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     }
 
     /// <summary>
+    /// A world (0 Man, 1 Dwarf, 2 Elf) was tapped in the characters view: selects its setting and
+    /// opens its story map over the blurred menu. Locked worlds do nothing.
+    /// </summary>
+    public void OpenStory(int setting)
+    {
+        if (!TinyData.IsSettingUnlocked((LevelSettingTypeEnum)setting))
+        {
+            Debug.Log("Setting " + (LevelSettingTypeEnum)setting + " is locked");
+            return;
+        }
+        TinyData.Instance.SelectedSetting = setting;
+        storyOpen = true;
+        MainMenuWorldGUI.HideMessage();
+        MenuGUI.HideAll();
+        MenuStatGUI.HideRight();
+        StartBlurEffect();
+        FadeableGUI<StoryGUI>.Show(null);
+    }
+
+    /// <summary>
     /// Back button of the story map; ignored while the days are still flying in.
     /// </summary>
     public void CloseStory()
@@ -126,6 +172,7 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         {
             return;
         }
+        storyOpen = false;
         story.Hide(null);
         MenuStatGUI.ShowRight();
         StopBlurEffect();
@@ -137,6 +184,7 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     /// </summary>
     public void ReactivateBaseUIs()
     {
+        storyOpen = false;
         blurRequests = 0;
         MenuGUI.ShowAll();
         MenuStatGUI.Show(true);
@@ -153,7 +201,8 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
     }
 
     /// <summary>
-    /// When the last blurred panel closes, the blur ends and the menu buttons come back.
+    /// When the last blurred panel closes, the blur ends and the menu buttons come back (unless
+    /// the story map is open).
     /// </summary>
     public void StopBlurEffect()
     {
@@ -163,7 +212,10 @@ public class MainMenuControl : RalroRoSingleton<MainMenuControl>, ICallbackRecei
         }
         RalroRoSingleton<PostEffectManager>.Instance.EndBlur();
         RalroRoSingleton<MenuCamera>.Instance.ParallaxScript.enabled = true;
-        MenuGUI.ShowAll();
+        if (!storyOpen)
+        {
+            MenuGUI.ShowAll();
+        }
     }
 
     public void OnCallback(int methodID, float time)

@@ -767,7 +767,7 @@ public class TinyData : ISyncableObject, IOnCreateNew, IOnReBuild
 
         for (int i = 0; i < 3; ++i)
         {
-            currentLevel.StarRewards[i].Award(level.StarCount < starCount ? LevelRewardType.First : LevelRewardType.Revisit, LevelRewardSourceType.Star);
+            currentLevel.StarRewards[i].Award(level.StarCount <= i && i < starCount ? LevelRewardType.First : LevelRewardType.Revisit, LevelRewardSourceType.Star);
         }
 
 

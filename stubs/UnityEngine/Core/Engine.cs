@@ -747,6 +747,14 @@ namespace UnityEngine
                 Engine.Frame(deltaTime);
         }
 
+        // One frame in which the key was pressed: Input.GetKeyDown(key) is true during it.
+        public static void PressKey(KeyCode key, float deltaTime = 1f / 30f)
+        {
+            Input.SetKeyDown(key, true);
+            Engine.Frame(deltaTime);
+            Input.SetKeyDown(key, false);
+        }
+
         public static void Pause(bool paused)
         {
             Engine.SendToAll(paused, false);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Input, Touch, TouchPhase, KeyCode, Gyroscope): written from the
-// project's callers. There is no device: no touches, buttons or keys, and the mouse stays at the origin.
+// project's callers. There is no device: no touches or buttons, and the mouse stays at the origin; a key is
+// down only in the frame that the host presses it (Player.PressKey).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,7 +24,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        Return = 13
+        Return = 13,
+        Escape = 27
     }
 
     public class Gyroscope
@@ -70,5 +72,14 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return Key(key, 1); }
+
+        // The host's key press, for one frame (see Player.PressKey).
+        internal static void SetKeyDown(KeyCode key, bool down)
+        {
+            bool[] state;
+            if (!s_keys.TryGetValue(key, out state))
+                s_keys[key] = state = new bool[3];
+            state[1] = down;
+        }
     }
 }
