@@ -42,26 +42,6 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f)
-                    m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntil;
-                if (!wait)
-                    m_WaitUntil = -1f;
-                return wait;
-            }
-        }
-    }
-
     // A load finishes at once in the stand-in.
     public class AsyncOperation : YieldInstruction
     {

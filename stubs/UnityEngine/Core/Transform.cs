@@ -104,11 +104,6 @@ namespace UnityEngine
             return b == 0f ? a : a / b;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -205,7 +200,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 TransformPoint(Vector3 p)

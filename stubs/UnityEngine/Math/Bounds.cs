@@ -7,7 +7,7 @@ namespace UnityEngine
     // Axis-aligned box kept as center and extents (half the size).
     [Serializable]
     [JsonObject(MemberSerialization.Fields)]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         [SerializeField]
         private Vector3 m_Center;
@@ -22,9 +22,9 @@ namespace UnityEngine
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-        public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+        public Vector3 extents { get { return m_Extents; } }
+        public Vector3 min { get { return m_Center - m_Extents; } }
+        public Vector3 max { get { return m_Center + m_Extents; } }
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
@@ -101,14 +101,5 @@ namespace UnityEngine
 
         public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
         public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
-        public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
-        public override bool Equals(object other) { return other is Bounds b && Equals(b); }
-        public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
-
-        public override string ToString()
-        {
-            return "Center: " + m_Center.ToString() + ", Extents: " + m_Extents.ToString();
-        }
     }
 }

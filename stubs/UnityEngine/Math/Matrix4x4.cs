@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Matrix4x4): written from the project's callers.
 using System;
-using System.Globalization;
 using Newtonsoft.Json;
 
 namespace UnityEngine
@@ -9,7 +8,7 @@ namespace UnityEngine
     // Fields only, so JSON holds the components and not computed properties such as normalized.
     [Serializable]
     [JsonObject(MemberSerialization.Fields)]
-    public struct Matrix4x4 : IEquatable<Matrix4x4>
+    public struct Matrix4x4
     {
         public float m00;
         public float m10;
@@ -192,36 +191,6 @@ namespace UnityEngine
                 }
             }
             return res;
-        }
-
-        public bool Equals(Matrix4x4 other)
-        {
-            for (int i = 0; i < 16; i++)
-                if (this[i] != other[i])
-                    return false;
-            return true;
-        }
-
-        public override bool Equals(object other) { return other is Matrix4x4 m && Equals(m); }
-
-        public override int GetHashCode()
-        {
-            int h = 0;
-            for (int i = 0; i < 16; i++)
-                h = h * 31 + this[i].GetHashCode();
-            return h;
-        }
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            string s = "";
-            for (int r = 0; r < 4; r++)
-            {
-                s += this[r, 0].ToString("F5", c) + "\t" + this[r, 1].ToString("F5", c) + "\t"
-                    + this[r, 2].ToString("F5", c) + "\t" + this[r, 3].ToString("F5", c) + "\n";
-            }
-            return s;
         }
     }
 }

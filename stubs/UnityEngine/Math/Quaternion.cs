@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Quaternion): written from the project's callers.
 using System;
-using System.Globalization;
 using Newtonsoft.Json;
 
 namespace UnityEngine
@@ -8,10 +7,8 @@ namespace UnityEngine
     // Fields only, so JSON holds the components and not computed properties such as normalized.
     [Serializable]
     [JsonObject(MemberSerialization.Fields)]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
-        public const float kEpsilon = 1E-06f;
-
         public float x;
         public float y;
         public float z;
@@ -58,10 +55,6 @@ namespace UnityEngine
                 }
                 return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float WrapDegrees(float angle)
@@ -106,11 +99,6 @@ namespace UnityEngine
             float half = angle * Mathf.Deg2Rad * 0.5f;
             float s = (float)Math.Sin(half);
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-        }
-
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
         }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -237,20 +225,6 @@ namespace UnityEngine
                 (1f - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z,
                 (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
                 (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
-        }
-
-        // Equality is approximate (by dot product), as in Unity.
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 1f - kEpsilon; }
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
-
-        public bool Equals(Quaternion other) { return x == other.x && y == other.y && z == other.z && w == other.w; }
-        public override bool Equals(object other) { return other is Quaternion q && Equals(q); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString("F1", c) + ", " + y.ToString("F1", c) + ", " + z.ToString("F1", c) + ", " + w.ToString("F1", c) + ")";
         }
     }
 }

@@ -25,10 +25,5 @@ namespace UnityEngine
         {
             return m_Origin + m_Direction * distance;
         }
-
-        public override string ToString()
-        {
-            return "Origin: " + m_Origin.ToString() + ", Dir: " + m_Direction.ToString();
-        }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Rect): written from the project's callers.
 using System;
-using System.Globalization;
 using Newtonsoft.Json;
 
 namespace UnityEngine
@@ -8,7 +7,7 @@ namespace UnityEngine
     // Fields only, so JSON holds x, y, width and height and not the computed properties.
     [Serializable]
     [JsonObject(MemberSerialization.Fields)]
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         [JsonProperty("x")]
         [SerializeField]
@@ -39,19 +38,16 @@ namespace UnityEngine
         public Vector2 size
         {
             get { return new Vector2(m_Width, m_Height); }
-            set { m_Width = value.x; m_Height = value.y; }
         }
 
         public Vector2 center
         {
             get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
         }
 
         public Vector2 min
         {
             get { return new Vector2(xMin, yMin); }
-            set { xMin = value.x; yMin = value.y; }
         }
 
         // Setting a min edge keeps the opposite edge in place, as in Unity.
@@ -77,11 +73,6 @@ namespace UnityEngine
         {
             get { return m_Height + m_YMin; }
             set { m_Height = value - m_YMin; }
-        }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
 
         public bool Contains(Vector3 point)
@@ -121,27 +112,6 @@ namespace UnityEngine
                 rect.yMax = temp;
             }
             return rect;
-        }
-
-        public static bool operator ==(Rect lhs, Rect rhs) { return lhs.Equals(rhs); }
-        public static bool operator !=(Rect lhs, Rect rhs) { return !lhs.Equals(rhs); }
-
-        public bool Equals(Rect other)
-        {
-            return m_XMin == other.m_XMin && m_YMin == other.m_YMin && m_Width == other.m_Width && m_Height == other.m_Height;
-        }
-
-        public override bool Equals(object other) { return other is Rect r && Equals(r); }
-
-        public override int GetHashCode()
-        {
-            return m_XMin.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_YMin.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(x:" + x.ToString("F2", c) + ", y:" + y.ToString("F2", c) + ", width:" + width.ToString("F2", c) + ", height:" + height.ToString("F2", c) + ")";
         }
     }
 }

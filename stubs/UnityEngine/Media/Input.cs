@@ -8,9 +8,7 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
+        Ended = 3,
         Canceled
     }
 

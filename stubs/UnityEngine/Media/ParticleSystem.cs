@@ -59,7 +59,7 @@ namespace UnityEngine
 
         // Legacy members.
         public float duration { get { return m_duration; } }
-        public float startLifetime { get { return m_startLifetime; } set { m_startLifetime = value; } }
+        public float startLifetime { get { return m_startLifetime; } }
 
         public bool isPlaying { get { return Own().m_playing && !m_paused; } }
 

@@ -21,12 +21,9 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
+        ExistingPurchasePending = 1,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined
+        PaymentDeclined = 5
     }
 
     public enum PurchaseProcessingResult
@@ -116,14 +113,6 @@ namespace UnityEngine.Purchasing
         {
             purchasedProduct = product;
         }
-    }
-
-    public interface IStoreExtension
-    {
-    }
-
-    public interface IAppleExtensions : IStoreExtension
-    {
     }
 
     public interface IExtensionProvider
@@ -237,7 +226,7 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    class StandInStoreController : IStoreController, IExtensionProvider, IAppleExtensions
+    class StandInStoreController : IStoreController, IExtensionProvider
     {
         readonly IStoreListener m_listener;
         readonly HashSet<string> m_pending = new HashSet<string>();

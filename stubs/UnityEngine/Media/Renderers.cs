@@ -10,11 +10,6 @@ namespace UnityEngine
 
         Material[] m_shared = new Material[0];
 
-        public virtual Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
-
         public Material sharedMaterial
         {
             get { return m_shared.Length > 0 ? m_shared[0] : null; }
@@ -65,17 +60,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public override Bounds bounds
-        {
-            get
-            {
-                MeshFilter filter = GetComponent<MeshFilter>();
-                if (filter == null || filter.sharedMesh == null)
-                    return base.bounds;
-                Bounds local = filter.sharedMesh.bounds;
-                return new Bounds(transform.TransformPoint(local.center), Vector3.Scale(local.size, transform.lossyScale));
-            }
-        }
     }
 
     public class SkinnedMeshRenderer : Renderer

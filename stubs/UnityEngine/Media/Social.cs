@@ -18,7 +18,6 @@ namespace UnityEngine
                     s_active = new SocialPlatforms.Impl.UnavailablePlatform();
                 return s_active;
             }
-            set { s_active = value; }
         }
 
         public static ILocalUser localUser

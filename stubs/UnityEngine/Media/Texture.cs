@@ -169,8 +169,7 @@ namespace UnityEngine
 
     public enum SpriteMeshType
     {
-        FullRect,
-        Tight
+        Tight = 1
     }
 
     public class Sprite : Object

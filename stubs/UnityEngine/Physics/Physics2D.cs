@@ -4,9 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Queries by plain geometry in the x-y plane against the enabled CircleCollider2D/BoxCollider2D
-    // components of active objects; there is no simulation. A ray that starts inside a collider hits it
-    // at distance 0, as Unity does by default.
+    // Queries against the enabled Collider2D components of active objects, which have no shape here, so a
+    // ray hits nothing; there is no simulation.
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;

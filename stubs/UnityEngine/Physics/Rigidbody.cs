@@ -22,7 +22,6 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
         }
 
         // Force and Acceleration act over one fixed step (Time.fixedDeltaTime).

@@ -96,10 +96,6 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
-        public int sortingLayerID { get; set; }
-
-        public bool overrideSorting { get; set; }
-
         public float referencePixelsPerUnit { get; set; } = 100f;
 
         public bool isRootCanvas
@@ -327,7 +323,7 @@ namespace UnityEngine
 
         public int left { get { return m_Left; } set { m_Left = value; } }
 
-        public int top { get { return m_Top; } set { m_Top = value; } }
+        public int top { get { return m_Top; } }
 
         public int horizontal
         {

@@ -31,10 +31,6 @@ namespace UnityEngine.EventSystems
             return isActiveAndEnabled;
         }
 
-        protected virtual void OnTransformParentChanged()
-        {
-        }
-
         protected virtual void OnCanvasGroupChanged()
         {
         }
@@ -85,8 +81,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject pointerEnter { get; set; }
 
-        public GameObject lastPress { get; private set; }
-
         public bool eligibleForClick { get; set; }
 
         public int pointerId { get; set; }
@@ -114,13 +108,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerPress
         {
             get { return m_PointerPress; }
-            set
-            {
-                if (m_PointerPress == value)
-                    return;
-                lastPress = m_PointerPress;
-                m_PointerPress = value;
-            }
         }
 
         public override string ToString()
@@ -157,26 +144,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IInitializePotentialDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IScrollHandler : IEventSystemHandler
-    {
     }
 
     public interface ISelectHandler : IEventSystemHandler
@@ -260,19 +227,10 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
 
-        // The most recently enabled EventSystem; setting it moves that one to the front.
+        // The most recently enabled EventSystem.
         public static EventSystem current
         {
             get { return s_EventSystems.Count > 0 ? s_EventSystems[s_EventSystems.Count - 1] : null; }
-            set
-            {
-                int index = s_EventSystems.IndexOf(value);
-                if (index >= 0)
-                {
-                    s_EventSystems.RemoveAt(index);
-                    s_EventSystems.Add(value);
-                }
-            }
         }
 
         [SerializeField] GameObject m_FirstSelected;

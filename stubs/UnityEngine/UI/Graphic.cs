@@ -15,8 +15,6 @@ namespace UnityEngine.UI
     {
         void Rebuild(CanvasUpdate executing);
 
-        Transform transform { get; }
-
         void GraphicUpdateComplete();
 
         bool IsDestroyed();
@@ -384,37 +382,13 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnTransformParentChanged()
-        {
-            base.OnTransformParentChanged();
-            if (!IsActive())
-                return;
-            GraphicRegistry.UnregisterGraphicForCanvas(m_Canvas, this);
-            CacheCanvas();
-            GraphicRegistry.RegisterGraphicForCanvas(canvas, this);
-            SetAllDirty();
-        }
-
-        Transform ICanvasElement.transform
-        {
-            get { return transform; }
-        }
-
         bool ICanvasElement.IsDestroyed()
         {
             return IsDestroyed();
         }
     }
 
-    public interface IMaskable
-    {
-    }
-
-    public interface IClippable
-    {
-    }
-
-    public abstract class MaskableGraphic : Graphic, IMaskable, IClippable
+    public abstract class MaskableGraphic : Graphic
     {
         [NonSerialized] protected bool m_ShouldRecalculateStencil = true;
 

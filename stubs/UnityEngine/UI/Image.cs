@@ -9,22 +9,17 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
-            Filled
+            Filled = 3
         }
 
         public enum FillMethod
         {
             Horizontal,
             Vertical,
-            Radial90,
-            Radial180,
-            Radial360
+            Radial360 = 4
         }
 
         [SerializeField] private Sprite m_Sprite;
-        [NonSerialized] private Sprite m_OverrideSprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect = false;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
@@ -51,14 +46,7 @@ namespace UnityEngine.UI
 
         public Sprite overrideSprite
         {
-            get { return m_OverrideSprite == null ? sprite : m_OverrideSprite; }
-            set
-            {
-                if (m_OverrideSprite == value)
-                    return;
-                m_OverrideSprite = value;
-                SetAllDirty();
-            }
+            get { return sprite; }
         }
 
         public override Texture mainTexture
@@ -163,18 +151,6 @@ namespace UnityEngine.UI
                 m_Texture = value;
                 SetVerticesDirty();
                 SetMaterialDirty();
-            }
-        }
-
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set
-            {
-                if (m_UVRect == value)
-                    return;
-                m_UVRect = value;
-                SetVerticesDirty();
             }
         }
 

@@ -5,73 +5,22 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public interface ILayoutElement
-    {
-        float minWidth { get; }
-
-        float preferredWidth { get; }
-
-        float flexibleWidth { get; }
-
-        float minHeight { get; }
-
-        float preferredHeight { get; }
-
-        float flexibleHeight { get; }
-
-        int layoutPriority { get; }
-    }
-
-    public interface ILayoutController
-    {
-    }
-
-    public interface ILayoutGroup : ILayoutController
-    {
-    }
-
-    public interface ILayoutIgnorer
-    {
-        bool ignoreLayout { get; }
-    }
-
     [RequireComponent(typeof(RectTransform))]
-    public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
+    public class LayoutElement : UIBehaviour
     {
-        [SerializeField] private bool m_IgnoreLayout = false;
-        [SerializeField] private float m_MinWidth = -1;
-        [SerializeField] private float m_MinHeight = -1;
         [SerializeField] private float m_PreferredWidth = -1;
-        [SerializeField] private float m_PreferredHeight = -1;
-        [SerializeField] private float m_FlexibleWidth = -1;
-        [SerializeField] private float m_FlexibleHeight = -1;
-        [SerializeField] private int m_LayoutPriority = 1;
 
         protected LayoutElement()
         {
         }
 
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
-
-        public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
-
-        public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
-
         public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
-
-        public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
-
-        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
-
-        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
-
-        public virtual int layoutPriority { get { return m_LayoutPriority; } set { m_LayoutPriority = value; } }
     }
     // Holds the layout settings. The stand-in has no layout pass: nothing calls CalculateLayoutInput*
     // or SetLayout*, so the base group lays nothing out.
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
+    public abstract class LayoutGroup : UIBehaviour
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
 
@@ -88,7 +37,7 @@ namespace UnityEngine.UI
                 m_Padding = new RectOffset();
         }
 
-        public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
+        public RectOffset padding { get { return m_Padding; } }
 
         protected RectTransform rectTransform
         {
@@ -102,29 +51,9 @@ namespace UnityEngine.UI
 
         public virtual void CalculateLayoutInputVertical() { }
 
-        public virtual float minWidth { get { return GetTotalMinSize(0); } }
-
-        public virtual float preferredWidth { get { return GetTotalPreferredSize(0); } }
-
-        public virtual float flexibleWidth { get { return GetTotalFlexibleSize(0); } }
-
-        public virtual float minHeight { get { return GetTotalMinSize(1); } }
-
-        public virtual float preferredHeight { get { return GetTotalPreferredSize(1); } }
-
-        public virtual float flexibleHeight { get { return GetTotalFlexibleSize(1); } }
-
-        public virtual int layoutPriority { get { return 0; } }
-
         public virtual void SetLayoutHorizontal() { }
 
         public virtual void SetLayoutVertical() { }
-
-        protected float GetTotalMinSize(int axis) { return m_TotalMinSize[axis]; }
-
-        protected float GetTotalPreferredSize(int axis) { return m_TotalPreferredSize[axis]; }
-
-        protected float GetTotalFlexibleSize(int axis) { return m_TotalFlexibleSize[axis]; }
 
         protected void SetLayoutInputForAxis(float totalMin, float totalPreferred, float totalFlexible, int axis)
         {

@@ -5,11 +5,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    // Moves its content inside the viewport by normalized positions, worked out from the two
-    // rects; nothing drags it here, and each LateUpdate reports a moved content.
+    // Gives its content's normalized position inside the viewport, worked out from the two rects;
+    // nothing drags or moves it here, and each LateUpdate reports a moved content.
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ICanvasElement
+    public class ScrollRect : UIBehaviour, ICanvasElement
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -31,11 +31,11 @@ namespace UnityEngine.UI
         {
         }
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        public RectTransform content { get { return m_Content; } }
 
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; m_ViewRect = null; } }
+        public RectTransform viewport { get { return m_Viewport; } }
 
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
 
         protected RectTransform viewRect
         {
@@ -119,11 +119,6 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalizedPosition(value.x, 0);
-                SetNormalizedPosition(value.y, 1);
-            }
         }
 
         public float horizontalNormalizedPosition
@@ -135,7 +130,6 @@ namespace UnityEngine.UI
                     return (m_ViewBounds.min.x > m_ContentBounds.min.x) ? 1 : 0;
                 return (m_ViewBounds.min.x - m_ContentBounds.min.x) / (m_ContentBounds.size.x - m_ViewBounds.size.x);
             }
-            set { SetNormalizedPosition(value, 0); }
         }
 
         public float verticalNormalizedPosition
@@ -146,25 +140,6 @@ namespace UnityEngine.UI
                 if (m_ContentBounds.size.y <= m_ViewBounds.size.y)
                     return (m_ViewBounds.min.y > m_ContentBounds.min.y) ? 1 : 0;
                 return (m_ViewBounds.min.y - m_ContentBounds.min.y) / (m_ContentBounds.size.y - m_ViewBounds.size.y);
-            }
-            set { SetNormalizedPosition(value, 1); }
-        }
-
-        protected virtual void SetNormalizedPosition(float value, int axis)
-        {
-            EnsureLayoutHasRebuilt();
-            UpdateBounds();
-            float hiddenLength = m_ContentBounds.size[axis] - m_ViewBounds.size[axis];
-            float contentBoundsMinPosition = m_ViewBounds.min[axis] - value * hiddenLength;
-            float newLocalPosition = m_Content.localPosition[axis] + contentBoundsMinPosition - m_ContentBounds.min[axis];
-
-            Vector3 localPosition = m_Content.localPosition;
-            if (Mathf.Abs(localPosition[axis] - newLocalPosition) > 0.01f)
-            {
-                localPosition[axis] = newLocalPosition;
-                m_Content.localPosition = localPosition;
-                m_Velocity[axis] = 0;
-                UpdateBounds();
             }
         }
 
@@ -213,11 +188,6 @@ namespace UnityEngine.UI
             var bounds = new Bounds(vMin, Vector3.zero);
             bounds.Encapsulate(vMax);
             return bounds;
-        }
-
-        Transform ICanvasElement.transform
-        {
-            get { return transform; }
         }
 
         bool ICanvasElement.IsDestroyed()

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [Serializable]
-    public struct Navigation : IEquatable<Navigation>
+    public struct Navigation
     {
         [Flags]
         public enum Mode
@@ -18,16 +18,10 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private Mode m_Mode;
-        [SerializeField] private Selectable m_SelectOnUp;
-        [SerializeField] private Selectable m_SelectOnDown;
         [SerializeField] private Selectable m_SelectOnLeft;
         [SerializeField] private Selectable m_SelectOnRight;
 
         public Mode mode { get { return m_Mode; } set { m_Mode = value; } }
-
-        public Selectable selectOnUp { get { return m_SelectOnUp; } set { m_SelectOnUp = value; } }
-
-        public Selectable selectOnDown { get { return m_SelectOnDown; } set { m_SelectOnDown = value; } }
 
         public Selectable selectOnLeft { get { return m_SelectOnLeft; } set { m_SelectOnLeft = value; } }
 
@@ -36,12 +30,6 @@ namespace UnityEngine.UI
         public static Navigation defaultNavigation
         {
             get { return new Navigation { m_Mode = Mode.Automatic }; }
-        }
-
-        public bool Equals(Navigation other)
-        {
-            return mode == other.mode && selectOnUp == other.selectOnUp && selectOnDown == other.selectOnDown
-                && selectOnLeft == other.selectOnLeft && selectOnRight == other.selectOnRight;
         }
     }
 
@@ -307,7 +295,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         private void Press()
@@ -325,7 +312,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
+    public class Slider : Selectable
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -342,11 +329,11 @@ namespace UnityEngine.UI
         {
         }
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
+        public float minValue { get { return m_MinValue; } }
 
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
+        public float maxValue { get { return m_MaxValue; } }
 
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
+        public bool wholeNumbers { get { return m_WholeNumbers; } }
 
         public virtual float value
         {
@@ -373,7 +360,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
+    public class Scrollbar : Selectable
     {
         [Serializable]
         public class ScrollEvent : UnityEvent<float>
@@ -382,30 +369,14 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_HandleRect;
         [Range(0f, 1f)]
-        [SerializeField] private float m_Value;
-        [Range(0f, 1f)]
         [SerializeField] private float m_Size = 0.2f;
-        [Range(0, 11)]
-        [SerializeField] private int m_NumberOfSteps = 0;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         protected Scrollbar()
         {
         }
 
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
-
-        public float value
-        {
-            get
-            {
-                float val = m_Value;
-                if (m_NumberOfSteps > 1)
-                    val = Mathf.Round(val * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
-                return val;
-            }
-            set { Set(value); }
-        }
+        public RectTransform handleRect { get { return m_HandleRect; } }
 
         public float size
         {
@@ -413,16 +384,6 @@ namespace UnityEngine.UI
             set { m_Size = Mathf.Clamp01(value); }
         }
 
-        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        void Set(float input, bool sendCallback = true)
-        {
-            float currentValue = m_Value;
-            m_Value = Mathf.Clamp01(input);
-            if (currentValue == value)
-                return;
-            if (sendCallback)
-                m_OnValueChanged.Invoke(value);
-        }
+        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } }
     }
 }

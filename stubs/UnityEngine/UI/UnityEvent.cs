@@ -35,11 +35,6 @@ namespace UnityEngine.Events
         {
             m_Calls = null;
         }
-
-        public override string ToString()
-        {
-            return base.ToString() + " " + GetType().FullName;
-        }
     }
 
     [Serializable]
