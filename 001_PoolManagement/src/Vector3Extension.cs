@@ -50,7 +50,7 @@ public static partial class Vector3Extension
     /// </summary>
     public static Vector3 Lerp(this Vector3 a, Vector3 b, float t)
     {
-        return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        return Vector3.LerpUnclamped(a, b, t);
     }
 
     /// <summary>
@@ -58,9 +58,7 @@ public static partial class Vector3Extension
     /// </summary>
     public static void Lerp(ref Vector3 result, Vector3 a, Vector3 b, float t)
     {
-        result.x = a.x + (b.x - a.x) * t;
-        result.y = a.y + (b.y - a.y) * t;
-        result.z = a.z + (b.z - a.z) * t;
+        result = Vector3.LerpUnclamped(a, b, t);
     }
 
     public static void MulXLocal(ref Vector3 v, float value)
