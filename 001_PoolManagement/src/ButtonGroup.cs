@@ -56,6 +56,8 @@ public class ButtonGroup : MonoBehaviour
 
     public void OnEnable()
     {
+        // Coroutines do not survive deactivation, so any deferred refresh handle is stale here.
+        selectionCoroutine = null;
         if (EnableTouchDevice)
         {
             // Reading the property forces the list and the selection index to exist before Set is
