@@ -464,18 +464,14 @@ public static class NetworkController
 
     /// <summary>
     /// Needs at least one character. The header is the character '0' (48, bit clear) or '1' (49,
-    /// bit set), so the Compressed test works on the text prefix. Each remaining char is truncated
-    /// to one byte.
+    /// bit set), so the Compressed test works on the text prefix. The remaining chars are encoded
+    /// back to UTF-8 bytes.
     /// </summary>
     public static string UnPackPostData(this string str)
     {
         var header = (ushort)str[0];
 
-        var content = new byte[str.Length - 1];
-        for (var i = 0; i < str.Length - 1; i++)
-        {
-            content[i] = (byte)str[i + 1];
-        }
+        var content = System.Text.Encoding.UTF8.GetBytes(str.Substring(1));
 
         if ((header & (ushort)Header.Compressed) != 0)
         {
