@@ -131,16 +131,16 @@ public class OpaqueImage : Image
     }
 
     /// <summary>
-    /// The pooled renderer is separate from the base one, so it is cleared here. Accessing it can
-    /// fetch one from the pool if none was held.
+    /// The pooled renderer is separate from the base one, so it is cleared here. Only a renderer
+    /// already held is cleared; none is fetched from the pool.
     /// </summary>
     protected override void OnDisable()
     {
         base.OnDisable();
 
-        if (canvasRenderer != null)
+        if (m_canvasRenderer != null)
         {
-            canvasRenderer.Clear();
+            m_canvasRenderer.Clear();
         }
     }
 }
