@@ -89,6 +89,7 @@ public class ParallaxCamera : RalroRoSingleton<ParallaxCamera>
         currentPosition = cam.position;
         startPosition = cam.position;
         startRotation = cam.rotation;
+        previousPosition = currentPosition;
     }
 
     void Update()
@@ -156,7 +157,7 @@ public class ParallaxCamera : RalroRoSingleton<ParallaxCamera>
         {
             // This pulls currentPosition a deltaTime fraction toward the start each frame. The
             // camera picks it up on the next frame.
-            currentPosition = Vector3.Lerp(currentPosition, startPosition, Time.deltaTime);
+            currentPosition = Vector3.Lerp(currentPosition, gyroEnabled ? new Vector3(0f, 0f, startPosition.z) : startPosition, Time.deltaTime);
         }
 
         // The event fires every frame, even when there is no movement. It carries previous minus
