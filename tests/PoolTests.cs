@@ -77,5 +77,15 @@ namespace Tests
             Player.Advance(1f);
             Assert.True(a.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void Prefab_with_no_pool_events_spawns()
+        {
+            World.Fresh();
+            var effect = new GameObject("HitEffect");
+            GameObject a = ObjectPool.Spawn(effect, null, new Vector3(1, 2, 3), Quaternion.identity);
+            Assert.True(a.activeSelf);
+            Assert.Equal(new Vector3(1, 2, 3), a.transform.position);
+        }
     }
 }

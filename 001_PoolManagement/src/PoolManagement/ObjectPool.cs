@@ -163,8 +163,9 @@ namespace PoolManagement
 
             // Reset is called only after placement, so the pooled object's handler sees its final
             // transform. A prefab without an IPoolEvents component gives a null PoolInterface
-            // here.
-            l_go.PoolInterface.Reset(l_go);
+            // here, and Reset is skipped.
+            if (l_go.PoolInterface != null)
+                l_go.PoolInterface.Reset(l_go);
 
             return l_go.gameObject;
         }
@@ -192,7 +193,8 @@ namespace PoolManagement
             l_rectTransform.position = position;
             l_rectTransform.localRotation = rotation;
 
-            l_go.PoolInterface.Reset(l_go);
+            if (l_go.PoolInterface != null)
+                l_go.PoolInterface.Reset(l_go);
 
             return l_go.gameObject;
         }
