@@ -131,9 +131,9 @@ namespace PoolManagement
             // Goes from high to low because each Despawn swaps items toward the end of the array.
             for (var i = this.size - 1; i >= 0; i--)
             {
-                if (array[i].gameObject.activeInHierarchy)
+                if ((safe && array[i].gameObject == null) || array[i].gameObject.activeInHierarchy)
                 {
-                    array[i].Despawn();
+                    array[i].Despawn(safe);
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace PoolManagement
         {
             for (int i = this.size - 1; i >= 0; i--)
             {
-                array[i].Despawn();
+                array[i].Despawn(safe);
             }
         }
     }
