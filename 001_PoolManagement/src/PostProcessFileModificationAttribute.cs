@@ -25,8 +25,8 @@ public class PostProcessFileModificationAttribute : PostProcessReflectionAttribu
             this.Replaced = StringValue;
 	    }
 
-	    // Only the file-name comparison runs; with WholePath set, nothing is replaced.
-	    if (!WholePath && Path.GetFileName(currentFile) == FileName)
+	    // With WholePath set, the full path is compared; otherwise only the file name.
+	    if (WholePath ? currentFile == FileName : Path.GetFileName(currentFile) == FileName)
 	    {
 	        UnityEngine.Debug.Log(string.Format("Replacing in file: {0}, {1} => {2}", currentFile, Searched, Replaced));
 	        string s = FileHelper.ReadAllText(currentFile);
