@@ -24,9 +24,9 @@ namespace RalroRo
         /// </summary>
         public const string onCreateMethodImplementation = "\t\tcom.RalroRo.PushManagerInterface.Create(this);";
         public const string ScheduleLocalNotificationMethodName = "ScheduleLocalNotification";
-        public const string ScheduleLocalNotificationMethodImplementation = "\n\tpublic boolean ScheduleLocalNotification() {\n        com.RalroRo.PushManagerInterface.ScheduleLocalNotification(header, body, tick);\n    }";
+        public const string ScheduleLocalNotificationMethodImplementation = "\n\tpublic boolean ScheduleLocalNotification(String header, String body, long tick) {\n        com.RalroRo.PushManagerInterface.ScheduleLocalNotification(header, body, tick);\n        return true;\n    }";
         public const string ClearLocalNotificationsMethodName = "ClearLocalNotifications";
-        public const string ClearLocalNotificationsMethodImplementation = "\n\tpublic boolean ClearLocalNotifications() {\n        com.RalroRo.PushManagerInterface.ClearLocalNotifications();\n    }";
+        public const string ClearLocalNotificationsMethodImplementation = "\n\tpublic boolean ClearLocalNotifications() {\n        com.RalroRo.PushManagerInterface.ClearLocalNotifications();\n        return true;\n    }";
 
 
         public byte[] Token
