@@ -136,6 +136,7 @@ public class  RalroRoBundleObject: ISerializationCallbackReceiver
     {
         m_Manifest = null;
         m_Key = null;
+        m_bundle = null;
     }
 
     [NonSerialized]
