@@ -103,7 +103,7 @@ public class RalroRoSingleton<T> : RalroRoSingletonBehaviour, ISingleton where T
 
                 // DontDestroyOnLoad is applied only on this first resolve. It applies to found
                 // objects as well as created ones.
-                if (attr != null && attr.DontDestroyOnLoad)
+                if (attr != null && attr.DontDestroyOnLoad && instance != null)
                 {
                     DontDestroyOnLoad(instance.gameObject);
                 }
