@@ -76,7 +76,7 @@ public class ScreenSpaceCanvas : RalroRoSingleton<ScreenSpaceCanvas>
             l.transform.SetParent(RalroRoSingleton<ScreenSpaceCanvas>.Instance.transform, true);
             l.gameObject.SetActive(true);
             var scaler = go.GetComponent<CanvasScaler>();
-            scaler.matchWidthOrHeight = width ? 1 : 0;
+            scaler.matchWidthOrHeight = width ? 0 : 1;
             // Turning the scaler off and on again makes it apply the new match value at once.
             scaler.enabled = false;
             scaler.enabled = true;
