@@ -16,6 +16,7 @@ public class SpriteUVAnimator : MonoBehaviour
     Image imageRenderer;
 
     float frameTime;
+    Coroutine timing;
 
     void Awake()
     {
@@ -35,12 +36,12 @@ public class SpriteUVAnimator : MonoBehaviour
 
     void OnEnable()
     {
-        StopCoroutine(Timing());
-        StartCoroutine(Timing());
+        if (timing != null) StopCoroutine(timing);
+        timing = StartCoroutine(Timing());
     }
     void OnDisable()
     {
-        StopCoroutine(Timing());
+        if (timing != null) { StopCoroutine(timing); timing = null; }
     }
 
     public IEnumerator Timing()
