@@ -181,7 +181,7 @@ public static class StringExtension
         int index = lines.Count - 1;
         // Searches from the end, so the last matching line wins. The new lines go above it, in
         // order.
-        while (index > 1 && found == false)
+        while (index >= 0 && found == false)
         {
             if (lines[index].Contains(searchedElement))
             {
