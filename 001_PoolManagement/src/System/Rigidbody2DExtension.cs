@@ -16,8 +16,8 @@ namespace System
         {
             Vector3 dir = targetPosition - explosionPosition;
             // Linear falloff: at half the radius the force is halved, and beyond the radius calc
-            // turns negative, so the force points toward the explosion.
-            float calc = 1.0f - (dir.magnitude / explosionRadius);
+            // is clamped to zero, so no force is applied.
+            float calc = Mathf.Max(0f, 1.0f - (dir.magnitude / explosionRadius));
             body.AddForce((dir.normalized * explosionForce * calc));
         }
     }
