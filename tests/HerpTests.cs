@@ -64,5 +64,21 @@ namespace Tests
             Assert.Equal(1, hidden);
             Assert.False(herp.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void Element_switched_off_at_once_shows_again()
+        {
+            World.Fresh();
+            HerpElement herp = HiddenPanel();
+            herp.show();
+            Frames(7);
+            herp.Hide();
+            Assert.False(herp.gameObject.activeSelf);
+
+            herp.show();
+            Frames(7);
+            Assert.True(herp.gameObject.activeSelf);
+            Assert.Equal(1f, herp.transform.localScale.x, 3);
+        }
     }
 }

@@ -262,8 +262,10 @@ namespace UnityEngine.UI
         private System.Collections.IEnumerator showEnumerator()
         {
             bool finished = false;
-            // The coroutine ends when the show finishes; if show returns early because it is
-            // disabled or already visible, the flag never sets and it waits forever.
+            // The coroutine ends when the show finishes, or at once if show would return early
+            // because it is disabled or already visible.
+            if (!enabled || isVisible)
+                yield break;
             show(() => finished = true);
             while (!finished)
                 yield return null;
@@ -322,7 +324,7 @@ namespace UnityEngine.UI
             }
             else
             {
-                isOn = false;
+                OnHideFinished();
             }
             OnHide();
         }
@@ -492,6 +494,7 @@ namespace UnityEngine.UI
         {
             // Unlike hide, this stops at once without animating or calling any finish callback.
             token.Cancel();
+            isVisible = false;
             gameObject.SetActive(false);
         }
 
