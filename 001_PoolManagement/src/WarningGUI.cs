@@ -21,6 +21,7 @@ public class WarningGUI : RalroRoSingleton<WarningGUI>
 
 	private static bool isOpen;
 	private static Warning currentWarning;
+	private bool isHiding;
 
 	public override void OnSingletonInitComplete()
 	{
@@ -46,6 +47,7 @@ public class WarningGUI : RalroRoSingleton<WarningGUI>
 	private void show(Warning warning)
 	{
 		cachedGameObject.SetActive(true);
+		isHiding = false;
 		
 		// Sized to the button count before buttons[i] are filled in below.
 		buttons.Capacity = warning.buttons.Count;
@@ -62,6 +64,8 @@ public class WarningGUI : RalroRoSingleton<WarningGUI>
 			buttons[i].GetComponentInChildren<Button>().onClick.RemoveAllListeners();
 			buttons[i].GetComponentInChildren<Button>().onClick.AddListener(() => 
 			{
+				if (isHiding)
+					return;
 				if (wb.action != null)
 					wb.action();
 				
@@ -87,6 +91,9 @@ public class WarningGUI : RalroRoSingleton<WarningGUI>
 
 	void hide(string finishText)
 	{
+		if (isHiding)
+			return;
+		isHiding = true;
 		StartCoroutine(hideCoroutine(finishText));
 	}
 	
