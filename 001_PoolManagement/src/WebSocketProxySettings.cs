@@ -32,14 +32,14 @@ public class WebSocketProxySettings : ProxySettingsBase<WebSocketProxySettings>
 	public int SelectedEntry;
 
 	[ProtoMember(4)]
-	public List<WebSocketEntry> Entries;
+	public List<WebSocketEntry> Entries = new List<WebSocketEntry>();
 
 	public bool HasValidSetting
 	{
 		get
 		{
 			// Bounds are checked before indexing, so SelectedEntry of -1 or past the end is simply
-			// not valid. Entries must be non-null.
+			// not valid.
 			return IsEnabled && Allowed && SelectedEntry >= 0 && SelectedEntry < Entries.Count && Entries[SelectedEntry].IsValid;
 		}
 	}
