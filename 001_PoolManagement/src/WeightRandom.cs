@@ -42,9 +42,9 @@ public class WeightRandom
 	
 	public int Next(Func<int, int, bool> skip)
 	{
-		// With a single value there is no draw and skip is not consulted. At least one value is
+		// With a single distinct value there is no draw and skip is not consulted. At least one value is
 		// needed.
-		if (values.Count > 1)
+		if (values.Count > 1 && values.Exists(v => v != values[0]))
 		{
 			do
 			{
