@@ -113,9 +113,10 @@ public class AchievementNotificationGUI : RalroRoSingleton<AchievementNotificati
 
     void OnLevelWillLoad()
     {
-        // On level load only the check callback is cancelled, so a pending hide can still fire.
-        CheckToken.Cancel();
+        // On level load both callbacks are cancelled and the pop-up is hidden, so the next Show displays directly.
+        FreeTokens();
         this.Herp.hide();
+        isActive = false;
     }
 
     public void OnDisable()
