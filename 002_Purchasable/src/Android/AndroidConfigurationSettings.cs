@@ -41,7 +41,7 @@ namespace Android
                 if (instance == null)
                 {
                     RalroRo.Helpers.DirectoryHelper.CreateIfNotExists(CONFIGURATION_DIRECTORY);
-                    instance = File.Exists(CONFIGURATION_FILE) ? CONFIGURATION_FILE.FromJson<ConfigurationSettings>() : new ConfigurationSettings() { Configurations = new List<Configuration>() { new Configuration() } };
+                    instance = File.Exists(CONFIGURATION_FILE) ? RalroRo.Helpers.FileHelper.ReadAllText(CONFIGURATION_FILE).FromJson<ConfigurationSettings>() : new ConfigurationSettings() { Configurations = new List<Configuration>() { new Configuration() } };
                 }
 
                 return instance;
