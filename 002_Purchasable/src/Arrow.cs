@@ -106,7 +106,7 @@ public sealed class Arrow : BaseArrow, CallbackManagement.ICallbackReceiver
         // plus the rotator's yaw so the orbit starts behind the player view.
         debugAngle = Mathf.Lerp(0, 180f, debugCurrent) +  90 + (RalroRoSingleton<CameraRotator>.Instance.cachedTransform.localRotation.eulerAngles.y);
         debugX = start.x + radius * Mathf.Cos(debugAngle * PiHalf);
-        debugY = start.y + radius * Mathf.Sin(debugAngle * PiHalf);
+        debugY = start.z + radius * Mathf.Sin(debugAngle * PiHalf);
         // The orbit point is rotated by the arrow's launch rotation, so the circle of radius 6
         // around the hit point follows the shot direction.
         RalroRoSingleton<CameraRotator>.Instance.MainCamera.transform.position = CurrentRotation * new Vector3(debugX, KillCameraY, debugY);
