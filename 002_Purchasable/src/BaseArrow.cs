@@ -106,6 +106,7 @@ public class BaseArrow : BaseBehaviourPoolable, ICallbackReceiver
 	{
 		base.FreeTokens();
 		StartDespawnToken.Cancel();
+		FadeOutOnlyToken.Cancel();
 		FadeOutToken.Cancel();
 		FadeOutTrailToken.Cancel();
 	}
@@ -113,6 +114,7 @@ public class BaseArrow : BaseBehaviourPoolable, ICallbackReceiver
 	public void FreeTokensBaseArrow()
 	{
 		StartDespawnToken.Cancel();
+		FadeOutOnlyToken.Cancel();
 		FadeOutToken.Cancel();
 		FadeOutTrailToken.Cancel();
 	}
