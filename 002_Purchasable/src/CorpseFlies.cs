@@ -26,7 +26,7 @@ public class CorpseFlies : BaseBehaviourPoolable, ICallbackReceiver {
 	public void Init (float delay) {
 		StopToken = CallbackManager.DelayedCallback(this, MID_STOP, PS.duration, true, false);
 		DespawnToken = CallbackManager.DelayedCallback(this, MID_DESPAWN, delay + PS.duration, true, false);
-		// The fly sound is started only once per pooled instance and is then reused.
+		// The fly sound is started on each spawn and dropped again when it is stopped.
 		if (sound == null) {
 			sound = AudioManagerGenerated.Assets_SoundSFX_corpses_fly_wav.Play();
 		}
@@ -36,6 +36,7 @@ public class CorpseFlies : BaseBehaviourPoolable, ICallbackReceiver {
 	public void Stop () {
 		Emission.enabled = false;
 		sound.Stop(0.5f);
+		sound = null;
 	}
 
 	public sealed override void OnCallback (int methodID, float time) {
