@@ -65,6 +65,7 @@ public class DayFragmentGUI : RalroRoBehaviour, ICallbackReceiver
         {
             List<RuntimeImage> stars = GetComponentsInChildren<RuntimeImage>(true).ToList().FindAll(p => p.name.Contains("Star"));
             stars.Sort((a, b) => a.name.CompareTo(b.name));
+            Stars = stars;
         }
 
         //Get rid of graphic raycast targeting
