@@ -259,7 +259,7 @@ public static class FacebookProxy
 			object value;
 			string currentName;
 			// A missing field becomes an empty string, never null.
-			if(result.ResultDictionary.TryGetValue("name", out value))
+			if(result.ResultDictionary != null && result.ResultDictionary.TryGetValue("name", out value))
 			{				
 				currentName = (string)value;
 			}
@@ -279,7 +279,7 @@ public static class FacebookProxy
 		FB.API("me?fields=gender", HttpMethod.GET, delegate(IGraphResult result){			
 			object value;
 			string val;
-			if(result.ResultDictionary.TryGetValue("gender", out value))
+			if(result.ResultDictionary != null && result.ResultDictionary.TryGetValue("gender", out value))
 			{				
 				val = (string)value;
 			}
@@ -296,7 +296,7 @@ public static class FacebookProxy
 		FB.API("me?fields=email", HttpMethod.GET, delegate(IGraphResult result){
 			object value;
 			string currentEmail;
-			if(result.ResultDictionary.TryGetValue("email", out value))
+			if(result.ResultDictionary != null && result.ResultDictionary.TryGetValue("email", out value))
 			{				
 				currentEmail = (string)value;
 			}
@@ -314,9 +314,19 @@ public static class FacebookProxy
 		if (FB.IsLoggedIn) 
 		{
 			FB.API("me/friends", HttpMethod.GET, delegate(IGraphResult result){    
-				// Expects "data" to be present and to be a list of dictionaries. Any other shape
+				// Expects "data", when present, to be a list of dictionaries. Any other shape
 				// throws inside the callback.
-				var dictionary = (List<System.Object>)result.ResultDictionary["data"];    
+				object data;
+				if (result.ResultDictionary == null || !result.ResultDictionary.TryGetValue("data", out data))
+				{
+					Debug.LogError("GetFriends: " + result.Error);
+					if (OnFinish != null)
+					{
+						OnFinish();
+					}
+					return;
+				}
+				var dictionary = (List<System.Object>)data;    
 				// A new list replaces the old one on every call. References to the previous list
 				// no longer see updates.
 				Friends = new List<FacebookProxy.FacebookFriend>();
