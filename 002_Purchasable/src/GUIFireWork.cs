@@ -27,7 +27,7 @@ public class GUIFireWork : RalroRoSingleton<GUIFireWork>, ICallbackReceiver
 		// Only child particle systems whose name contains "firework" enter the pool. RTPool is
 		// kept index-aligned with PSPool.
 		PSPool = new List<ParticleSystem>(gameObject.GetComponentsInChildren<ParticleSystem>(true)).FindAll(p => p.name.Contains("firework"));
-		RTPool = PSPool.Select(p => p.GetComponent<RectTransform>());
+		RTPool = PSPool.ConvertAll(p => p.GetComponent<RectTransform>());
 	}
 	
 	void Awake()

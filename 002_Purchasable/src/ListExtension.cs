@@ -28,19 +28,6 @@ public static class ListExtension
     }
 
     /// <summary>
-    /// A new list with selector applied to each element, index for index.
-    /// </summary>
-    public static List<TResult> Select<T, TResult>(this List<T> list, Func<T, TResult> selector)
-    {
-        var result = new List<TResult>(list.Count);
-        for (int i = 0; i < list.Count; i++)
-        {
-            result.Add(selector(list[i]));
-        }
-        return result;
-    }
-
-    /// <summary>
     /// The element with the largest value (the first one on a tie), or default (null) when the
     /// list is empty. MaxValue(p => -p.Count) gives the element with the smallest Count.
     /// </summary>
