@@ -56,6 +56,7 @@ public class GUIInverter : RalroRoBehaviour
     public void SetPosition(Vector2 position)
     {
         // Updates the base position that later inversions flip, but does not move the transform.
+        this.Cache();
         this.CachedAnchoredPosition = position;
     }
 
