@@ -136,6 +136,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
     public override void Reset(int pathIndex, int enemyID, bool activate = true)
     {
         base.Reset(pathIndex, enemyID, activate);
+        this.offscreenMovementHandled = false;
         if (!base.testMode)
         {
             this.ForceRun();
@@ -544,7 +545,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
         // estimate the slope under the body.
         Vector3 StartPosition = TerrainInfo.Interpolation(BaseSingleton<GameControl>.Instance.PathList[this.PathIndex], Mathf.Clamp01(this.TimeDelta + 0.02f));
         Vector3 EndPosition = TerrainInfo.Interpolation(BaseSingleton<GameControl>.Instance.PathList[this.PathIndex], Mathf.Clamp01(this.TimeDelta - 0.02f));
-        Vector3 ForwardPosition = StartPosition.SetY(0f);
+        Vector3 ForwardPosition = (EndPosition - StartPosition).SetY(0f);
         Vector3 DifferenceVector = EndPosition - StartPosition;
         float DifferenceAngle = Vector3.Angle(ForwardPosition, DifferenceVector);
         Quaternion startRotation = base.cachedTransform.rotation;
@@ -691,6 +692,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
             }
             if (this.AnimationController.cachedAnimation != null)
             {
+                this.currentName = null;
                 foreach (object obj in this.AnimationController.cachedAnimation)
                 {
                     AnimationState animationState = (AnimationState)obj;

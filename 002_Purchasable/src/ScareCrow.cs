@@ -19,15 +19,16 @@ public sealed class ScareCrow : GoblinBase
     }
 
 	/// <summary>
-	/// Both flags are set before base.Reset so the base reset already runs with them in effect.
+	/// testMode is set before base.Reset so the base reset already runs with it in effect; the
+	/// offscreen flag is set after it, as GoblinBase.Reset clears it.
 	/// </summary>
 	public override void Reset(int pathIndex, int enemyID, float timeDelta)
 	{
 		testMode = true;
 
-		offscreenMovementHandled = true;
-
 		base.Reset(pathIndex, enemyID, timeDelta);
+
+		offscreenMovementHandled = true;
 	}
 
 	public override bool Hit(HitTypeEnum hitType, int arrowType, int damage)
