@@ -112,6 +112,11 @@ public sealed class GoblinMage : GoblinBase, ICallbackReceiver
         // timeDelta against it.
         currentDelta = GameControl.CurrentPathways.GoblinMagePoints[pathIndex];
         offscreenMovementHandled = true;
+        isShieldActive = false;
+        for (int i = 0; i < ShieldColliders.Length; i++)
+        {
+            ShieldColliders[i].enabled = true;
+        }
         isShieldDead = false;
         FirstAttack = true;
     }
