@@ -46,7 +46,7 @@ public class HPBarGUI : RalroRoBehaviour, IPoolEvents
         HPBarGUI instance = ObjectPool.SpawnUI<HPBarGUI>("GUI/Menu/HPBar", HPCanvas.transform, hpTransform.position, Quaternion.identity);
         instance.Follower.FollowTransform = hpTransform;
         instance.MaxHP = maxHP;
-        instance.currentHP = maxHP;
+        instance.CurrentHP = maxHP;
         instance.BarImageColor = color;
         instance.RT.SetAsFirstSibling();
         Instances.Add(instance);
