@@ -144,6 +144,10 @@ public class IngameGUI : RalroRoSingleton<IngameGUI>, CallbackManagement.ICallba
 
                 WarningText.SetActive(true);
             }
+            else if (arrow.CurrentQuantity > 0 && WarningText.activeInHierarchy)
+            {
+                WarningText.SetActive(false);
+            }
         }
         else
         {
