@@ -187,6 +187,7 @@ public class LevelUpGUI : FadeableGUI<LevelUpGUI>, CallbackManagement.ICallbackR
 
     IEnumerator Sequence()
     {
+        finished = false;
         hidden = false;
         yield return new WaitForSeconds(Herps[0].Duration);
         LevelHerp.show();
