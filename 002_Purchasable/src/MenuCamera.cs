@@ -181,16 +181,15 @@ public class MenuCamera : RalroRoSingleton<MenuCamera>, CallbackManagement.ICall
         {
             Common.DeactivateUI();
 
-            int old = LookAtInt;
             LookAt = lookTo;
 
             ParallaxScript.enabled = false;
             StopLookat = true;
 
-            // The camera's current position is offset by the z difference recorded for the view
+            // The camera's current position already includes the z difference recorded for the view
             // being left, so the glide starts from the same aspect-corrected spot the instant path
             // uses.
-            startPosition = cachedTransform.position.AddZ(AspectRatioDifferences[old].z);
+            startPosition = cachedTransform.position;
             startRotation = cachedTransform.rotation;
 
             endPosition = CameraTransforms[LookAtInt].position.AddZ(AspectRatioDifferences[LookAtInt].z);
