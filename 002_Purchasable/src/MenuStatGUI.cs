@@ -281,13 +281,20 @@ public class MenuStatGUI : RalroRoSingleton<MenuStatGUI>, ICallbackReceiver
 		Instance.RepaintLevel();
 		Instance.RepaintStat();
 
-		// Only the left herps get a non-interactable CanvasGroup here, and nothing in this method
+		// Only the left herps get a non-interactable CanvasGroup here, and an interactable show
 		// sets it back to true.
 		if (!interactable)
 		{
 			for (int i = 0; i < RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps.Length; i++)
 			{
 				RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps[i].gameObject.CastOrGetOrAddComponent<CanvasGroup>().interactable = false;
+			}
+		}
+		else
+		{
+			for (int i = 0; i < RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps.Length; i++)
+			{
+				RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps[i].gameObject.CastOrGetOrAddComponent<CanvasGroup>().interactable = true;
 			}
 		}
 
@@ -424,6 +431,8 @@ public class MenuStatGUI : RalroRoSingleton<MenuStatGUI>, ICallbackReceiver
     }
 
     private bool needHide;
+    private bool pendingHide;
+    private CurrencyType pendingHideType;
     private static CurrencyType AnimationCurrencyType;
     private static int AnimationAmount;
     private static bool IsFromRewardGUI;
@@ -479,6 +488,12 @@ public class MenuStatGUI : RalroRoSingleton<MenuStatGUI>, ICallbackReceiver
         else
         {
             StartRewardAnimation();
+        }
+
+        if (pendingHide && (pendingHideType == CurrencyType.XP) == (AnimationCurrencyType == CurrencyType.XP))
+        {
+            pendingHide = false;
+            needHide = true;
         }
     }
 
@@ -537,15 +552,18 @@ public class MenuStatGUI : RalroRoSingleton<MenuStatGUI>, ICallbackReceiver
 
         // The bar is hidden one second after the count-up ends, so the final value stays visible
         // for a moment.
+        pendingHideType = AnimationCurrencyType;
+        pendingHide = needHide;
         DelayedRewardCallback();
     }
 
 	[CBMethod(false)]
     private void RewardCallback()
     {
-        if (needHide)
+        if (pendingHide)
         {
-            if (AnimationCurrencyType == CurrencyType.XP)
+            pendingHide = false;
+            if (pendingHideType == CurrencyType.XP)
             {
                 HideLeft();
             }
