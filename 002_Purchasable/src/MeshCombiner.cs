@@ -105,7 +105,7 @@ public class MeshCombiner : MonoBehaviour {
 		meshFilter.sharedMesh = mesh;
 
 		if (gameObject.GetComponent<MeshRenderer>() == null)
-			gameObject.AddComponent<MeshRenderer> ();
+			gameObject.AddComponent<MeshRenderer> ().sharedMaterial = OpaqueMaterial;
 	}
 
 	void Awake()
@@ -191,7 +191,7 @@ public class MeshCombiner : MonoBehaviour {
 				continue;
 
 			MeshRenderer mr = filters [i].gameObject.GetComponent<MeshRenderer> ();
-			if (mr.sharedMaterial != OpaqueMaterial)
+			if (mr == null || mr.sharedMaterial != OpaqueMaterial)
 				continue;
 
 			Bounds rBounds = new Bounds(filters[i].transform.localPosition, filters[i].sharedMesh.bounds.size);
