@@ -53,5 +53,18 @@ namespace Tests
             Assert.True(host.activeSelf);
             Assert.Equal(0f, Time.timeScale);
         }
+
+        [Fact]
+        public void Language_left_from_a_device_language_the_options_do_not_list_wraps_to_the_last()
+        {
+            World.Fresh();
+            DeviceData.Instance.SelectedLanguage = SystemLanguage.Spanish;
+            var options = new GameObject("OptionsGUI").AddComponent<OptionsGUI>();
+
+            options.SwitchLanguageToLeft();
+
+            // The last listed, German, has no table, so the save keeps English.
+            Assert.Equal(SystemLanguage.English, DeviceData.Instance.SelectedLanguage);
+        }
     }
 }

@@ -14,7 +14,7 @@ public class OptionsGUI : FadeableGUI<OptionsGUI>, ICallbackReceiver
 {
     /// <summary>
     /// Order sets the left/right cycling sequence. A selected language missing from this list makes
-    /// FindIndex return -1, so left and right both fall back to an index derived from -1.
+    /// FindIndex return -1, so left wraps to the last entry and right moves to the first.
     /// </summary>
     private static SystemLanguage[] ValidLanguages = { SystemLanguage.English, SystemLanguage.French, SystemLanguage.Russian, SystemLanguage.Portuguese, SystemLanguage.German };
 
@@ -217,7 +217,7 @@ public class OptionsGUI : FadeableGUI<OptionsGUI>, ICallbackReceiver
     {
         var index = Array.FindIndex(ValidLanguages, p => p == DeviceData.Instance.SelectedLanguage);
         // Wraps from the first language to the last.
-        DeviceData.Instance.SelectedLanguage = index == 0 ? ValidLanguages.LastOrDefault() : ValidLanguages[index - 1];
+        DeviceData.Instance.SelectedLanguage = index <= 0 ? ValidLanguages.LastOrDefault() : ValidLanguages[index - 1];
         DeviceData.Save();
     }
 
