@@ -100,6 +100,7 @@ public class PostEffectManager : RalroRoSingleton<PostEffectManager>
         if (targetRenderTexture != null)
         {
             RenderTexture.ReleaseTemporary(targetRenderTexture);
+            targetRenderTexture = null;
         }
 
         int renderWidth = Screen.width;
