@@ -271,10 +271,7 @@ public static class RuntimeAtlas
         while (repack)
         {
             // The side grows by SizeStep per failed attempt, for example 2048, 2348, 2648; retries
-            // stop once it reaches 4096.
-            if (size.x >= 4096)
-                break;
-
+            // stop once it reaches 4096, and nodes that still do not fit are left without a slot.
             repack = false;
             root = new AtlasNode(0);
             root.rc = new Rect(0, 0, size.x, size.y);
@@ -287,6 +284,8 @@ public static class RuntimeAtlas
                 o.NewObj = root.Insert((int)tmpSize.x, (int)tmpSize.y);
                 if (o.NewObj == null)
                 {
+                    if (size.x >= 4096)
+                        continue;
                     repack = true;
                     size += new Vector2(SizeStep, SizeStep);
                     break;
@@ -302,6 +301,8 @@ public static class RuntimeAtlas
             AtlasNode o = allNodes[i];
 
             AtlasNode node = o.NewObj;
+            if (node == null)
+                continue;
             node.name = o.name;
             node.BundleObject = o.BundleObject;
             node.color = o.color;
@@ -332,7 +333,8 @@ public static class RuntimeAtlas
         // Moved nodes are told the atlas changed so they can refresh their UVs.
         for (int i = 0; i < objList.Count; i++)
         {
-            objList[i].NewObj.OnRuntimeAtlasSizeChanged();
+            if (objList[i].NewObj != null)
+                objList[i].NewObj.OnRuntimeAtlasSizeChanged();
         }
         RenderTexture.ReleaseTemporary(oldTexture);
     }
