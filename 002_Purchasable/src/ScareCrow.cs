@@ -29,6 +29,7 @@ public sealed class ScareCrow : GoblinBase
 		base.Reset(pathIndex, enemyID, timeDelta);
 
 		offscreenMovementHandled = true;
+		hitCounter = 0;
 	}
 
 	public override bool Hit(HitTypeEnum hitType, int arrowType, int damage)
