@@ -125,6 +125,7 @@ public class SmithBubbleGUI : BaseSingleton<SmithBubbleGUI>, CallbackManagement.
         if (HasInstance)
         {
             Instance.canDraw = false;
+            Instance.FreeTokens();
         }
     }
 
