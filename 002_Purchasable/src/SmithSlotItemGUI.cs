@@ -47,12 +47,12 @@ public class SmithSlotItemGUI : UIBehaviour, IPointerClickHandler
                 ItemImage.color = ItemImage.color.SetAlpha(1);
                 ItemImage.textureObj = item.ImageSprite;
 
-                // When both slots hold the same arrow type, slot 0 shows the bow's full allowance
-                // and the other slot shows the same-type remainder.
+                // When both slots hold the same arrow type, slot 0 shows the owned count up to the bow's allowance
+                // and the other slot shows the same-type remainder, never below zero.
                 if (TinyData.SameSpecialArrow)
                 {
-                    if (SlotIndex == 0) CurrentQuantityText.text = item.MaxQuantityByCurrentBow.ToStringFast();
-                    else CurrentQuantityText.text = item.CurrentQuantityByCurrentBowIfSameType.ToStringFast();
+                    if (SlotIndex == 0) CurrentQuantityText.text = Mathf.Min(item.CurrentQuantityByCurrentBow, item.MaxQuantityByCurrentBow).ToStringFast();
+                    else CurrentQuantityText.text = Mathf.Max(0, item.CurrentQuantityByCurrentBowIfSameType).ToStringFast();
                 }
                 else
                 {
