@@ -191,9 +191,6 @@ public class StoryGUI : FadeableGUI<StoryGUI>
         FadeDelay = MenuCamera.Instance.BlurFadeDownDuration;
         if(hide()) {
             ScrollRect.enabled = false;
-            if(onAfterHide != null) {
-                onAfterHide();
-            }
         }
         else {
             // When hide does not start, OnDisable is called directly so onAfterHide still runs
