@@ -87,6 +87,8 @@ public class SurvivalPatternGUI : RalroRoSingleton<SurvivalPatternGUI>, ICallbac
     #region Callback Methods
     [CBMethod]
     public void OnHide() {
+        OnHideToken.Cancel();
+        StartClockToken.Cancel();
         OnUpdateToken.Cancel();
         Herp.hide();
         // Uses StartClockToken, like the hit panel, so a pending request is cancelled together
