@@ -45,10 +45,10 @@ public class TerrainInfo : MonoBehaviour
     {
         ControlObject.transform.position = Interpolation(array, t);
         t += Time.deltaTime;
-        // The last frame is drawn with t just above 1, which Interpolation clamps to the final
-        // segment's end region.
+        // Once t passes 1 the object is placed on the final point before the move stops.
         if (t > 1)
         {
+            ControlObject.transform.position = Interpolation(array, 1f);
             enabled = false;
         }
     }
