@@ -130,6 +130,7 @@ public class TutorialGUI : RalroRoSingleton<TutorialGUI>, CallbackManagement.ICa
 		this.ShootGroup.alpha = 0f;
 		this.AimGroup.alpha = 0f;
 		this.HintText.text = string.Empty;
+		this.currentShow = 0;
 	}
 
 	public void SetTargetCircle(Vector3 target)
