@@ -297,6 +297,7 @@ public class TutorialManager : RalroRoSingleton<TutorialManager>
             // ID and step must be set first because FindNextItem searches by them. Canvases are
             // locked even if the element has not spawned yet.
             InitializeSequence(sequenceID);
+            tryCounter = 0;
             CollectCanvases();
             FindNextItem();
             RefreshGroups(true);
@@ -440,8 +441,8 @@ public class TutorialManager : RalroRoSingleton<TutorialManager>
         }
         else
         {
-            // The element is notified before the canvases are locked. tryCounter resets only on a
-            // successful find.
+            // The element is notified before the canvases are locked. tryCounter resets on a
+            // successful find and when a new sequence starts.
             currentElement.OnChange();
             RefreshGroups(true);
             tryCounter = 0;
