@@ -91,13 +91,15 @@ namespace UnityEngine.UI
                     {
                         m_mainTexture = RuntimeAtlas.renderTexture;
                     }
-                    else
+                    else if (textureObj != null)
                     {
                         // Until the callback runs this returns null. Every read in the meantime
                         // starts another load.
                         nonAtlasImageLoaded = false;
                         textureObj.LoadAssetAsync<Texture2D>((t) =>
                         {
+                            if (t == null)
+                                return;
                             // Point filtering keeps texels unblended when the image is scaled.
                             t.filterMode = FilterMode.Point;
                             m_mainTexture = t;
