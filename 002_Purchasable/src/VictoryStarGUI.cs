@@ -64,6 +64,7 @@ public class VictoryStarGUI : BaseBehaviour, ICallbackReceiver {
 
     public void ForceFinish() {
         if(!isFinished) {
+            MoveStarToken.Cancel();
             MoveStarEnd();
         }
     }
