@@ -51,6 +51,7 @@ public class WebSocketProxy : INetworkHandler
         }
     }
     
+    private static readonly object s_AsyncActionsLock = new object();
     private static List<Action> s_AsyncActions;
     private static List<Action> AsyncActions
     {
@@ -74,22 +75,26 @@ public class WebSocketProxy : INetworkHandler
     }
     
     /// <summary>
-    /// Pump for work queued from background threads, run once per frame; each pass invokes every
-    /// queued action in order, then empties the list.
+    /// Pump for work queued from background threads, run once per frame; each pass takes every
+    /// queued action and empties the list, then invokes the taken actions in order.
     /// </summary>
     static IEnumerator AsyncToSyncInvokeEnumerator()
     {
         for (;;)
         {
-            for(int i = 0; i < AsyncActions.Count; ++i)
-                if(AsyncActions[i] != null)
-                    AsyncActions[i].Invoke();
+            Action[] pending;
+            lock (s_AsyncActionsLock)
+            {
+                pending = AsyncActions.ToArray();
+                // Actions added after this point stay queued for the next pass.
+                AsyncActions.Clear();
+            }
+
+            for(int i = 0; i < pending.Length; ++i)
+                if(pending[i] != null)
+                    pending[i].Invoke();
                 else
                     Debug.LogError("null message, wtf");
-
-            // Clear runs after the loop, so an action added while the loop runs on the next index
-            // is still invoked in this pass, then dropped by the clear.
-            AsyncActions.Clear();
 
             yield return null;
         }
@@ -99,11 +104,14 @@ public class WebSocketProxy : INetworkHandler
         AsyncToSyncInvoke(()=> { Debug.Log(logMessage); }); 
     }
     /// <summary>
-    /// Adds to a plain List with no lock; the action runs only on a later pump pass.
+    /// Adds to the list under its lock; the action runs only on a later pump pass.
     /// </summary>
     public static void AsyncToSyncInvoke(Action action)
     {
-        AsyncActions.Add(action);
+        lock (s_AsyncActionsLock)
+        {
+            AsyncActions.Add(action);
+        }
     }
 
 
