@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace KJson {
+namespace LitJson {
 #region Interfaces
 	/// <summary>
 	/// Implements list and ordered-dictionary interfaces, so one wrapper type can hold arrays or
