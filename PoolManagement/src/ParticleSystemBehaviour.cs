@@ -98,7 +98,7 @@ public class ParticleSystemPoolBehaviour : BaseBehaviourPoolable
             }
         }
         // The despawn token is replaced on every Reset, and Free cancels it.
-        DespawnToken = CallbackManager.DelayedCallback(this, 0, MaxDuration);
+        DespawnToken = CallbackManager.DelayedCallback(this, MID_DESPAWN, MaxDuration);
     }
 
     public virtual void ClearAllParticles()

@@ -522,7 +522,7 @@ public sealed class Arrow : BaseArrow, CallbackManagement.ICallbackReceiver
         OnUpdateToken.Cancel();
         // The sprite is hidden at once while the trail fades over half a second before despawn.
         Renderer.color = Renderer.color.SetAlpha(0f);
-        FadeOutTrailToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 3, 0, 0.5f);
+        FadeOutTrailToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_FADE_OUT_TRAIL, MID_DESPAWN, 0.5f);
         PrepareDespawn();
 
         DisableKillCamera();

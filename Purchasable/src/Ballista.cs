@@ -40,7 +40,7 @@ public class Ballista : BaseBehaviourPoolable, ICallbackReceiver
 		if (d > 0f)
 		{
 			// Method ID 1 routes through OnCallback to AfterShootDelay.
-			AfterShootDelayToken = CallbackManager.DelayedCallback(this, 1, d, false);
+			AfterShootDelayToken = CallbackManager.DelayedCallback(this, MID_AFTER_SHOOT_DELAY, d, false);
 		}
 		else
 		{
@@ -53,7 +53,7 @@ public class Ballista : BaseBehaviourPoolable, ICallbackReceiver
 	{
 		AudioManagerGenerated.Assets_SoundSFX_WHOOSH_Wide_Slow_stereo_wav.Play();
 		timeDelta = 0f;
-		OnUpdateToken = CallbackManager.OnUpdate(this, 2, false);
+		OnUpdateToken = CallbackManager.OnUpdate(this, MID_ON_UPDATE, false);
 	}
 
 	[CBMethod]
@@ -96,11 +96,11 @@ public class Ballista : BaseBehaviourPoolable, ICallbackReceiver
 	public sealed override void OnCallback(int methodID, float time)
 	{
 		base.OnCallback(methodID, time);
-		if (methodID == 1)
+		if (methodID == MID_AFTER_SHOOT_DELAY)
 		{
 			AfterShootDelay();
 		}
-		else if (methodID == 2)
+		else if (methodID == MID_ON_UPDATE)
 		{
 			OnUpdate(time);
 		}

@@ -39,7 +39,7 @@ public class BaseArrow : BaseBehaviourPoolable, ICallbackReceiver
 	protected void StartDespawn()
 	{
 		// Method ID 2 feeds FadeOut with a 0 to 1 progress value over 3 s.
-		FadeOutToken = CallbackManager.PeriodicCallback(this, 2, 0, 3f);
+		FadeOutToken = CallbackManager.PeriodicCallback(this, MID_FADE_OUT, MID_DESPAWN, 3f);
 	}
 
 	[CBMethod]
@@ -57,17 +57,17 @@ public class BaseArrow : BaseBehaviourPoolable, ICallbackReceiver
 
 	protected void PrepareDespawn()
 	{
-		StartDespawnToken = CallbackManager.DelayedCallback(this, 1, 3f);
+		StartDespawnToken = CallbackManager.DelayedCallback(this, MID_START_DESPAWN, 3f);
 	}
 
 	protected void FadeOutTrail()
 	{
-		FadeOutTrailToken = CallbackManager.PeriodicCallback(this, 3, 0.5f);
+		FadeOutTrailToken = CallbackManager.PeriodicCallback(this, MID_FADE_OUT_TRAIL, 0.5f);
 	}
 
 	public void FadeOutOnly()
 	{
-		FadeOutOnlyToken = CallbackManager.PeriodicCallback(this, 2, 3f);
+		FadeOutOnlyToken = CallbackManager.PeriodicCallback(this, MID_FADE_OUT, 3f);
 	}
 
 	protected void InitializeBaseComponents()
@@ -90,13 +90,13 @@ public class BaseArrow : BaseBehaviourPoolable, ICallbackReceiver
 		base.OnCallback(methodID, time);
 		switch (methodID)
 		{
-		case 1:
+		case MID_START_DESPAWN:
 			StartDespawn();
 			break;
-		case 2:
+		case MID_FADE_OUT:
 			FadeOut(time);
 			break;
-		case 3:
+		case MID_FADE_OUT_TRAIL:
 			FadeOutTrail(time);
 			break;
 		}

@@ -114,13 +114,13 @@ public class ArrowSpawner : BaseSingleton<ArrowSpawner>, CallbackManagement.ICal
 	{
 		switch (methodID)
 		{
-		case 0:
+		case MID_LATE_RESET:
 			LateReset();
 			return;
-		case 1:
+		case MID_ENABLE_TURN:
 			EnableTurn();
 			return;
-		case 2:
+		case MID_ENABLE_SHOOT:
 			EnableShoot();
 			return;
 		}
@@ -415,10 +415,10 @@ public class ArrowSpawner : BaseSingleton<ArrowSpawner>, CallbackManagement.ICal
 		if (TinyData.Instance.TargetFocus)
 		{
 			EnableTurnToken.Cancel();
-			EnableTurnToken = CallbackManagement.CallbackManager.DelayedCallback(this, 1, 1f, false, false, 0);
+			EnableTurnToken = CallbackManagement.CallbackManager.DelayedCallback(this, MID_ENABLE_TURN, 1f, false, false, 0);
 			turnBlocked = true;
 		}
-		LateResetToken = CallbackManagement.CallbackManager.CallOnce(this, 0, true, false, 1);
+		LateResetToken = CallbackManagement.CallbackManager.CallOnce(this, MID_LATE_RESET, true, false, 1);
 	}
 
 	private class PositionInfo
@@ -475,7 +475,7 @@ public class ArrowSpawner : BaseSingleton<ArrowSpawner>, CallbackManagement.ICal
 			}
 		}
 		DisableShoot(64);
-		EnableShootToken = CallbackManagement.CallbackManager.DelayedCallback(this, 2, ReloadTime, true, false, 0);
+		EnableShootToken = CallbackManagement.CallbackManager.DelayedCallback(this, MID_ENABLE_SHOOT, ReloadTime, true, false, 0);
 		BaseSingleton<Shooter>.Instance.PlayArrow();
 		BaseSingleton<GameControl>.Instance.OnArrowFired();
 	}
@@ -673,7 +673,7 @@ public class BaseTrapWithAnim : BaseTrap, CallbackManagement.ICallbackReceiver
 
 	public void OnAnimFinished()
 	{
-		FadeGrassToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 0, 0.5f, false, false);
+		FadeGrassToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_FADE_GRASS, 0.5f, false, false);
 	}
 
 	[CallbackManagement.CBMethod]
@@ -713,7 +713,7 @@ public class ElfNonTowerAbility : NonTowerAbility, CallbackManagement.ICallbackR
 	{
 		base.Activate();
 		Slow();
-		CancelSlowToken = CallbackManagement.CallbackManager.DelayedCallback(this, 0, ScriptableObjectBase<Shooters>.Instance.ShooterInfos[TinyData.Instance.SelectedSetting].Duration, true, false);
+		CancelSlowToken = CallbackManagement.CallbackManager.DelayedCallback(this, MID_CANCEL_SLOW, ScriptableObjectBase<Shooters>.Instance.ShooterInfos[TinyData.Instance.SelectedSetting].Duration, true, false);
 		DailyMissionManager.Consume(AchievementCategoryType.Use_Special_Ability_Slow, 1);
 	}
 

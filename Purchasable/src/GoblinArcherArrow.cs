@@ -173,8 +173,7 @@ public class GoblinArcherArrow : BaseArrow, ICallbackReceiver {
     public sealed override void OnCallback(int methodID, float time)
     {
         base.OnCallback(methodID, time);
-        // 4 is MID_ON_UPDATE.
-        if (methodID == 4)
+        if (methodID == MID_ON_UPDATE)
         {
             OnUpdate(time);
         }

@@ -513,7 +513,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
         // Turn target is the current facing rotated 180 degrees around Y; OnTurn blends toward it.
         this.endRot = Quaternion.Euler(base.cachedTransform.rotation.eulerAngles.SubY(180f));
         this.DieShield(true);
-        this.OnTurnToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 4, 0.5f, true, false, 0);
+        this.OnTurnToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_ON_TURN, 0.5f, true, false, 0);
         yield break;
     }
 
@@ -604,7 +604,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
         this.Status = BaseEnemy.StatusEffect.Frozen;
         this.EnsureFrozenMaterial();
         this.frozenEffectStartSpeed = this.speed;
-        this.FrozenEffectStartToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 5, 1f, true, false, 0);
+        this.FrozenEffectStartToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_FROZEN_EFFECT_START, 1f, true, false, 0);
     }
 
     public override void OnFrozenEffectEnd()
@@ -619,7 +619,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
         this.EnsureFrozenMaterial();
         this.ResetMovement();
         this.frozenEffectEndSpeed = this.speed;
-        this.FrozenEffectEndToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 6, 1f, true, false, 0);
+        this.FrozenEffectEndToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_FROZEN_EFFECT_END, 1f, true, false, 0);
         this.StartMoveAnim(true, false);
     }
 
@@ -889,13 +889,13 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
         base.OnCallback(methodID, time);
         switch (methodID)
         {
-            case 4:
+            case MID_ON_TURN:
                 this.OnTurn(time);
                 break;
-            case 5:
+            case MID_FROZEN_EFFECT_START:
                 this.FrozenEffectStart(time);
                 break;
-            case 6:
+            case MID_FROZEN_EFFECT_END:
                 this.FrozenEffectEnd(time);
                 break;
         }

@@ -79,7 +79,7 @@ public class GoblinHole : BaseBehaviour, CallbackManagement.ICallbackReceiver
     public void StartDespawn()
     {
         // Only the fade token is started here; methodID 1 reaches Despawn through OnCallback.
-        this.OnFadeDownToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 0, 1, (float)this.DespawnDuration, false, false, 0);
+        this.OnFadeDownToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_ON_FADE_DOWN, MID_DESPAWN, (float)this.DespawnDuration, false, false, 0);
     }
 
     /// <summary>
@@ -97,8 +97,8 @@ public class GoblinHole : BaseBehaviour, CallbackManagement.ICallbackReceiver
 
     public void OnCallback(int methodID, float time)
     {
-        // Any id other than 0 is treated as despawn.
-        if (methodID == 0)
+        // Any id other than MID_ON_FADE_DOWN is treated as despawn.
+        if (methodID == MID_ON_FADE_DOWN)
         {
             this.OnFadeDown(time);
         }

@@ -324,7 +324,7 @@ public sealed class GoblinMage : GoblinBase, ICallbackReceiver
     {
         AnimationController.ShieldWalkEntry.PlayAnimation(false, false);
         OnUpdateToken.Cancel();
-        OnUpdateToken = CallbackManager.OnUpdate(this, 3);
+        OnUpdateToken = CallbackManager.OnUpdate(this, MID_ON_UPDATE);
     }
     protected override void ForceRun()
     {

@@ -63,7 +63,7 @@ public class GoblinMinerRock : GoblinArcherArrow, IDestroyableEnemyProjectile
             SpawnParticle(cachedTransform.position);
             // The sprite is hidden at once, while the trail fades out over 0.5 s before the rock
             // despawns.
-            FadeOutTrailToken = CallbackManager.PeriodicCallback(this, 3, 0, 0.5f, true);
+            FadeOutTrailToken = CallbackManager.PeriodicCallback(this, MID_FADE_OUT_TRAIL, MID_DESPAWN, 0.5f, true);
             PrepareDespawn();
         }
     }

@@ -33,7 +33,7 @@ public class Lightning : BaseBehaviourPoolable, ICallbackReceiver
 		LightningLineRenderer.SetPosition(1, baseEnemy.GetNonTowerAbilityTransform.position);
 		offset = Vector2.zero;
 		isObjectKilled = false;
-		OnLightningMoveToken = CallbackManager.PeriodicCallback(this, 1, Duration);
+		OnLightningMoveToken = CallbackManager.PeriodicCallback(this, MID_ON_LIGHTNING_MOVE, Duration);
 	}
 
 	[CBMethod]
@@ -66,7 +66,7 @@ public class Lightning : BaseBehaviourPoolable, ICallbackReceiver
 	public sealed override void OnCallback(int methodID, float time)
 	{
 		base.OnCallback(methodID, time);
-		if (methodID == 1)
+		if (methodID == MID_ON_LIGHTNING_MOVE)
 		{
 			OnLightningMove(time);
 		}

@@ -19,8 +19,7 @@ public class OptionsGUI : FadeableGUI<OptionsGUI>, ICallbackReceiver
     private static SystemLanguage[] ValidLanguages = { SystemLanguage.English, SystemLanguage.French, SystemLanguage.Russian, SystemLanguage.Portuguese, SystemLanguage.German };
 
     /// <summary>
-    /// Must match the ID checked in OnCallback; changing one without the other stops the credits
-    /// from scrolling.
+    /// The credits scroll's callback ID, scheduled and checked in OnCallback.
     /// </summary>
     public const int MID_ON_SCROLL_UPDATE = 4;
 
@@ -232,7 +231,7 @@ public class OptionsGUI : FadeableGUI<OptionsGUI>, ICallbackReceiver
     public sealed override void OnCallback(int methodID, float time)
     {
         base.OnCallback(methodID, time);
-        if (methodID == 4) { OnScrollUpdate(time); }
+        if (methodID == MID_ON_SCROLL_UPDATE) { OnScrollUpdate(time); }
     }
 
     public sealed override void FreeTokens()

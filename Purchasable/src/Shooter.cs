@@ -141,7 +141,7 @@ public class Shooter : BaseSingleton<Shooter>, ICallbackReceiver
 	{
 		startHP = HP;
 		// Method ID 0 ticks OnRefill over 1 s, and ID 1 fires OnRefillEnd when it finishes.
-		OnRefillToken = CallbackManager.PeriodicCallback(this, 0, 1, 1f);
+		OnRefillToken = CallbackManager.PeriodicCallback(this, MID_ON_REFILL, MID_ON_REFILL_END, 1f);
 	}
 
 	[CBMethod]
@@ -269,7 +269,7 @@ public class Shooter : BaseSingleton<Shooter>, ICallbackReceiver
 		{
 			// Cancels any pending restore so repeated hits extend the delay rather than stacking.
 			RestoreShootingStateToken.Cancel();
-			RestoreShootingStateToken = CallbackManager.DelayedCallback(this, 2, Anim[PainAnimName].length);
+			RestoreShootingStateToken = CallbackManager.DelayedCallback(this, MID_RESTORE_SHOOTING_STATE, Anim[PainAnimName].length);
 		}
 		status = CharacterStatusEnum.Pain;
 	}
@@ -327,13 +327,13 @@ public class Shooter : BaseSingleton<Shooter>, ICallbackReceiver
 	{
 		switch (methodID)
 		{
-		case 0:
+		case MID_ON_REFILL:
 			OnRefill(time);
 			break;
-		case 1:
+		case MID_ON_REFILL_END:
 			OnRefillEnd();
 			break;
-		case 2:
+		case MID_RESTORE_SHOOTING_STATE:
 			RestoreShootingState();
 			break;
 		}

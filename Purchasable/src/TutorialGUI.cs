@@ -81,7 +81,7 @@ public class TutorialGUI : RalroRoSingleton<TutorialGUI>, CallbackManagement.ICa
 			}
 			else
 			{
-				this.SetShootGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallbackInverse(this, 0, this.TransitionDelay, true, false, 0);
+				this.SetShootGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallbackInverse(this, MID_SET_SHOOT_GROUP_ALPHA, this.TransitionDelay, true, false, 0);
 			}
 		}
 		if (this.SetAimGroupAlphaToken.IsRunning)
@@ -90,7 +90,7 @@ public class TutorialGUI : RalroRoSingleton<TutorialGUI>, CallbackManagement.ICa
 		}
 		else
 		{
-			this.SetAimGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 1, this.TransitionDelay, true, false, 0);
+			this.SetAimGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_SET_AIM_GROUP_ALPHA, this.TransitionDelay, true, false, 0);
 		}
 	}
 
@@ -110,7 +110,7 @@ public class TutorialGUI : RalroRoSingleton<TutorialGUI>, CallbackManagement.ICa
 			}
 			else
 			{
-				this.SetAimGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallbackInverse(this, 1, this.TransitionDelay, true, false, 0);
+				this.SetAimGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallbackInverse(this, MID_SET_AIM_GROUP_ALPHA, this.TransitionDelay, true, false, 0);
 			}
 		}
 		if (this.SetShootGroupAlphaToken.IsRunning)
@@ -119,7 +119,7 @@ public class TutorialGUI : RalroRoSingleton<TutorialGUI>, CallbackManagement.ICa
 		}
 		else
 		{
-			this.SetShootGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallback(this, 0, this.TransitionDelay, true, false, 0);
+			this.SetShootGroupAlphaToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_SET_SHOOT_GROUP_ALPHA, this.TransitionDelay, true, false, 0);
 		}
 	}
 
@@ -151,8 +151,8 @@ public class TutorialGUI : RalroRoSingleton<TutorialGUI>, CallbackManagement.ICa
 
 	public void OnCallback(int methodID, float time)
 	{
-		// Any ID other than 0 drives the aim group.
-		if (methodID == 0)
+		// Any ID other than MID_SET_SHOOT_GROUP_ALPHA drives the aim group.
+		if (methodID == MID_SET_SHOOT_GROUP_ALPHA)
 		{
 			this.SetShootGroupAlpha(time);
 		}
