@@ -63,55 +63,55 @@ public static class Raycast2DHelper
         bool tempTrigger = Physics2D.queriesHitTriggers;
         Physics2D.queriesHitTriggers = hitTrigger;
 
-        var asdHit = Physics2D.Raycast(positionA, firstDirection, distance, layerMask);
-        var aszHit = Physics2D.Raycast(positionA, secondDirection, distance, layerMask);
-        var azdHit = Physics2D.Raycast(positionB, firstDirection, distance, layerMask);
-        var azzHit = Physics2D.Raycast(positionB, secondDirection, distance, layerMask);
+        var hitAFirst = Physics2D.Raycast(positionA, firstDirection, distance, layerMask);
+        var hitASecond = Physics2D.Raycast(positionA, secondDirection, distance, layerMask);
+        var hitBFirst = Physics2D.Raycast(positionB, firstDirection, distance, layerMask);
+        var hitBSecond = Physics2D.Raycast(positionB, secondDirection, distance, layerMask);
 
         // Four rays, one from each origin in each direction. Pairs where both origins hit are
         // tried first, then single hits in the order A-first, B-first, A-second, B-second.
         result.DidHit = true;
-        if (asdHit.collider != null && azdHit.collider != null)
+        if (hitAFirst.collider != null && hitBFirst.collider != null)
         {
-            result.Hit = asdHit;
+            result.Hit = hitAFirst;
             // Keeps the collider and normal of the A hit and moves the point midway between both
             // hits. Example: points (0,0) and (2,4) give (1,2); with calcMin the y becomes 0.
-            result.Hit.point = Vector3.Lerp(asdHit.point, azdHit.point, .5f);
-            if (calcMin) result.Hit.point = result.Hit.point.SetY(asdHit.point.y < azdHit.point.y ? asdHit.point.y : azdHit.point.y);
+            result.Hit.point = Vector3.Lerp(hitAFirst.point, hitBFirst.point, .5f);
+            if (calcMin) result.Hit.point = result.Hit.point.SetY(hitAFirst.point.y < hitBFirst.point.y ? hitAFirst.point.y : hitBFirst.point.y);
         }
-        else if (asdHit.collider != null && azzHit.collider != null)
+        else if (hitAFirst.collider != null && hitBSecond.collider != null)
         {
-            result.Hit = asdHit;
-            result.Hit.point = Vector3.Lerp(asdHit.point, azzHit.point, .5f);
-            if (calcMin) result.Hit.point = result.Hit.point.SetY(asdHit.point.y < azzHit.point.y ? asdHit.point.y : azzHit.point.y);
+            result.Hit = hitAFirst;
+            result.Hit.point = Vector3.Lerp(hitAFirst.point, hitBSecond.point, .5f);
+            if (calcMin) result.Hit.point = result.Hit.point.SetY(hitAFirst.point.y < hitBSecond.point.y ? hitAFirst.point.y : hitBSecond.point.y);
         }
-        else if (aszHit.collider != null && azdHit.collider != null)
+        else if (hitASecond.collider != null && hitBFirst.collider != null)
         {
-            result.Hit = aszHit;
-            result.Hit.point = Vector3.Lerp(aszHit.point, azdHit.point, .5f);
-            if (calcMin) result.Hit.point = result.Hit.point.SetY(aszHit.point.y < azdHit.point.y ? aszHit.point.y : azdHit.point.y);
+            result.Hit = hitASecond;
+            result.Hit.point = Vector3.Lerp(hitASecond.point, hitBFirst.point, .5f);
+            if (calcMin) result.Hit.point = result.Hit.point.SetY(hitASecond.point.y < hitBFirst.point.y ? hitASecond.point.y : hitBFirst.point.y);
         }
-        else if (aszHit.collider != null && azzHit.collider != null)
+        else if (hitASecond.collider != null && hitBSecond.collider != null)
         {
-            result.Hit = aszHit;
-            result.Hit.point = Vector3.Lerp(aszHit.point, azzHit.point, .5f);
-            if (calcMin) result.Hit.point = result.Hit.point.SetY(aszHit.point.y < azzHit.point.y ? aszHit.point.y : azzHit.point.y);
+            result.Hit = hitASecond;
+            result.Hit.point = Vector3.Lerp(hitASecond.point, hitBSecond.point, .5f);
+            if (calcMin) result.Hit.point = result.Hit.point.SetY(hitASecond.point.y < hitBSecond.point.y ? hitASecond.point.y : hitBSecond.point.y);
         }
-        else if (asdHit.collider != null)
+        else if (hitAFirst.collider != null)
         {
-            result.Hit = asdHit;
+            result.Hit = hitAFirst;
         }
-        else if (azdHit.collider != null)
+        else if (hitBFirst.collider != null)
         {
-            result.Hit = azdHit;
+            result.Hit = hitBFirst;
         }
-        else if (aszHit.collider != null)
+        else if (hitASecond.collider != null)
         {
-            result.Hit = aszHit;
+            result.Hit = hitASecond;
         }
-        else if (azzHit.collider != null)
+        else if (hitBSecond.collider != null)
         {
-            result.Hit = azzHit;
+            result.Hit = hitBSecond;
         }
         else
         {

@@ -30,13 +30,13 @@ public class ScriptableObjectBase<T> : ScriptableObject where T : ScriptableObje
 
 
     /// <summary>
-    /// Forces the load early; the comparison exists only to run the getter.
+    /// Forces the load early; Instance is read only to run the getter.
     /// </summary>
     public static void Preload()
     {
         if (!ScriptableObjectBase<T>.hasInstance)
         {
-            var asd = ScriptableObjectBase<T>.Instance != null;
+            _ = ScriptableObjectBase<T>.Instance;
         }
     }
 }
