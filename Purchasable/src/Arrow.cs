@@ -4,12 +4,6 @@ using RalroRoPathMath;
 
 public sealed class Arrow : BaseArrow, CallbackManagement.ICallbackReceiver
 {
-    /// <summary>
-    /// Despite the name this is the degree-to-radian factor, used to turn the kill-cam angle into
-    /// radians.
-    /// </summary>
-    private const float PiHalf = Mathf.PI / 180f;
-
     public BoxCollider Col;
     internal Quaternion CurrentRotation;
     internal int PathIndex;
@@ -101,15 +95,15 @@ public sealed class Arrow : BaseArrow, CallbackManagement.ICallbackReceiver
     [CallbackManagement.CBMethodAttribute]
     private void KillCamRotation(float deltaTime)
     {
-        debugCurrent = deltaTime;
+        orbitProgress = deltaTime;
         // The angle sweeps 180 degrees over the callback's 0..1 progress, offset by 90 degrees
         // plus the rotator's yaw so the orbit starts behind the player view.
-        debugAngle = Mathf.Lerp(0, 180f, debugCurrent) +  90 + (RalroRoSingleton<CameraRotator>.Instance.cachedTransform.localRotation.eulerAngles.y);
-        debugX = start.x + radius * Mathf.Cos(debugAngle * PiHalf);
-        debugY = start.z + radius * Mathf.Sin(debugAngle * PiHalf);
+        orbitAngle = Mathf.Lerp(0, 180f, orbitProgress) +  90 + (RalroRoSingleton<CameraRotator>.Instance.cachedTransform.localRotation.eulerAngles.y);
+        orbitX = start.x + radius * Mathf.Cos(orbitAngle * Mathf.Deg2Rad);
+        orbitZ = start.z + radius * Mathf.Sin(orbitAngle * Mathf.Deg2Rad);
         // The orbit point is rotated by the arrow's launch rotation, so the circle of radius 6
         // around the hit point follows the shot direction.
-        RalroRoSingleton<CameraRotator>.Instance.MainCamera.transform.position = CurrentRotation * new Vector3(debugX, KillCameraY, debugY);
+        RalroRoSingleton<CameraRotator>.Instance.MainCamera.transform.position = CurrentRotation * new Vector3(orbitX, KillCameraY, orbitZ);
         RalroRoSingleton<CameraRotator>.Instance.MainCamera.transform.LookAt(start);
     }
 
@@ -222,10 +216,10 @@ public sealed class Arrow : BaseArrow, CallbackManagement.ICallbackReceiver
     float currentTime = default(float);
     float currentTimeNormalized = default(float);
 
-    float debugCurrent = default(float);
-    float debugAngle = default(float);
-    float debugX = default(float);
-    float debugY = default(float);
+    float orbitProgress = default(float);
+    float orbitAngle = default(float);
+    float orbitX = default(float);
+    float orbitZ = default(float);
 
     float radius = default(float);
     public ArrowPhysic Physic = default(ArrowPhysic);
