@@ -486,12 +486,12 @@ public static class NetworkController
     /// </summary>
     public static string UnPackPostData(this byte[] str)
     {
-        byte header = (byte)str[0];
+        byte header = str[0];
 
         var content = new byte[str.Length - 1];
         for (var i = 0; i < str.Length - 1; i++)
         {
-            content[i] = (byte)str[i + 1];
+            content[i] = str[i + 1];
         }
 
         if ((header & (ushort)Header.Compressed) != 0)

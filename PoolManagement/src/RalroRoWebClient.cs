@@ -52,7 +52,7 @@ public class RalroRoWebClient : WebClient
             {
                 // For example, 512 of 2048 bytes gives 0.25. WebClient reports -1 total bytes when
                 // the server sends no length, so progress stays 0 in that case.
-                return (float)((float)bytesReceived / (float)totalBytes);
+                return (float)(bytesReceived / (float)totalBytes);
             }
             else
             {

@@ -160,9 +160,9 @@ public class ScrollRectElementBasePool<T>: ComponentPool<T>, IScrollRectElementB
 			int val = Container.Sum (c => c.index) / Container.Length;
 			if (val < index) {
 				int i = Container.MaxIndex (c =>-c.index);
-				current = (ScrollRectElement)Container [i];
+				current = Container [i];
 			} else {
-				current = (ScrollRectElement)Container [Container.MaxIndex (c =>c.index)];
+				current = Container [Container.MaxIndex (c =>c.index)];
 			}
 		}
 

@@ -18,7 +18,7 @@ public class AbilityInfo : Item
     /// Fraction of the cooldown elapsed since the last Use; it exceeds 1 once ready. UsedCooldown
     /// starts at 1 so this never divides by zero before the first Use.
     /// </summary>
-    public float Percentage => (float)(DateTime.UtcNow.Ticks - StartTime) / (float)UsedCooldown;
+    public float Percentage => (DateTime.UtcNow.Ticks - StartTime) / (float)UsedCooldown;
     public bool IsReady => DateTime.UtcNow.Ticks > EndTime;
     public long StartTime => EndTime - UsedCooldown;
 

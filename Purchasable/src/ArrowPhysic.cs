@@ -98,7 +98,7 @@ public class ArrowPhysic
 		{
 			// Divides by 100 rather than Precision, so Times spans 0 to TimeOfFlight only while
 			// Precision stays 100.
-			float t = (float)i / 100f;
+			float t = i / 100f;
 			Times[i] = TimeOfFlight * t;
 			PhysicsExtension.PositionAtTimeDelta3DNonAlloc(magnitude, v, InitialAngle, Times[i], Gravity, ref tempVector);
 			// Samples are stored from index 1 because index 0 is the padding point.

@@ -882,7 +882,7 @@ public class BaseEnemy : BaseBehaviour, ICallbackReceiver, IDespawn, IHit
         {
             // Casting to MonoBehaviour makes this use Unity's null check, so objects that were
             // already destroyed are skipped.
-            if ((this.spawnedObjects[i] != null) && ((MonoBehaviour)this.spawnedObjects[i] != (UnityEngine.Object)null))
+            if ((this.spawnedObjects[i] != null) && ((MonoBehaviour)this.spawnedObjects[i] != null))
             {
                 this.spawnedObjects[i].Despawn(true);
                 this.spawnedObjects[i] = null;

@@ -198,7 +198,7 @@ public class DayFragmentGUI : RalroRoBehaviour, ICallbackReceiver
         lerpDuration = duration;
         if (delay > 0.0f)
         {
-            StartLerpToken = CallbackManager.DelayedCallback((ICallbackReceiver)this, MID_START_LERP, delay);
+            StartLerpToken = CallbackManager.DelayedCallback(this, MID_START_LERP, delay);
         }
         else
         {
@@ -214,7 +214,7 @@ public class DayFragmentGUI : RalroRoBehaviour, ICallbackReceiver
     [CBMethod]
     public void StartLerp()
     {
-        LerpingToken = CallbackManager.PeriodicCallback((ICallbackReceiver)this, MID_LERPING, MID_LERP_END, lerpDuration);
+        LerpingToken = CallbackManager.PeriodicCallback(this, MID_LERPING, MID_LERP_END, lerpDuration);
     }
 
     [CBMethod]

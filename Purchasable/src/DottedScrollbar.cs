@@ -34,12 +34,12 @@ public class DottedScrollbar : Scrollbar
 		int childCount = this.Container.childCount;
 		// Each dot gets an equal share of the bar's width: a 300-wide bar over 5 children gives
 		// dots 60 wide.
-		float num = base.GetComponent<RectTransform>().rect.width / (float)childCount;
+		float num = base.GetComponent<RectTransform>().rect.width / childCount;
 		base.onValueChanged.RemoveAllListeners();
 		base.onValueChanged.AddListener(delegate(float f)
 		{
 			// Any value change resets size to a single page, holding the handle at one dot wide.
-			this.size = 1f / (float)this.Container.childCount;
+			this.size = 1f / this.Container.childCount;
 		});
 		this.Dot.SetActive(false);
 		for (int i = 0; i < childCount; i++)

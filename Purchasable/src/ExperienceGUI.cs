@@ -47,7 +47,7 @@ public class ExperienceGUI : FadeableGUI<ExperienceGUI>
         NextLevelText.text = nextXP.ToString();
         // For example, 1250 total XP with 1000 for previous levels and 500 needed gives 250/500, a
         // fill of 0.5. If nextXP is 0, the division yields infinity or NaN.
-        ProgressBar.fillAmount = (float)xp / (float)nextXP;
+        ProgressBar.fillAmount = xp / (float)nextXP;
     }
 
     public void Hide()

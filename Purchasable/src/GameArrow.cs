@@ -31,7 +31,7 @@ public class GameArrow : SpecialArrow
 		get
 		{
 			// Danger below 15% of capacity, e.g. capacity 40 means fewer than 6 arrows.
-			return MaxQuantityByCurrentBow * 0.15f > (float)currentQuantity;
+			return MaxQuantityByCurrentBow * 0.15f > currentQuantity;
 		}
 	}
 

@@ -1216,7 +1216,7 @@ public class GameControl : BaseSingleton<GameControl>, ICallbackReceiver
 
 		// Enemies face along their path. Each path index is 30 degrees from its neighbour, and
 		// index 2 faces straight ahead: index 0 gives -60 and index 4 gives +60.
-		var newEnemy = ObjectPool.Instantiate<BaseEnemy>(Loader<EnemyDatabase>.Instance.Enemies[enemyID].Object, PathList[pathID][0], Quaternion.AngleAxis(((int) pathID - 2) * 30, Vector3.up));
+		var newEnemy = ObjectPool.Instantiate<BaseEnemy>(Loader<EnemyDatabase>.Instance.Enemies[enemyID].Object, PathList[pathID][0], Quaternion.AngleAxis((pathID - 2) * 30, Vector3.up));
 		newEnemy.Reset(pathID, enemyID);
 	}
 
@@ -1259,8 +1259,8 @@ public class GameControl : BaseSingleton<GameControl>, ICallbackReceiver
 		GameCamera.RequestStartChange();
 
 		// The same 30 degrees per path mapping used when spawning.
-		turnFromRotation = Quaternion.Euler(0f, ((int) previousIndex - 2) * 30, 0f);
-		turnToRotation = Quaternion.Euler(0f, ((int) CurrentIndex - 2) * 30, 0f);
+		turnFromRotation = Quaternion.Euler(0f, (previousIndex - 2) * 30, 0f);
+		turnToRotation = Quaternion.Euler(0f, (CurrentIndex - 2) * 30, 0f);
 
 		PathManager.Instance.Paths[index].SetEnabled(true);
 

@@ -551,7 +551,7 @@ public class GoblinBase : BaseEnemy, CallbackManagement.ICallbackReceiver
         Quaternion startRotation = base.cachedTransform.rotation;
         // Tilts around Z by the slope angle; the sign flips with slope direction and with walking
         // direction, so goblins turned back by fire lean the other way.
-        Quaternion endRotation = Quaternion.Euler(new Vector3(0f, startRotation.eulerAngles.y, DifferenceAngle * ((float)((DifferenceVector.y > 0f) ? -1 : 1) * Mathf.Sign(this.speed))));
+        Quaternion endRotation = Quaternion.Euler(new Vector3(0f, startRotation.eulerAngles.y, DifferenceAngle * (((DifferenceVector.y > 0f) ? -1 : 1) * Mathf.Sign(this.speed))));
         float currentTime = 0f;
         float maxTime = 0.5f;
         while (currentTime < maxTime)

@@ -79,7 +79,7 @@ public class GoblinHole : BaseBehaviour, CallbackManagement.ICallbackReceiver
     public void StartDespawn()
     {
         // Only the fade token is started here; methodID 1 reaches Despawn through OnCallback.
-        this.OnFadeDownToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_ON_FADE_DOWN, MID_DESPAWN, (float)this.DespawnDuration, false, false, 0);
+        this.OnFadeDownToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_ON_FADE_DOWN, MID_DESPAWN, this.DespawnDuration, false, false, 0);
     }
 
     /// <summary>

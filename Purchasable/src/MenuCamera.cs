@@ -200,7 +200,7 @@ public class MenuCamera : RalroRoSingleton<MenuCamera>, CallbackManagement.ICall
             // The scroller speed is made positive first, then negated only for the Characters
             // view, so the motion direction depends only on the target and never flips twice.
             TreeMotionScroller.speed = ((Vector3)TreeMotionScroller.speed).Abs();
-            if ((int)lookTo == 0) TreeMotionScroller.speed = -TreeMotionScroller.speed;
+            if (lookTo == 0) TreeMotionScroller.speed = -TreeMotionScroller.speed;
             TreeMotionRenderer.gameObject.SetActive(true);
              FadeUpToken = CallbackManagement.CallbackManager.PeriodicCallback(this, MID_FADE_UP, TreeMotionFadeDelay, true, false);
              // Fade-down is scheduled to start TreeMotionFadeDelay before the move ends, so with

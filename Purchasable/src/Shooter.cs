@@ -65,7 +65,7 @@ public class Shooter : BaseSingleton<Shooter>, ICallbackReceiver
 	{
 		get
 		{
-			return (float)HP < (float)BaseHP * 0.35f;
+			return HP < BaseHP * 0.35f;
 		}
 	}
 

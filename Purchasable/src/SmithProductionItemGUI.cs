@@ -58,7 +58,7 @@ public class SmithProductionItemGUI : Button
         // start and end are equal, the loop never runs.
         while (currentTick < endTick)
         {
-            ProgressBarImage.fillAmount = 1 - (float)(endTick - currentTick) / (float)(endTick - startTick);
+            ProgressBarImage.fillAmount = 1 - (endTick - currentTick) / (float)(endTick - startTick);
             onProgress();
             currentTick = DateTime.UtcNow.Ticks;
             endTick = currentJob.EndTick;

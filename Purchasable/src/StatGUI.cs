@@ -35,7 +35,7 @@ public class StatGUI : FadeableGUI<StatGUI>
         // With no shots fired the ratio stays 0, which avoids dividing by zero. For example 30
         // hits out of 40 shots gives 0.75, shown as "75.0%".
         if(fired > 0)
-            percentage = (float)hit / (float)fired;
+            percentage = hit / (float)fired;
 
         HitRatioText.text = hit.ToString();
         TotalShotFiredText.text = fired.ToString();

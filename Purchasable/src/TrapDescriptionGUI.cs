@@ -57,7 +57,7 @@ public class TrapDescriptionGUI : BaseBehaviour
     public void Setup(int index)
     {
         this.currentIndex = index;
-        this.currentData = (Loader<TrapDatabase>.Instance.Traps[index] as TrapData);
+        this.currentData = Loader<TrapDatabase>.Instance.Traps[index];
         this.currentUpgradeData = TinyData.Instance.TrapUpgrades[index];
         Color flagColor = this.currentData.FlagColor;
         this.FlagImages[0].color = flagColor;
@@ -88,7 +88,7 @@ public class TrapDescriptionGUI : BaseBehaviour
         this.TrapPropertyProgresses[0].color = color;
         // Fill assumes four levels per property (0 to 3): level 0 fills a quarter of the bar and
         // level 3 fills it completely.
-        this.TrapPropertyProgresses[0].fillAmount = (float)(this.currentUpgradeData.PropertyLevel1 + 1) / 4f;
+        this.TrapPropertyProgresses[0].fillAmount = (this.currentUpgradeData.PropertyLevel1 + 1) / 4f;
         this.TrapPropertyNames[0].text = this.currentData.PropertyName1.Value;
         // The localized value name is used as a format string, so it needs a {0} placeholder for
         // the value at the current level.
@@ -105,7 +105,7 @@ public class TrapDescriptionGUI : BaseBehaviour
     {
         Color color = Loader<TrapDatabase>.Instance.PropertyColors[this.currentUpgradeData.PropertyLevel2];
         this.TrapPropertyProgresses[1].color = color;
-        this.TrapPropertyProgresses[1].fillAmount = (float)(this.currentUpgradeData.PropertyLevel2 + 1) / 4f;
+        this.TrapPropertyProgresses[1].fillAmount = (this.currentUpgradeData.PropertyLevel2 + 1) / 4f;
         this.TrapPropertyNames[1].text = this.currentData.PropertyName2.Value;
         this.TrapPropertyValues[1].text = string.Format(this.currentData.PropertyValueName2.Value, this.currentData.PropertyValue2[this.currentUpgradeData.PropertyLevel2].ToStringFast());
         this.TrapPropertyValues[1].color = color;

@@ -134,7 +134,7 @@ public class TrapGUI : BaseBehaviour, CallbackManagement.ICallbackReceiver
 		}
 		else
 		{
-			TrapData trapData = Loader<TrapDatabase>.Instance.Traps[type] as TrapData;
+			TrapData trapData = Loader<TrapDatabase>.Instance.Traps[type];
 			if (TinyData.Instance.Gold < trapData.PriceInt)
 			{
 				trapData.OpenPricePanel();
@@ -165,7 +165,7 @@ public class TrapGUI : BaseBehaviour, CallbackManagement.ICallbackReceiver
 		this.TrapCenter.SetActive(trapJobs.Count > 0);
 		if (trapJobs.Count > 0)
 		{
-			this.TrapProductionItem.ItemImage.textureObj = (Loader<TrapDatabase>.Instance.Traps[trapJobs[0].InternalType] as TrapData).Image;
+			this.TrapProductionItem.ItemImage.textureObj = Loader<TrapDatabase>.Instance.Traps[trapJobs[0].InternalType].Image;
 			this.TrapProductionItem.QuantityText.text = trapJobs.Count.ToStringFast();
 			// The countdown reports progress through MID_REFRESH_DURATION (3) and completion
 			// through MID_REFRESH_MIDDLE (2).

@@ -29,7 +29,7 @@ public class TrapItemGUI : BaseBehaviour
 	public void Setup(int index)
 	{
 		this.currentIndex = index;
-		this.currentData = (Loader<TrapDatabase>.Instance.Traps[index] as TrapData);
+		this.currentData = Loader<TrapDatabase>.Instance.Traps[index];
 		this.TrapImage.textureObj = this.currentData.Image;
 		// Traps the player lacks the XP for are greyed out, show their requirement, and ignore
 		// raycasts, so OnClick cannot select them.

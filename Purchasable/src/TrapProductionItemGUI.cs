@@ -69,7 +69,7 @@ public class TrapProductionItemGUI : UIBehaviour, IPointerDownHandler, IPointerU
         while (currentTick < endTick)
         {
             // Example: start 0, end 100, now 25 gives a fill of 0.75 remaining, 0.25 shown.
-            ProgressBarImage.fillAmount = 1f - (float)(endTick - currentTick) / (float)(endTick - startTick);
+            ProgressBarImage.fillAmount = 1f - (endTick - currentTick) / (float)(endTick - startTick);
             Traps.OnCallback(onProgress, 0f);
             currentTick = DateTime.UtcNow.Ticks;
             // End tick is read again each frame, so a job whose end time changes stays accurate.

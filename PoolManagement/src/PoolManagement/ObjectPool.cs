@@ -58,7 +58,7 @@ namespace PoolManagement
         }
         public static GameObject Instantiate(string gameObjectName, Vector3 position)
         {
-            var l_GameObject = (GameObject)GameObject.Instantiate(GetGameObject(gameObjectName), position, baseQuaternion);
+            var l_GameObject = GameObject.Instantiate(GetGameObject(gameObjectName), position, baseQuaternion);
             l_GameObject.name = gameObjectName;
             return l_GameObject;
         }
@@ -69,7 +69,7 @@ namespace PoolManagement
         }
         public static GameObject Instantiate(string gameObjectName, Vector3 position, Quaternion rotation)
         {
-            var l_GameObject = (GameObject)GameObject.Instantiate(GetGameObject(gameObjectName), position, rotation);
+            var l_GameObject = GameObject.Instantiate(GetGameObject(gameObjectName), position, rotation);
             l_GameObject.name = gameObjectName;
             return l_GameObject;
         }
@@ -80,7 +80,7 @@ namespace PoolManagement
         }
         public static GameObject Instantiate(GameObject gameObject, Vector3 position)
         {
-            var l_GameObject = (GameObject)GameObject.Instantiate(gameObject, position, baseQuaternion);
+            var l_GameObject = GameObject.Instantiate(gameObject, position, baseQuaternion);
             l_GameObject.name = gameObject.name;
             return l_GameObject;
         }
@@ -91,7 +91,7 @@ namespace PoolManagement
         }
         public static GameObject Instantiate(GameObject gameObject, Vector3 position, Quaternion rotation)
         {
-            var l_GameObject = (GameObject)GameObject.Instantiate(gameObject, position, rotation);
+            var l_GameObject = GameObject.Instantiate(gameObject, position, rotation);
             l_GameObject.name = gameObject.name;
             return l_GameObject;
         }

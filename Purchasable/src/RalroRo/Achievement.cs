@@ -41,7 +41,7 @@ namespace RalroRo
                 if (AchievementTypeCount.ContainsKey(ID4))
                 {
                     // For example, a count of 3 with a Value of 4 gives 0.75.
-                    return Mathf.Clamp01(((float)CompletedCount / (float)Value));
+                    return Mathf.Clamp01((CompletedCount / (float)Value));
                 }
 
                 return 0;

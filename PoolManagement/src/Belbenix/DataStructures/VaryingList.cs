@@ -24,7 +24,7 @@ namespace Belbenix.DataStructures
         /// </summary>
         protected unsafe void* PinBuffer()
         {
-            if (!pinnedBuffer.IsAllocated || pinnedBuffer.Target != (object)buffer)
+            if (!pinnedBuffer.IsAllocated || pinnedBuffer.Target != buffer)
             {
                 if (pinnedBuffer.IsAllocated)
                     pinnedBuffer.Free();
