@@ -281,21 +281,11 @@ public class MenuStatGUI : RalroRoSingleton<MenuStatGUI>, ICallbackReceiver
 		Instance.RepaintLevel();
 		Instance.RepaintStat();
 
-		// Only the left herps get a non-interactable CanvasGroup here, and an interactable show
-		// sets it back to true.
-		if (!interactable)
+		// Only the left herps get a CanvasGroup here; a non-interactable show turns it off and an
+		// interactable show sets it back to true.
+		for (int i = 0; i < RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps.Length; i++)
 		{
-			for (int i = 0; i < RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps.Length; i++)
-			{
-				RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps[i].gameObject.CastOrGetOrAddComponent<CanvasGroup>().interactable = false;
-			}
-		}
-		else
-		{
-			for (int i = 0; i < RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps.Length; i++)
-			{
-				RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps[i].gameObject.CastOrGetOrAddComponent<CanvasGroup>().interactable = true;
-			}
+			RalroRoSingleton<MenuStatGUI>.Instance.LeftHerps[i].gameObject.CastOrGetOrAddComponent<CanvasGroup>().interactable = interactable;
 		}
 
 		SetCanvas();
