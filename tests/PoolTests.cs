@@ -87,5 +87,22 @@ namespace Tests
             Assert.True(a.activeSelf);
             Assert.Equal(new Vector3(1, 2, 3), a.transform.position);
         }
+
+        [Fact]
+        public void Precached_copies_wait_turned_off_until_spawned()
+        {
+            World.Fresh();
+            var holder = new GameObject("GlobalPool");
+            var pool = new SerializeableGameObjectPool { ReferenceObject = Prefab("Leaf"), PrecacheSize = 2 };
+            pool.Precache(holder.transform);
+            Assert.Equal(2, holder.transform.childCount);
+            Assert.False(holder.transform.GetChild(0).gameObject.activeSelf);
+            Assert.False(holder.transform.GetChild(1).gameObject.activeSelf);
+
+            SerializablePooledGameObject a = pool.Spawn(new Vector3(1, 2, 3));
+            Assert.True(a.gameObject.activeSelf);
+            Assert.Same(holder.transform.GetChild(0).gameObject, a.gameObject);
+            Assert.False(holder.transform.GetChild(1).gameObject.activeSelf);
+        }
     }
 }

@@ -37,9 +37,9 @@ namespace PoolManagement
                     T go = OnCreateNew(GameObject.Instantiate(this.ReferenceObject));
                     this.Add(go);
 
-                    // Despawn here does nothing because the item is not yet marked in use; the
-                    // instance stays active unless onPreache or other code turns it off.
-                    go.Despawn();
+                    // The item is not yet marked in use, so Despawn would do nothing; the instance
+                    // is turned off directly and waits as a free slot.
+                    go.gameObject.SetActive(false);
                     if (parent != null)
                         go.gameObject.transform.parent = parent;
 
